@@ -1,0 +1,9 @@
+namespace Zallavio.RapidSpell.Design
+{
+    /// <summary>
+    /// Declares no members and is internal, so it adds nothing to the public API.
+    /// </summary>
+    class NamespaceDoc
+    {
+    }
+}
