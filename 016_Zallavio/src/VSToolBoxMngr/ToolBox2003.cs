@@ -48,7 +48,7 @@ namespace VSToolBoxMngr
                             catch (Exception)
                             {
                                 EnvDTE.DTEClass dteClass = (DTEClass)objApp;
-                                windows = dteClass.Windows;
+                                windows = ((DTE)dteClass).Windows;
 
                             }
 

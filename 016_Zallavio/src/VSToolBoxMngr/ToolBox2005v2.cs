@@ -64,7 +64,7 @@ namespace VSToolBoxMngr
 
 
             //Get the Tool box object handle
-            EnvDTE.Window w = objApp.Windows.Item(EnvDTE80.WindowKinds.vsWindowKindToolbox);
+            EnvDTE.Window w = objApp.Windows.Item(EnvDTE.Constants.vsWindowKindToolbox);
             EnvDTE.ToolBox tb = (EnvDTE.ToolBox)w.Object;
 
             // Add a new Tab in the Tool Box
@@ -88,7 +88,7 @@ namespace VSToolBoxMngr
             DTE objApp = (DTE)Activator.CreateInstance(type, true);
 
             ////Get the Tool box object handle
-            EnvDTE.Window w = objApp.Windows.Item(EnvDTE80.WindowKinds.vsWindowKindToolbox);
+            EnvDTE.Window w = objApp.Windows.Item(EnvDTE.Constants.vsWindowKindToolbox);
             EnvDTE.ToolBox tb = (EnvDTE.ToolBox)w.Object;
 
             //// Get our tab to delete it along with its entries
@@ -319,7 +319,7 @@ namespace VSToolBoxMngr
             {
                 try
                 {
-                    EnvDTE.Window w = dte.Windows.Item(EnvDTE80.WindowKinds.vsWindowKindToolbox);
+                    EnvDTE.Window w = dte.Windows.Item(EnvDTE.Constants.vsWindowKindToolbox);
                     EnvDTE.ToolBoxTabs tb = ((ToolBox)w.Object).ToolBoxTabs;
                     //This is needed for VS2012... otherwise the item can't be added due to 'provider not loaded'
                     dte.ExecuteCommand("View.PropertiesWindow", "");
