@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using System.Text;
-using TXTextControl;
 
 namespace Zallavio.RapidSpell
 {

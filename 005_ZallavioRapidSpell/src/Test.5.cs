@@ -7,7 +7,7 @@ namespace Zallavio.RapidSpell
 	/// <summary>
 	/// A class for testing RapidSpell
 	/// </summary>
-	class Test{
+	partial class Test{
 		/// <summary>
 		/// Each benchmark below runs in its own try block, so a failure in one is printed and the
 		/// next still runs.

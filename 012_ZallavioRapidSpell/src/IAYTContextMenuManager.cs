@@ -10,7 +10,7 @@ namespace Zallavio.RapidSpell
     /// </summary>
     interface IAYTContextMenuManager
     {
-        object CreateMenuItems(ArrayList suggestions, bool addMenuIsValid, RapidSpellAsYouType rayt, bool ShowAddMenuOption, string AddMenuText, string IgnoreAllMenuText);
+        object CreateMenuItems(ArrayList suggestions, bool addMenuIsValid, RapidSpellAsYouTypeAgent rayt, bool ShowAddMenuOption, string AddMenuText, string IgnoreAllMenuText, string IgnoreMenuText, bool createIgnoreAddItems);
 
         bool CreatesToolStripItems{get;}
 

@@ -36,13 +36,16 @@ namespace Zallavio.RapidSpell
         Point GetPosFromCharIndex(int index);
         void SuspendLayout();
         TextBoxUtilityAdapter GetTBU();
-        [Obsolete("Use ContextMenuDefault instead.")]
-        ContextMenu DefaultContextMenu { get; }
-        ContextMenu ContextMenuDefault{get;}
         ContextMenu ContextMenu { get; set; }
         ContextMenuStrip ContextMenuStripDefault { get; }
         ContextMenuStrip ContextMenuStrip { get; set; }
         bool IsDisposed { get; }
+        Control Parent { get; }
+        bool Disposing { get; }
+        bool RecreatingHandle { get; }
+        bool ReadOnly { get; }
+        bool Enabled { get; }
+        event KeyPressEventHandler KeyPress;
         int GetFirstVisibleCharIndex();
         event EventHandler VScrolled;
 	    event EventHandler VScrollEnd;

@@ -72,5 +72,23 @@ namespace Zallavio.RapidSpell
         bool AllowMixedCase { get; set; }
         bool AllowAnyCase { get; set; }
         bool FindCapitalizedSuggestions { get; set; }
+
+        /// <summary>
+        /// Checks text; startOfText tells whether it starts where the whole text starts.
+        /// </summary>
+        void Check(string text, bool startOfText);
+        RapidSpellChecker.State GetUndoableStatePoint();
+        void RevertToUndoableStatePoint(RapidSpellChecker.State state);
+        /// <summary>
+        /// Gives the text before and after the checked text, for context.
+        /// </summary>
+        void SetOptionalContext(string before, string after);
+        /// <summary>
+        /// Replaces the text at badWord's positions with newWord.
+        /// </summary>
+        void ChangeBadWord(BadWord badWord, string newWord);
+        bool IgnoreInEnglishLowerCaseI { get; set; }
+        bool IgnoreIncorrectSentenceCapitalization { get; set; }
+        int GetSuggestionsMethod();
     }
 }

@@ -41,6 +41,9 @@ namespace Zallavio.RapidSpell
 
         void ScrollToCaret();
         event EventHandler GotFocus;
+        event EventHandler Disposed;
+        bool Enabled { get; }
+        bool ReadOnly { get; }
     }
     
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 using System.Threading;
+using Zallavio.RapidSpell.DialogViews;
 
 namespace Zallavio.RapidSpell {
 	/// <summary>
@@ -10,10 +11,11 @@ namespace Zallavio.RapidSpell {
 	/// </summary>
 	internal class SuggestionFinder {
         private Thread t;
-        private ListBox jList;
+        private IDialogView view;
         private ICheckerEngine spellChecker;
         private ArrayList s;//suggestions
-        private Label status;
+        private bool isTX;
+        private bool numberList;
         private string suggestionsText="Suggestions:";
         private string findingSuggestionsLabelText="";
         private string removeDuplicateWordText = "";
@@ -22,13 +24,14 @@ namespace Zallavio.RapidSpell {
         //(eg. hand entered english, through culturetext dictionary for other languages)
         private LanguageType guiLanguage;
 
-		public SuggestionFinder(ListBox list, ICheckerEngine spellChecker,Label status,LanguageType guiLanguage,
-            string findingSuggestionsLabelText,string removeDuplicateWordText,string noSuggestionsText	) {
-			this.jList = list;
+		public SuggestionFinder(IDialogView view, ICheckerEngine spellChecker,LanguageType guiLanguage,
+            string findingSuggestionsLabelText,string removeDuplicateWordText,string noSuggestionsText, bool isTX, bool numberList) {
+			this.view = view;
 			this.spellChecker = spellChecker;
-            this.status = status;
             // The label's initial text is kept so it can be restored once suggestions are shown.
-            this.suggestionsText=status.Text;
+            this.suggestionsText=view.SuggestionsLabelText;
+            this.isTX=isTX;
+            this.numberList=numberList;
             this.guiLanguage=guiLanguage;
             this.findingSuggestionsLabelText=findingSuggestionsLabelText;
             this.removeDuplicateWordText=removeDuplicateWordText;
@@ -39,7 +42,7 @@ namespace Zallavio.RapidSpell {
 			// Clears the list before the worker starts, so suggestions for the previous word never
 			// stay visible while the lookup runs.
 			string[] blank = {};
-			this.jList.DataSource = blank;
+			this.view.SuggestionsListItems = blank;
 
 		t = new Thread(new ThreadStart(Run));
 			t.Name="RSGUI: Suggestion Finder";
@@ -57,8 +60,8 @@ namespace Zallavio.RapidSpell {
 
 		public void Run() {
 			try {
-                if (!this.status.IsDisposed)
-				    this.status.Invoke(new UpdateTextDelegate(this.updateStatusText), CultureText.Get(findingSuggestionsLabelText, guiLanguage));
+                if (!this.view.IsDisposed)
+				    this.view.UIThreadInvoke(new UpdateTextDelegate(this.updateStatusText), new object[] { CultureText.Get(findingSuggestionsLabelText, guiLanguage) });
 
 				try {
                     // A duplicate word gets a single entry offering its removal instead of
@@ -70,18 +73,23 @@ namespace Zallavio.RapidSpell {
                     else
 					    s = spellChecker.FindSuggestions();
 
+                    // Numbered entries ("1. word") match the digit keys of the view.
+                    if (numberList)
+                        for (int i = 0; i < s.Count && i < 9; i++)
+                            s[i] = (i + 1) + ". " + s[i];
+
                     // Only the most recent worker may publish results; a thread replaced by a
                     // later Start sees t pointing elsewhere and drops its list.
                     if (t != null && t == Thread.CurrentThread)
                     {
-                        this.jList.Invoke(new UpdateListDelegate(this.updateList),s );
+                        this.view.UIThreadInvoke(new UpdateListDelegate(this.updateList), new object[] { s });
                         
                         // An empty result shows the no-suggestions text instead of the suggestions
                         // heading.
-                        if (s.Count <= 0 && !this.status.IsDisposed)
-                            this.status.Invoke(new UpdateTextDelegate(this.updateStatusText), CultureText.Get(noSuggestionsText, guiLanguage));
-                        else if (!this.status.IsDisposed)
-                            this.status.Invoke(new UpdateTextDelegate(this.updateStatusText), CultureText.Get(suggestionsText, guiLanguage));
+                        if (s.Count <= 0 && !this.view.IsDisposed)
+                            this.view.UIThreadInvoke(new UpdateTextDelegate(this.updateStatusText), new object[] { CultureText.Get(noSuggestionsText, guiLanguage) });
+                        else if (!this.view.IsDisposed)
+                            this.view.UIThreadInvoke(new UpdateTextDelegate(this.updateStatusText), new object[] { CultureText.Get(suggestionsText, guiLanguage) });
                     }
 				} catch (NoCurrentBadWordException e) {
 					Console.WriteLine("No current bad word " + e);
@@ -95,13 +103,13 @@ namespace Zallavio.RapidSpell {
 
 		delegate void UpdateListDelegate(ArrayList s);
 		private void updateList(ArrayList s) {
-			this.jList.DataSource = s;
+			this.view.SuggestionsListItems = s;
 		}
 
         delegate void UpdateTextDelegate(string text);
         private void updateStatusText(string text)
         {
-            this.status.Text = text;
+            this.view.SuggestionsLabelText = text;
         }
 	}
 }

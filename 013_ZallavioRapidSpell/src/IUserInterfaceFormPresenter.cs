@@ -315,6 +315,31 @@ namespace Zallavio.RapidSpell
         event CreateDialogViewUserDictionarySelectEventHandler CreateDialogViewUserDictionarySelect;
 
         /// <summary>
+        /// Fired when the options ask for the text to be checked again.
+        /// </summary>
+        event EventHandler RecheckDocumentRequest;
+
+        /// <summary>
+        /// Fired when the dialog is ready for the user.
+        /// </summary>
+        event EventHandler Ready;
+
+        /// <summary>
+        /// Fired when an operation has been undone.
+        /// </summary>
+        event UndoEventHandler Undone;
+
+        /// <summary>
+        /// Fired when a bad word is shown to the user.
+        /// </summary>
+        event UserQueryEventHandler UserQuery;
+
+        /// <summary>
+        /// Closes the dialog view and stops listening to it.
+        /// </summary>
+        void Remove();
+
+        /// <summary>
         /// Entries are compared with BadWord.Equals at absolute positions. The list may be null,
         /// and a recheck request clears it.
         /// </summary>

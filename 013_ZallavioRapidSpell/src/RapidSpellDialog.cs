@@ -2036,7 +2036,7 @@ namespace Zallavio.RapidSpell
 			// A null or empty path leaves the presenter's user dictionary as it is.
 			if ((userDictionaryFile != null) && !userDictionaryFile.Equals(""))
 			{
-				rs.SetUserDictionaryFile(userDictionaryFile);
+				rs.UserDictionaryFile = userDictionaryFile;
 			}
 
             // Options and the options presenter are assigned again for every box.
@@ -2066,8 +2066,8 @@ namespace Zallavio.RapidSpell
 			rs.IgnoreIncorrectSentenceCapitalization = this.IgnoreIncorrectSentenceCapitalization;
 			rs.IgnoreInEnglishLowerCaseI = this.IgnoreInEnglishLowerCaseI;
 			rs.ConsiderationRange = this.considerationRange;
-			rs.SetSeparateHyphenWords(this.separateHyphenWords);
-			rs.SetIncludeUserDictionaryInSuggestions(this.includeUserDictionaryInSuggestions);
+			rs.SeparateHyphenWords = this.separateHyphenWords;
+			rs.IncludeUserDictionaryInSuggestions = this.includeUserDictionaryInSuggestions;
 			rs.LookIntoHyphenatedText = this.lookIntoHyphenatedText;
 			rs.IgnoreXML = ignoreXML;
 
@@ -2096,7 +2096,7 @@ namespace Zallavio.RapidSpell
 			{
 				this.showFinishedBoxAtEnd = this.origShowMessage;
 			}
-			rs.SetShowFinishedMessageBox(showFinishedBoxAtEnd);
+			rs.ShowFinishedMessageBox = showFinishedBoxAtEnd;
 			rs.CheckerEngine.IgnoreURLsAndEmailAddresses = this.ignoreURLsAndEmailAddresses;
 			rs.CheckerEngine.V2Parser = this.v2Parser;
 			rs.CheckerEngine.AllowAnyCase = this.allowAnyCase;

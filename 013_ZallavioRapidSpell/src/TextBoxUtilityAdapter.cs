@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Collections;
 using System.Threading;
+using Zallavio.RapidSpell.FrameWorkSpecific;
 
 namespace Zallavio.RapidSpell
 {

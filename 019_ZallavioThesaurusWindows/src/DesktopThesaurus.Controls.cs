@@ -6,7 +6,7 @@ using System.Threading;
 using System.Drawing;
 using System.Drawing.Design;
 using System.Windows.Forms.Design;
-using Zallavio.Text;
+using Zallavio.RapidSpell.FrameWorkSpecific;
 using Zallavio.Thesaurus.Model;
 
 namespace Zallavio.Thesaurus.Windows

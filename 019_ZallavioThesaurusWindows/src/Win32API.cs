@@ -58,6 +58,11 @@ namespace Zallavio.Thesaurus.Windows
 
 			try 
 			{ 
+				// A TextBoxBase answers managed, where SendMessage may not reach a native edit
+				// control (under Mono it answers 0).
+				if (txtBox is TextBoxBase)
+					return ((TextBoxBase)txtBox).GetCharIndexFromPosition(position);
+
 				// A RichTextBox takes a pointer to a POINTL in lParam. Its return value is the
 				// character index itself.
 				if (txtBox is RichTextBox) 

@@ -5,7 +5,28 @@ namespace Zallavio.RapidSpell.Event
 	/// <summary>
 	/// Passed when a word is ignored..
 	/// </summary>
-	public class WordIgnoredEventArgs : EventArgs	{
+	public class WordIgnoredEventArgs : EventArgs, IUndoableWordEventArgs	{
+		private RapidSpellChecker.State undoableState = null;
+		private object textBox = null;
+
+		/// <summary>
+		/// The checker state to return to when this operation is undone.
+		/// </summary>
+		public RapidSpellChecker.State UndoableState {
+			get {
+				return undoableState;
+			}
+		}
+
+		/// <summary>
+		/// The text box the word is in.
+		/// </summary>
+		public object TextBox {
+			get {
+				return textBox;
+			}
+		}
+
 		private bool all = false;
 		private BadWord badWord = null;
 
@@ -28,6 +49,14 @@ namespace Zallavio.RapidSpell.Event
 		{
 			this.all = all;
 			this.badWord = badWord;
+		}
+
+		public WordIgnoredEventArgs(bool all, BadWord badWord, object textBox, RapidSpellChecker.State undoableState)
+		{
+			this.all = all;
+			this.badWord = badWord;
+			this.textBox = textBox;
+			this.undoableState = undoableState;
 		}
 	}
 }

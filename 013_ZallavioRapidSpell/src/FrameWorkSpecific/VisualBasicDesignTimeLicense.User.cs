@@ -28,6 +28,15 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific {
 		
 		internal const int WM_PAINT = 0xF;
 		internal const int WM_USER = 0x400;
+		internal const int WM_KEYDOWN = 0x100;
+		internal const int WM_KEYUP = 0x101;
+		internal const int WM_HSCROLL = 0x114;
+		internal const int WM_PASTE = 0x302;
+		internal const int EM_SCROLLCARET = 0xB7;
+		internal const int VK_SHIFT = 0x10;
+		internal const int VK_CONTROL = 0x11;
+		internal const int VK_INSERT = 0x2D;
+		internal const int VK_V = 0x56;
 
         /// <summary>
         /// Field order and sizes must match the native structure exactly. The leading fields are

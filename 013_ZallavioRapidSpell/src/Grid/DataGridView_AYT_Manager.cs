@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using Zallavio.RapidSpell;
 using Zallavio.RapidSpell.Drawing;
+using Zallavio.RapidSpell.Event;
 
 namespace Zallavio.RapidSpell.Grid
 {
@@ -186,7 +187,7 @@ namespace Zallavio.RapidSpell.Grid
                 {
                     foreach (var word in ignoredWords[DataGridView.CurrentCell])
                     {
-                        RapidSpellAsYouType.ProcessIgnoreOnce(word, theTextboxBeingEdited);                       
+                        RapidSpellAsYouType.ProcessIgnoreOnce(word, (IAYTTextBox)theTextboxBeingEdited);                       
                     }
                 }
 			}

@@ -71,5 +71,27 @@ namespace Zallavio.RapidSpell
         /// N.B. value is 2
         /// </summary>
 		public static int REASON_SPELLING = 2;        
+
+        /// <summary>
+        /// N.B. value is 3: a lower case word where a sentence starts.
+        /// </summary>
+        public static int REASON_CAPITALIZATION = 3;
+
+        /// <summary>
+        /// A copy with the same word, positions and reason.
+        /// </summary>
+        public BadWord Clone()
+        {
+            return new BadWord(Word, StartPosition, EndPosition, reason);
+        }
+
+        /// <summary>
+        /// Moves both positions by offset.
+        /// </summary>
+        public void Shift(int offset)
+        {
+            StartPosition += offset;
+            EndPosition += offset;
+        }
     }
 }

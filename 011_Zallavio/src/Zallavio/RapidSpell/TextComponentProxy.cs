@@ -10,14 +10,24 @@ namespace Zallavio.RapidSpell
 	/// of a spell check operation
 	/// </summary>
 	[Serializable()]
-	internal class TextComponentProxy : ISpellCheckableTextComponent
+	internal class TextComponentProxy : ISpellCheckableTextComponent2, IDisposable
 	{
         public event EventHandler GotFocus;
+
+        public event EventHandler Disposed;
 
 		/// <summary>
 		/// All properties pass straight through to the wrapped TextBoxBase.
 		/// </summary>
-		private TextBoxBase tbb;
+		internal TextBoxBase tbb;
+
+		/// <summary>
+		/// A proxy for textBox.
+		/// </summary>
+		public static TextComponentProxy Create(TextBoxBase textBox)
+		{
+			return new TextComponentProxy(textBox);
+		}
 
 
 		public TextComponentProxy(TextBoxBase textBox)
@@ -26,6 +36,61 @@ namespace Zallavio.RapidSpell
 			// GotFocus is re-raised with this proxy as sender, so handlers see the proxy rather
 			// than the inner box.
 			tbb.GotFocus+=new EventHandler(FocusPiper);
+			tbb.Disposed+=new EventHandler(DisposedPiper);
+		}//method
+
+		public bool Enabled
+		{
+			get
+			{
+				return tbb.Enabled;
+			}
+		}//prop
+
+		public bool ReadOnly
+		{
+			get
+			{
+				return tbb.ReadOnly;
+			}
+		}//prop
+
+		public int CaretPosition
+		{
+			get
+			{
+				return tbb.SelectionStart;
+			}
+
+			set
+			{
+				tbb.Select(value, 0);
+			}
+		}//prop
+
+		public int SelectionEnd
+		{
+			get
+			{
+				return tbb.SelectionStart + tbb.SelectionLength;
+			}
+		}//prop
+
+		public void Select(int start, int end)
+		{
+			tbb.Select(start, end - start);
+		}//method
+
+		public void Dispose()
+		{
+			tbb.GotFocus-=new EventHandler(FocusPiper);
+			tbb.Disposed-=new EventHandler(DisposedPiper);
+		}//method
+
+		public void DisposedPiper(object sndr, EventArgs args)
+		{
+            if (Disposed != null)
+                Disposed(this, args);
 		}//method
 
 		public bool HideSelection

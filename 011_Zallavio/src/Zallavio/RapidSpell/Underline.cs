@@ -1,6 +1,6 @@
 using System.Drawing;
 
-namespace Zallavio.RapidSpell
+namespace Zallavio.RapidSpell.FrameWorkSpecific
 {
 	/// <summary>
 	/// This class encapsulates teh information about an underline for a TextBoxUtilityAdapter (a
@@ -15,6 +15,8 @@ namespace Zallavio.RapidSpell
 		private int e;
 		private UnderlineStyle u;
 		private Color c;
+		private BadWord originalBadWord;
+		private bool hidden;
 
 		public Underline(int start, int end, UnderlineStyle u, Color c)
 		{
@@ -26,6 +28,43 @@ namespace Zallavio.RapidSpell
 			this.c=c;
 
 		}//method
+
+		public Underline(int start, int end, UnderlineStyle u, Color c, BadWord originalBadWord) : this(start, end, u, c)
+		{
+			this.originalBadWord = originalBadWord;
+		}//method
+
+		/// <summary>
+		/// The bad word the underline was drawn for, null if none was given.
+		/// </summary>
+		public BadWord OriginalBadWord
+		{
+			get
+			{
+				return originalBadWord;
+			}
+
+			set
+			{
+				originalBadWord=value;
+			}
+		}//prop
+
+		/// <summary>
+		/// Whether the underline is kept but not drawn.
+		/// </summary>
+		public bool Hidden
+		{
+			get
+			{
+				return hidden;
+			}
+
+			set
+			{
+				hidden=value;
+			}
+		}//prop
 
 		public int Start
 		{
