@@ -7,7 +7,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.ComponentModel;
 
-namespace Com.Zallavio.RapidSpell
+namespace Zallavio.RapidSpell
 {
 	/// <summary>
 	/// Demonstrates how to launch spell check pages that the programmer customizes herself.
@@ -19,7 +19,8 @@ namespace Com.Zallavio.RapidSpell
 	[
 	PersistChildren(false),
 	ParseChildren(true),
-	TypeConverter(typeof(ExpandableObjectConverter))
+	TypeConverter(typeof(ExpandableObjectConverter)),
+	Designer(typeof(Zallavio.RapidSpell.Design.RapidSpellWebLauncherDesigner))
 	]
 	public class RapidSpellWebLauncher : System.Web.UI.WebControls.WebControl,System.Web.UI.INamingContainer
 	{
@@ -29,19 +30,6 @@ namespace Com.Zallavio.RapidSpell
         private RSButton _button;
 
 
-        public enum TextComponentInterfaceType {
-            /// <summary>Standard HTML text fields.  This includes:
-            ///               input type="text";
-            ///               textarea.
-            /// </summary>
-            Standard,
-            /// <summary>RichTextBox.
-            /// </summary>
-            RichTextBox,
-            /// <summary>Custom HTML control, you implement the JavaScript required.
-            /// </summary>
-            Custom
-        };
 
         /// <summary>
         /// Constructor of this class.
@@ -649,154 +637,91 @@ namespace Com.Zallavio.RapidSpell
         "}";
 
 
+        /// <summary>
+        /// Gets or Sets the ID of the RapidSpellWebMultiple control that starts this launcher, if any.
+        /// </summary>
+        [
+        Category("Behavior"),
+        Description("The ID of the RapidSpellWebMultiple control that starts this launcher (optional).")
+        ]
+        [PersistenceMode(PersistenceMode.Attribute)]
+        [NotifyParentProperty(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public string RSMultipleID
+        {
+            get
+            {
+                return _rsMultipleID;
+            }
+            set
+            {
+                _rsMultipleID=value;
+            }
+        }
+        private string _rsMultipleID = "";
+
+        /// <summary>
+        /// Registers launcher.js and the text component interface class once per page.
+        /// </summary>
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            ClientScriptProxy proxy = ClientScriptProxy.GetCurrent(Page);
+            if (!proxy.IsClientScriptBlockRegistered("rsw_Launcher_includes", typeof(RapidSpellWebLauncher)))
+                proxy.RegisterClientScriptBlock(this, typeof(RapidSpellWebLauncher), "rsw_Launcher_includes", JSProv.rsw_Launcher_includes(Page), false, true);
+            string classDef = new TextBoxHtmlInterfaceFactory(TextComponentInterface, _textComponentName, NamingContainer).GetHtmlInterfaceClassDef();
+            if (classDef != "" && !proxy.IsClientScriptBlockRegistered("rsw_TCInt" + TextComponentInterface, typeof(RapidSpellWebLauncher)))
+                proxy.RegisterClientScriptBlock(this, typeof(RapidSpellWebLauncher), "rsw_TCInt" + TextComponentInterface, "<script type='text/javascript'>" + classDef + "</script>", false, true);
+        }
+
+        /// <summary>
+        /// The fields posted to the RapidSpellWeb page, as a {keys, values} object for launcher.js.
+        /// </summary>
+        private string getPostedFieldsJS()
+        {
+            string finishedListener = _finishedListener;
+            bool inMultiple = _rsMultipleID != null && _rsMultipleID != "";
+            // Started by RapidSpellWebMultiple: the popup stays open between text boxes and reports
+            // whether the check finished to <RSMultipleID>_NotifyDone, which shows the finished message.
+            if (inMultiple)
+                finishedListener = _rsMultipleID + "_NotifyDone";
+            string[,] fields = {
+                {"mode", _mode}, {"callBack", _callBack}, {"UserDictionaryFile", _userDictionaryFile}, {"DictFile", _dictFile},
+                {"SuggestionsMethod", _suggestionsMethod}, {"LanguageParser", _languageParser.ToString()},
+                {"SeparateHyphenWords", separateHyphenWords.ToString()}, {"IncludeUserDictionaryInSuggestions", _includeUserDictionaryInSuggestions.ToString()},
+                {"LookIntoHyphenatedText", _lookIntoHyphenatedText.ToString()}, {"FinishedListener", finishedListener},
+                {"GuiLanguage", _guiLanguage.ToString()}, {"IgnoreXML", _ignoreXML.ToString()},
+                {"IgnoreCapitalizedWords", _ignoreCapitalizedWords.ToString()}, {"ConsiderationRange", _considerationRange.ToString()},
+                {"EscRswlClientID", ClientID}, {"InformFinishListenerOfState", inMultiple.ToString()},
+                {"CreatePopUpWindow", (!inMultiple).ToString()}, {"ShowFinishedMessage", (!inMultiple).ToString()},
+                {"ShowNoErrorsMessage", (!inMultiple).ToString()}
+            };
+            string keys = "", values = "";
+            for (int i = 0; i < fields.GetLength(0); i++)
+            {
+                keys += (i > 0 ? "," : "") + "\"" + fields[i, 0] + "\"";
+                values += (i > 0 ? "," : "") + "\"" + escText(fields[i, 1] == null ? "" : fields[i, 1]) + "\"";
+            }
+            return "{keys:[" + keys + "],values:[" + values + "]}";
+        }
+
 		protected override void RenderContents(HtmlTextWriter output)
 		{
-            String openWindowBit="";
             output.WriteLine("<!-- This page contains code (for RapidSpell) that is the copyright of Zallavio Inc. 2002-2003 -->");
 
             uniqueJSInterfaceObjectSuffix = this.ClientID;
+            TextBoxHtmlInterfaceFactory factory = new TextBoxHtmlInterfaceFactory(TextComponentInterface, _textComponentName, NamingContainer);
 
-            
-            //render the interface object code
-            if (TextComponentInterface==TextComponentInterfaceType.Standard)
-            {
-                output.Write("<script language='JavaScript'>"+_standardInterfaceJS+"</script>");
-            }else if (TextComponentInterface==TextComponentInterfaceType.RichTextBox)
-            {
-                //rich text box only works in ie5.5+
-                if (this.Page.Request.Browser.Browser.IndexOf("IE")>-1 && this.Page.Request.Browser.MajorVersion+this.Page.Request.Browser.MinorVersion>=5.5)
-				{
-					output.Write("<script language='JavaScript'>"+_richTextComponentInterfaceJS+"</script>");
-				}else
-				{
-                    output.Write("<script language='JavaScript'>"+_standardInterfaceJS+"</script>");
-				}
-            }
-
-            //escq
-            output.Write("<script language='JavaScript'>"+
-                "function escQuotes(text){"+
-                "  var rx = new RegExp(\"\\\"\", \"g\");"+
-                " return text.replace(rx,\"&#34;\");"+
-                "}"+
-                "</script>");
-            //render open window code (for separate window)
-            if (_mode.Equals("popup"))
-            {
-                //add open window script
-                openWindowBit="popUpCheckSpelling"+this.ClientID+"('rsTCInt"+uniqueJSInterfaceObjectSuffix+"')";
-                //EscText fixes a bug with quotes in the attributes
-                output.Write("<script language='JavaScript'>function popUpCheckSpelling"+ this.ClientID +"(interfaceObjectName){"+
-                "  var spellBoot = \"<html><body onLoad='document.forms[0].submit();'><font face='arial, helvetica' size=2>"+_spellCheckText+"</font>"+
-                "<form action='"+_rapidSpellWebPage+"' method='post'>\";"+
-                "  spellBoot += \"<input type='hidden' name='textToCheck' value=\\\"\"+escQuotes(eval(interfaceObjectName+'.getText()'))+\"\\\">"+
-                "<input type='hidden' name='InterfaceObject' value='\"+interfaceObjectName+\"'>"+
-                "<input type='hidden' name='mode' value='popup'>"+
-                "<input type='hidden' name='UserDictionaryFile' value='"+escText(_userDictionaryFile)+"'>"+
-                "<input type='hidden' name='DictFile' value='"+escText(_dictFile)+"'>"+
-                "<input type='hidden' name='SuggestionsMethod' value='"+_suggestionsMethod+"'>"+
-                "<input type='hidden' name='LanguageParser' value='"+_languageParser+"'>"+
-                "<input type='hidden' name='SeparateHyphenWords' value='"+separateHyphenWords+"'>\";"+
-                " spellBoot += \"<input type='hidden' name='IncludeUserDictionaryInSuggestions' value='"+_includeUserDictionaryInSuggestions+"'>"+
-                "<input type='hidden' name='LookIntoHyphenatedText' value='"+_lookIntoHyphenatedText+"'>"+
-                "<input type='hidden' name='FinishedListener' value='"+_finishedListener+"'>"+
-                "<input type='hidden' name='GuiLanguage' value='"+_guiLanguage+"'>"+
-                "<input type='hidden' name='callBack' value='"+_callBack+"'>"+
-                "<input type='hidden' name='IgnoreXML' value='"+_ignoreXML+"'>"+
-                "<input type='hidden' name='IgnoreCapitalizedWords' value='"+_ignoreCapitalizedWords+"'>"+
-                "<input type='hidden' name='ConsiderationRange' value='"+_considerationRange+"'>"+                
-                "</form></body></html>\";"+
-                " var sc = window.open('', 'rspellwin', 'resizable=yes,scrollbars=auto,dependent=yes,toolbar=no"+
-                ",left=100,top=100,status=no,location=no,menubar=no,width="+_windowWidth+",height="+_windowHeight+"'); "+
-                "sc.focus(); sc.document.open();  sc.document.write(spellBoot); sc.document.close();}");
-
-
-                if (TextComponentInterface==TextComponentInterfaceType.Standard)
-                {
-                    output.Write("var rsTCInt"+uniqueJSInterfaceObjectSuffix+" = new RSStandardInterface(\""+_textComponentName+"\");");
-                }else if (TextComponentInterface==TextComponentInterfaceType.RichTextBox)
-                {
-                    //rich text box only works in ie5.5+
-                    if (this.Page.Request.Browser.Browser.IndexOf("IE")>-1 && this.Page.Request.Browser.MajorVersion+this.Page.Request.Browser.MinorVersion>=5.5)
-                    {
-                        //strip luaDocument.myRichTextBox down to myRichTextBox;
-                        _textComponentName=_textComponentName.Substring(_textComponentName.IndexOf('.')+1);
-                        output.Write("var rsTCInt"+uniqueJSInterfaceObjectSuffix+" = new RSRTBInterface(\""+_textComponentName+"\");");
-                    }else
-                    {
-                        output.Write("var rsTCInt"+uniqueJSInterfaceObjectSuffix+" = new RSStandardInterface(\""+_textComponentName+"\");");
-                    }
-                }else if (TextComponentInterface==TextComponentInterfaceType.Custom)
-                {
-                    output.Write("var rsTCInt"+uniqueJSInterfaceObjectSuffix+" = new RSCustomInterface(\""+_textComponentName+"\");");
-                }
-                output.Write("</script>");
-            }else  //mode = separate
-            {
-                //add the separate window script
-
-                output.Write("<script language='Javascript'>");
-
-                openWindowBit="separateCheckSpelling(document."+_textComponentName.Substring(0,_textComponentName.IndexOf('.'))+", 'rsTCInt"+uniqueJSInterfaceObjectSuffix+"')";
-
-                output.Write("function separateCheckSpelling(thisForm, interfaceObjectName){"+
-                    "  thisForm.textToCheck.value=escQuotes(eval(interfaceObjectName+'.getText()'));"+
-                    " thisForm.mode.value='separate';"+
-                    "  thisForm.callBack.value='"+_callBack+"';"+
-                    "thisForm.action='"+_rapidSpellWebPage+"';"+
-                    "thisForm.submit(); } function escQuotes(text){"+
-                    "  var rx = new RegExp(\"\\\"\", \"g\");"+
-                    " return text.replace(rx,\"&#34;\");"+
-                    "}");
-
-                if (TextComponentInterface==TextComponentInterfaceType.Standard)
-                {
-                    output.Write(_standardInterfaceJS);
-                    output.Write("var rsTCInt"+uniqueJSInterfaceObjectSuffix+" = new RSStandardInterface(\""+_textComponentName+"\");");
-                }else if (TextComponentInterface==TextComponentInterfaceType.RichTextBox)
-                {
-                    //rich text box only works in ie5.5+
-                    if (this.Page.Request.Browser.Browser.IndexOf("IE")>-1 && this.Page.Request.Browser.MajorVersion+this.Page.Request.Browser.MinorVersion>=5.5)
-                    {
-                        output.Write(_richTextComponentInterfaceJS);
-                        //strip luaDocument.myRichTextBox down to myRichTextBox;
-                        _textComponentName=_textComponentName.Substring(_textComponentName.IndexOf('.')+1);
-                        output.Write("var rsTCInt"+uniqueJSInterfaceObjectSuffix+" = new RSRTBInterface(\""+_textComponentName+"\");");
-                    }else
-                    {
-                        output.Write(_standardInterfaceJS);
-                        output.Write("var rsTCInt"+uniqueJSInterfaceObjectSuffix+" = new RSStandardInterface(\""+_textComponentName+"\");");
-                    }
-                }else if (TextComponentInterface==TextComponentInterfaceType.Custom)
-                {
-                    output.Write("var rsTCInt"+uniqueJSInterfaceObjectSuffix+" = new RSCustomInterface(\""+_textComponentName+"\");");
-                }
-
-                output.Write("</script>");
-
-                //render the textToCheck field as a hidden input in ASPX
-                _textToCheckField.Name="textToCheck";
-                _textToCheckField.ID="textToCheck";
-                _textToCheckField.RenderControl(output);
-
-                _callBackField.Name="callBack";
-                _callBackField.ID="callBack";
-                _callBackField.RenderControl(output);
-
-                _modeField.Name="mode";
-                _modeField.ID="mode";
-                _modeField.RenderControl(output);
-
-                //add all the other params as hidden fields here
-                output.Write("<input type='hidden' name='UserDictionaryFile' value='"+escText(_userDictionaryFile)+"'><input type='hidden' name='DictFile' value='"+escText(_dictFile)+"'><input type='hidden' name='SuggestionsMethod' value='"+_suggestionsMethod+"'><input type='hidden' name='LanguageParser' value='"+_languageParser+"'><input type='hidden' name='LookIntoHyphenatedText' value='"+_lookIntoHyphenatedText+"'><input type='hidden' name='IncludeUserDictionaryInSuggestions' value='"+_includeUserDictionaryInSuggestions+"'><input type='hidden' name='SeparateHyphenWords' value='"+separateHyphenWords+"'><input type='hidden' name='GuiLanguage' value='"+_guiLanguage+"'><input type='hidden' name='IgnoreCapitalizedWords' value='"+_ignoreCapitalizedWords+"'><input type='hidden' name='IgnoreXML' value='"+_ignoreXML+"'><input type='hidden' name='ConsiderationRange' value='"+_considerationRange+"'>");   
-                
-            }
+            //the interface object (rsTCInt<ClientID>) and the launcher object (RSWL_<ClientID>) that launcher.js defines
+            output.Write("<script type='text/javascript'>" + factory.GetHtmlInterfaceObjectInstanceDef(uniqueJSInterfaceObjectSuffix) +
+                "var RSWL_" + ClientID + " = new RapidSpellWebLauncher(\"" + ClientID + "\", \"" + escText(ResolveUrl(_rapidSpellWebPage)) + "\", \"" +
+                escText(_spellCheckText) + "\", " + _windowWidth + ", " + _windowHeight + ", " + getPostedFieldsJS() + ");</script>");
+            string openWindowBit = "RSWL_" + ClientID + ".OnSpellButtonClicked()";
 
             //add onclick
             if (_buttonImages[0]==null)
             {
                 //no images for this button
-                _button.Attributes.Add("onClick", openWindowBit);
+                _button.Attributes["onClick"] = openWindowBit;
                 _button.RenderControl(output);
             }else
             {
@@ -806,5 +731,16 @@ namespace Com.Zallavio.RapidSpell
                 output.Write("<a href=\"#stayhere\" onClick=\""+openWindowBit+"\"><img border='0' src=\""+_buttonImages[0]+"\" onMouseOver=\"this.src="+this.ClientID+"Over.src\" onMouseOut=\"this.src="+this.ClientID+"Out.src\" onMouseDown=\"this.src="+this.ClientID+"Down.src\" onMouseUp=\"this.src="+this.ClientID+"Over.src\"></a>");
             }
 		}
+
+        /// <summary>
+        /// Writes the button (or image) to output at design time, without script.
+        /// </summary>
+        public void RenderForDesign(HtmlTextWriter output)
+        {
+            if (_buttonImages[0]==null)
+                _button.RenderControl(output);
+            else
+                output.Write("<a href=\"#stayhere\"><img border='0' src=\""+_buttonImages[0]+"\"></a>");
+        }
 	}
 }

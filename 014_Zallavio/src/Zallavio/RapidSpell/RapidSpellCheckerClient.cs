@@ -4,7 +4,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI;
 using Zallavio.RapidSpell;
 using System.Drawing;
-using Zallavio.RapidSpell.Configuration;
 
 namespace Zallavio.RapidSpell
 {

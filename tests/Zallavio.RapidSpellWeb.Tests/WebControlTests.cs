@@ -1,0 +1,128 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Zallavio.RapidSpellWeb.Tests
+{
+    public class WebControlTests
+    {
+        static readonly string[] TwoErrors = { "textToCheck", "Thiss is sume text", "mode", "popup", "InterfaceObject", "rsTCIntl1" };
+
+        static string BadWords(string html)
+        {
+            return Regex.Match(html, @"badWords = \[(.*?)\]; ", RegexOptions.Singleline).Groups[1].Value;
+        }
+
+        static string TempFile()
+        {
+            return Path.Combine(Path.GetTempPath(), "rswdict-" + Guid.NewGuid().ToString("N") + ".txt");
+        }
+
+        [Fact]
+        public void CheckDialogListsBothBadWordsWithSuggestionsAndTheText()
+        {
+            string html = WebHost.Get().Request("check.aspx", null, TwoErrors);
+            string bad = BadWords(html);
+            Assert.Matches("^\\{text:\"Thiss\",e:\"Thiss\",start:0,end:5,suggestions:\\[[^\\]]*\"[Tt]his\"", bad);
+            Assert.Matches("\\{text:\"sume\",e:\"sume\",start:9,end:13,suggestions:\\[[^\\]]*\"some\"", bad);
+            Assert.Contains("var text = \"Thiss is sume text\";", html);
+            Assert.Contains("popup.js", html);
+            Assert.Contains("name='documentTextPanel'", html);
+        }
+
+        [Fact]
+        public void ComNamespacePageRendersTheSameDialog()
+        {
+            Assert.Equal(BadWords(WebHost.Get().Request("check.aspx", null, TwoErrors)),
+                BadWords(WebHost.Get().Request("checkcom.aspx", null, TwoErrors)));
+        }
+
+        [Fact]
+        public void AddWordWritesTheUserDictionaryAndTheNextCheckAcceptsIt()
+        {
+            string dict = TempFile();
+            File.WriteAllText(dict, "");
+            try
+            {
+                string added = WebHost.Get().Request("check.aspx", "fMessage=addWord&UserDictionaryFile=" + Uri.EscapeDataString(dict) + "&word=Thiss", null);
+                Assert.Contains("parent.onWordAdded()", added);
+                Assert.Contains("Thiss", File.ReadAllText(dict));
+
+                string html = WebHost.Get().Request("check.aspx", null, new[] { "textToCheck", "Thiss is sume text", "mode", "popup", "UserDictionaryFile", dict });
+                Assert.DoesNotContain("\"Thiss\"", BadWords(html));
+                Assert.Contains("text:\"sume\"", BadWords(html));
+                Assert.Contains("name=\"addButton\"", html);
+            }
+            finally { File.Delete(dict); }
+        }
+
+        [Fact]
+        public void UnlicensedServerGetsTheLicenceMessageInsteadOfTheDialog()
+        {
+            string html = WebHost.Get().Request("check.aspx", null, TwoErrors, "10.1.2.3");
+            Assert.Contains("not licensed to run on this server", html);
+            Assert.DoesNotContain("badWords", html);
+        }
+
+        [Fact]
+        public void InlineHelperAnswersACheckWithTheErrorsMarkedUp()
+        {
+            string html = WebHost.Get().Request("helper.aspx", null, new[] { "textToCheck", "Thiss is sume & so", "IAW", "" });
+            Assert.StartsWith("<script type=\"text/javascript\">parent._rsCallBack(\"<span class=rs_err_hl onmouseup=\\\"rsw_showMenu([", html.Trim());
+            Assert.Matches(">Thiss</span> is <span class=rs_err_hl[^>]*>sume</span> &amp; so\", 2\\);", html);
+        }
+
+        [Fact]
+        public void InlineHelperIgnoresIgnoreAllWordsAndAddsWords()
+        {
+            string dict = TempFile();
+            try
+            {
+                string html = WebHost.Get().Request("helper.aspx", null, new[] { "textToCheck", "Thiss is sume", "IAW", "Thiss|x" });
+                Assert.Contains("\", 1);", html);
+                WebHost.Get().Request("helper.aspx", null, new[] { "action", "add", "w", "sume", "UserDictionaryFile", dict });
+                Assert.Contains("sume", File.ReadAllText(dict));
+            }
+            finally { File.Delete(dict); }
+        }
+
+        [Fact]
+        public void InlinePageRendersTheCheckerObjectsForItsTextBox()
+        {
+            string html = WebHost.Get().Request("inline.aspx", null, null);
+            Assert.Contains("/Zallavio_RapidSpell_Web_Common/inline.js", html);
+            Assert.Contains("id=\"rswinline\"", html);
+            Assert.Contains("var rsi_SpellChecker = new RapidSpellWInline('rsi', '/helper.aspx', 'tb1', '',", html);
+            Assert.Matches("<input [^>]*onclick=\"rsi_SpellChecker.OnSpellButtonClicked\\(\\)\"", html);
+            Assert.Contains("var rsc = new RapidSpellCheckerClient(\"/helper.aspx\");rsc.config =", html);
+        }
+
+        [Fact]
+        public void LauncherRendersItsButtonAndClientObjects()
+        {
+            string html = WebHost.Get().Request("launcher.aspx", null, null);
+            Assert.Contains("/Zallavio_RapidSpell_Web_Common/launcher.js", html);
+            Assert.Contains("function RSStandardInterface(", html);
+            Assert.Contains("var rsTCIntl1 = new RSStandardInterface(\"t1\");", html);
+            Assert.Contains("var RSWL_l1 = new RapidSpellWebLauncher(\"l1\", \"/check.aspx\",", html);
+            Assert.Matches("<input [^>]*onClick=\"RSWL_l1.OnSpellButtonClicked\\(\\)\"", html);
+            Assert.Contains("\"FinishedListener\"", html);
+        }
+
+        [Fact]
+        public void MultipleRunsOverTwoLaunchersAndItsFinishPostbackRaisesFinish()
+        {
+            string html = WebHost.Get().Request("multi.aspx", null, null);
+            Assert.Contains("function m1_RunSpellCheck(buttonClick){rapidSpellControls = [\"l1\",\"l2\"];", html);
+            Assert.Contains("function _rsPostBackm1(){__doPostBack('m1','')", html);
+            // each launcher reports back to the multiple control and keeps the popup open
+            Assert.Equal(2, Regex.Matches(html, "\"m1_NotifyDone\"").Count);
+            Assert.DoesNotContain("Finish raised", html);
+
+            string viewState = Regex.Match(html, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
+            string posted = WebHost.Get().Request("multi.aspx", null, new[] { "__EVENTTARGET", "m1", "__EVENTARGUMENT", "", "__VIEWSTATE", viewState });
+            Assert.Contains("Finish raised", posted);
+        }
+    }
+}
