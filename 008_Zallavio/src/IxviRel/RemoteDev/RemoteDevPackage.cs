@@ -268,10 +268,16 @@ namespace IxviRel.RemoteDev
                 // Create the command for the tool window
                 StatusWindowCommand.Initialize(this);
             }
-            // The tool window lookup is handed to the controller only when one exists. The
-            // handlers below use conveyorController without checking for null.
-            if(conveyorController!=null)
-            conveyorController.GetStatusWindowControl=GetStatusWindowControl;
+            // The controller works on the solution's web projects and gets the tool window's
+            // control through GetStatusWindowControl; the sink reports the debugger's mode changes.
+            var userSettings2 = new UserSettings2(logging);
+            userSettings2.Load();
+            solutionProxies = new SolutionProxies(Dte, await GetServiceAsync(typeof(SVsSolution)) as IVsSolution, logging);
+            conveyorController = new ConveyorController(GetStatusWindowControl,
+                GetLegacyCredentials(new Microsoft.VisualStudio.Shell.Settings.ShellSettingsManager(this).GetWritableSettingsStore(Microsoft.VisualStudio.Settings.SettingsScope.UserSettings)),
+                logging, userSettings2, solutionProxies, JoinableTaskFactory);
+            sink = new DebuggerEventsSink(await GetServiceAsync(typeof(SVsShellDebugger)) as IVsDebugger);
+            sink.DebugModeChange += DebugModeChange;
 
             commandEvents = ((EnvDTE80.Events2)Dte.Events).CommandEvents;
             if (ConveyorController.verboseLog)
@@ -316,7 +322,7 @@ namespace IxviRel.RemoteDev
             };
             // Keeps the menu check mark in step with Enabled whenever Enabled changes from
             // anywhere, not only from the menu click.
-            conveyorController.PropertyChanged += (o, e) =>
+            conveyorController.UserSettings.PropertyChanged += (o, e) =>
             {
                 if (e.PropertyName == GetPropertyName(() => conveyorController.UserSettings.Enabled))
                 {

@@ -890,7 +890,7 @@ namespace Zallavio.Conveyor
                 if (Analytics.Analytics.Singleton != null) Analytics.Analytics.Singleton.RegisterHit("Upgrade", "Key Entered");
                 // The key and anonymous id from the settings are sent for activation. A null
                 // result means the server could not be reached.
-                var result = await new Licensing.Activator(logging, projectSettings, systemProxyConfiguration, userSettings).Activate(new global::Zallavio.Conveyor.Zallavio.Conveyor.ViewModels.ActivationViewModel() { Key = userSettings.LicenseKey, AnonymousId = userSettings.AnonymousId });
+                var result = await new Licensing.Activator(logging, projectSettings, systemProxyConfiguration, userSettings).Activate(new ViewModels.ActivationViewModel() { Key = userSettings.LicenseKey, AnonymousId = userSettings.AnonymousId });
                 if (result != null && result.ActivateOK)
                 {
                     MessageBoxShow(parentWindow, "Thank you for registering, Conveyor has been upgraded to Pro.  Please restart Visual Studio. You can use the gear icon in Conveyor to activate Pro features and install the Conveyor tray application if desired.", "Conveyor");

@@ -1,4 +1,3 @@
-using EnvDTE;
 using Zallavio.Conveyor;
 using Zallavio.Conveyor.WAN;
 using System;
@@ -15,17 +14,20 @@ using System.Security.Authentication;
 using static Zallavio.Conveyor.ConveyorController;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell.Interop;
-using Zallavio.Conveyor.Client.Core.Serialization;
 using Zallavio.Conveyor.Client.Core;
 
 namespace Zallavio.Conveyor
 {
-    class StandaloneTool
+    public class StandaloneTool
     {
         UserSettings userSettings;
-        public StandaloneTool(UserSettings userSettings)
+        Window parentWindow;
+        string fileName;
+        public StandaloneTool(UserSettings userSettings, Window parentWindow, string fileName)
         {
             this.userSettings = userSettings;
+            this.parentWindow = parentWindow;
+            this.fileName = fileName;
             if (userSettings.IsPro)
             {
                 CheckStandaloneVersion();
@@ -69,6 +71,7 @@ namespace Zallavio.Conveyor
                 {
                     bool? success = new DownloadMSIWindow
                     {
+                        Owner = parentWindow,
                         WaitForProvider = GetStandaloneToolPath,
                         DownloadURL = ConveyorTunnelClient.ClientMsiUrl,
                         TitleMessage = "Your Conveyor stand-alone app. version does not match the Conveyor VS extension version, please download and install this MSI to update."
@@ -103,6 +106,7 @@ namespace Zallavio.Conveyor
                 {
                     bool? success = new DownloadMSIWindow
                     {
+                        Owner = parentWindow,
                         WaitForProvider = GetStandaloneToolPath,
                         DownloadURL = ConveyorTunnelClient.ClientMsiUrl,
                         TitleMessage = "You have enabled Pro level features that need a stand-alone MSI to be installed (a system tray application)."
@@ -133,14 +137,53 @@ namespace Zallavio.Conveyor
             return WindowsRegistry.GetStandaloneToolPath();
         }
 
-        public static bool IsStandaloneRunning()
+        public bool IsStandaloneRunning()
         {
             // Matches any running process whose name contains the configured file name, so a
             // longer name that merely includes it also counts as running.
-            return Process.GetProcesses().Where(p => p.ProcessName.Contains(ProjectSettings.Get("ConveyorStandaloneFileName")))?.Count() > 0;
+            return Process.GetProcesses().Where(p => p.ProcessName.Contains(fileName))?.Count() > 0;
         }
-        
-        internal static void RegisterForStartUp()
+
+        /// <summary>
+        /// Adds or removes the tray app's start-up entry. Writing it needs administrator rights, so the
+        /// tray app is started elevated with the registerstartup or unregisterstartup switch to do it.
+        /// </summary>
+        internal static void RegisterForStartUp(Window parentWindow, bool register)
+        {
+            var path = GetStandaloneToolPath();
+            if (path == null)
+            {
+                if (register)
+                {
+                    MessageBoxShow(parentWindow, "Sorry, you cannot set Conveyor to start automatically until you have installed the Pro version MSI.", "Conveyor", MessageBoxButton.OK, MessageBoxImage.Information);
+                }
+                return;
+            }
+            try
+            {
+                Process.Start(new ProcessStartInfo(path, register ? "registerstartup" : "unregisterstartup") { UseShellExecute = true, Verb = "runas" });
+            }
+            catch (System.ComponentModel.Win32Exception)
+            {
+                MessageBoxShow(parentWindow, "The start-up setting was not changed because administrator rights were not given.", "Conveyor", MessageBoxButton.OK, MessageBoxImage.Information);
+            }
+        }
+
+        /// <summary>
+        /// Offers the tray app's installer and waits until it is installed.
+        /// </summary>
+        internal static void InstallMSI(Window parentWindow)
+        {
+            new DownloadMSIWindow
+            {
+                Owner = parentWindow,
+                WaitForProvider = GetStandaloneToolPath,
+                DownloadURL = ConveyorTunnelClient.ClientMsiUrl,
+                TitleMessage = "Install the Conveyor tray application (Pro): download and run this MSI."
+            }.ShowDialog();
+        }
+
+        public static void CompleteRegisterForStartUp()
         {
             var path = GetStandaloneToolPath();            
             // Only a null path is refused here; an empty or stale path is still registered.
@@ -158,7 +201,7 @@ namespace Zallavio.Conveyor
             return WindowsRegistry.IsRegisteredForStartUp();
         }
 
-        internal static void UnregisterForStartUp()
+        public static void CompleteUnregisterForStartUp()
         {
             WindowsRegistry.UnregisterForStartUp();
         }

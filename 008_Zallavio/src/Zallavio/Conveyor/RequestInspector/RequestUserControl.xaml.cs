@@ -4,7 +4,6 @@ using System.Windows.Media;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.PlatformUI;
 using Zallavio.Conveyor.Client.Core.ReverseProxyService;
-using Zallavio.Conveyor.Client.Core.ReverseProxy;
 using Titanium.Web.Proxy.Http;
 using System.IO.Compression;
 using Titanium.Web.Proxy.Models;

@@ -15,9 +15,7 @@ using System.IO;
 using System.Runtime.Serialization;
 using System.Reflection;
 using Titanium.Web.Proxy.Network;
-using Microsoft.IdentityModel.Tokens;
 using Zallavio.Conveyor.Utility;
-using Zallavio.Conveyor.Http;
 using Zallavio.Conveyor.RequestInspector;
 using Zallavio.Conveyor.Client;
 using Zallavio.Conveyor.Client.Core;
@@ -26,7 +24,6 @@ using Zallavio.Conveyor.Client.Core.ReverseProxyService;
 using System.IO.Compression;
 using Zallavio.Conveyor.Client.Core.IPC;
 using Zallavio.Conveyor.Analytics;
-using Zallavio.Conveyor.ClientRouter.INTERFACE;
 using Titanium.Web.Proxy.Http.Responses;
 
 namespace Zallavio.Conveyor.Client.Core.ReverseProxyService

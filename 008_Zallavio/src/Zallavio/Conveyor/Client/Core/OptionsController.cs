@@ -1,9 +1,5 @@
-using EnvDTE;
-using EnvDTE80;
 using Zallavio.Conveyor.Analytics;
 using Zallavio.ConveyorControls;
-using Zallavio.Conveyor.EventArguments;
-using Zallavio.Conveyor.WAN.Email;
 using IxviRel.RemoteDev;
 using IxviRel.RemoteDev.Login;
 using Microsoft.VisualStudio.Shell;

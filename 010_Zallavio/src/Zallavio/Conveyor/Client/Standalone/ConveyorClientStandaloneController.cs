@@ -20,7 +20,6 @@ using Zallavio.Conveyor.ViewModels;
 using Zallavio.Conveyor.WAN;
 using Zallavio.Conveyor.WAN.SubdomainRegister;
 using Microsoft.VisualStudio.Threading;
-using NDepend.Path;
 namespace Zallavio.Conveyor.Client.Standalone
 {
     internal class ConveyorClientStandaloneController
@@ -760,8 +759,8 @@ namespace Zallavio.Conveyor.Client.Standalone
             var proLicenseValid = Zallavio.Conveyor.Licensing.Activator.GrantPro(userSettings, logging);
             
             // When the licence is invalid, the user must enter a key or the application shuts
-            // down. Initialize and RunProxies run only after RegisterUpgrade completes, and they
-            // run whatever the task's outcome is.
+            // down. Initialize and RunProxies run only after RegisterUpgrade completes, and only
+            // when the licence is then valid on this machine.
             if (!proLicenseValid)
             {
                 statusWindowViewModel.IsPro = false;
@@ -782,6 +781,11 @@ namespace Zallavio.Conveyor.Client.Standalone
                             // The continuation runs off the UI thread, so the view-model update
                             // and the proxy start are marshalled back to the dispatcher.
                             Application.Current.Dispatcher.Invoke(() => {
+                                if (!Zallavio.Conveyor.Licensing.Activator.GrantPro(userSettings, logging))
+                                {
+                                    Application.Current.Shutdown();
+                                    return;
+                                }
                                 statusWindowViewModel.IsPro = true;
                                 Initialize();
                                 RunProxies();
