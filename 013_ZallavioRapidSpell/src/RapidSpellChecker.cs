@@ -1007,9 +1007,11 @@ namespace Zallavio.RapidSpell
             int score = dist * 4 + (PhoneticKey(candidate) == key ? 0 : 2) + (candidate[0] == lower[0] ? 0 : 1);
             foreach (string form in forms.Split('\n'))
             {
+                // A capitalised form (a name) ranks after the lower case word of the same score.
+                int formScore = score + (form == candidate ? 0 : 1);
                 int old;
-                if (!scores.TryGetValue(form, out old) || score < old)
-                    scores[form] = score;
+                if (!scores.TryGetValue(form, out old) || formScore < old)
+                    scores[form] = formScore;
             }
         }
 

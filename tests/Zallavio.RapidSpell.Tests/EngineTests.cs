@@ -164,6 +164,29 @@ namespace Zallavio.RapidSpell.Tests
             Assert.Throws<NoCurrentBadWordException>(delegate { new RapidSpellChecker().ChangeBadWord("x"); });
         }
 
+        [Fact]
+        public void DictionaryFromAWordListFileOrStream()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
+            try
+            {
+                File.WriteAllText(file, "zorbly\nquxx\n");
+                RapidSpellChecker checker = new RapidSpellChecker();
+                checker.DictFilePath = file;
+                Assert.True(checker.LookUp("zorbly"));
+                Assert.False(checker.LookUp("house"));
+                checker.SetDictFileStream(new MemoryStream(System.Text.Encoding.UTF8.GetBytes("house\n")));
+                Assert.True(checker.LookUp("house"));
+                Assert.False(checker.LookUp("zorbly"));
+                checker.DictFilePath = null;
+                Assert.True(checker.LookUp("zymurgy"));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
         /// <summary>
         /// The engine's own suite (005 Test*.cs): the parts that need no Windows paths or timing.
         /// </summary>

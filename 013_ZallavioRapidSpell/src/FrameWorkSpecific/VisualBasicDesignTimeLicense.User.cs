@@ -475,6 +475,20 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific {
         private static extern IntPtr CreateCompatibleBitmap(IntPtr hDC, int width, int height);
 
 
+        /// <summary>
+        /// The text box behind txtBox when the user32 edit messages do not answer (off Windows,
+        /// where SendMessage returns 0): the helpers then ask the TextBoxBase itself for positions,
+        /// lines and character indexes. Null on Windows or for a box that is no TextBoxBase.
+        /// </summary>
+        private static TextBoxBase managedTextBox(IAYTTextBox txtBox)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                return null;
+            if (txtBox is TextBoxBaseIAYTAdapter)
+                return ((TextBoxBaseIAYTAdapter)txtBox).tbb;
+            return txtBox as TextBoxBase;
+        }
+
         public static Point getPosFromCharIndex(int index, IAYTTextBox txtBox)
         {
             // Defaults to allowing one round of neighbour retries.
@@ -542,6 +556,9 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific {
 
         public static int getFirstVisibleLine(IAYTTextBox txtBox)
         {
+            TextBoxBase managed = managedTextBox(txtBox);
+            if (managed != null)
+                return managed.GetLineFromCharIndex(managed.GetCharIndexFromPosition(new Point(1, 1)));
             // The result is zero-based.
             return (int)interop_SendMessageW(txtBox.Handle, EM_GETFIRSTVISIBLELINE, (IntPtr)0, (IntPtr)0);
         }
@@ -573,6 +590,9 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific {
             Point pos;
             try
             {
+                TextBoxBase managed = managedTextBox(txtBox);
+                if (managed != null)
+                    return managed.GetPositionFromCharIndex(index);
                 
                 if (txtBox is AYTRichTextBox || txtBox is RichTextBoxIAYTAdapter) {
                     POINTL point = new POINTL();
@@ -623,6 +643,9 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific {
         {
             try
             {
+                TextBoxBase managed = managedTextBox(txtBox);
+                if (managed != null)
+                    return managed.GetCharIndexFromPosition(position);
                 // Rich edit takes a POINTL by reference and returns the full character index.
                 if (txtBox is RichTextBox ||txtBox is RichTextBoxIAYTAdapter) 
                 {
@@ -649,6 +672,9 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific {
         {
             try
             {
+                TextBoxBase managed = managedTextBox(txtBox);
+                if (managed != null)
+                    return managed.GetLineFromCharIndex(index);
                 if (txtBox is RichTextBox || txtBox is RichTextBoxIAYTAdapter)
                 {
                     // Indexes above 65535 go through the extended message. Smaller ones, and every
@@ -673,6 +699,9 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific {
 	    /// character, or -1 past the last line.
 	    /// </summary>
 	    public static int getLineIndex(int line, IAYTTextBox txtBox) {
+            TextBoxBase managed = managedTextBox(txtBox);
+            if (managed != null)
+                return managed.GetFirstCharIndexFromLine(line < 0 ? managed.GetLineFromCharIndex(managed.SelectionStart) : line);
 		    return (int)interop_SendMessageW(txtBox.Handle, EM_LINEINDEX, (IntPtr)line, (IntPtr)0);
 	    }
     	
@@ -681,6 +710,19 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific {
 	    /// line that contains it.
 	    /// </summary>
 	    public static int getLineLength(int index, IAYTTextBox txtBox) {
+            TextBoxBase managed = managedTextBox(txtBox);
+            if (managed != null)
+            {
+                int line = managed.GetLineFromCharIndex(index);
+                int start = managed.GetFirstCharIndexFromLine(line);
+                int end = managed.GetFirstCharIndexFromLine(line + 1);
+                if (end < 0)
+                    end = managed.TextLength;
+                string text = managed.Text;
+                while (end > start && (text[end - 1] == '\n' || text[end - 1] == '\r'))
+                    end--;
+                return end - start;
+            }
 		    return (int)interop_SendMessageW(txtBox.Handle, EM_LINELENGTH, (IntPtr)index, (IntPtr)0);
 	    }
 

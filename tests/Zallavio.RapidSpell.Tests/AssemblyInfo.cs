@@ -1,0 +1,4 @@
+using Xunit;
+
+// WinForms and GDI+ under Mono want one UI thread at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]

@@ -1,0 +1,290 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using Xunit;
+using Zallavio.RapidSpell;
+using Zallavio.RapidSpell.DialogViews;
+using Zallavio.RapidSpell.Event;
+using Zallavio.RapidSpell.Options;
+
+namespace Zallavio.RapidSpell.Tests
+{
+    public class DialogTests : FormTests
+    {
+        /// <summary>
+        /// The spell check dialog as its Windows Forms view shows it, driven by its buttons.
+        /// </summary>
+        class DialogDriver
+        {
+            internal RapidSpellDialog dialog = new RapidSpellDialog();
+            internal string query;
+
+            internal DialogDriver(string settings)
+            {
+                dialog.OptionsStorageLocation = UserOptions.StorageType.FileSystem;
+                dialog.OptionsFileName = settings;
+                dialog.Modal = false;
+                dialog.ShowFinishedBoxAtEnd = false;
+                dialog.UserQuery += delegate(object s, Zallavio.RapidSpell.Event.UserQueryEventArgs e) { query = e.BadWord.Word; };
+            }
+
+            internal Form View
+            {
+                get { return (Form)dialog.UserInterfaceFormPresenter.DialogView; }
+            }
+
+            internal T Find<T>(string name) where T : Control
+            {
+                return (T)View.Controls.Find(name, true)[0];
+            }
+
+            /// <summary>
+            /// Waits for the query of word, then picks suggestion (if any) and clicks button.
+            /// </summary>
+            internal void Answer(string word, string suggestion, string button)
+            {
+                Assert.True(Pump(() => query == word), "query " + query + " instead of " + word);
+                if (suggestion != null)
+                {
+                    ListBox list = Find<ListBox>("suggestionsList");
+                    Assert.True(Pump(() => list.Items.Contains(suggestion)), "no suggestion " + suggestion);
+                    list.SelectedItem = suggestion;
+                }
+                query = null;
+                Find<Button>(button).PerformClick();
+                Application.DoEvents();
+            }
+        }
+
+        [Fact]
+        public void DialogChangesIgnoresAddsAndUndoesOverTwoTextBoxes()
+        {
+            string dictionary = TempFile(".txt");
+            {
+                TextBox first = new TextBox();
+                TextBox second = new TextBox();
+                first.Text = "Thiss is sume tset and sume more.";
+                second.Text = "Zorbly dogz and dogz again.";
+                second.Top = 40;
+                form.Controls.Add(first);
+                form.Controls.Add(second);
+                DialogDriver d = new DialogDriver(TempFile(".xml"));
+                d.dialog.UserDictionaryFile = dictionary;
+                d.dialog.TextBoxBasesToCheck = new TextBoxBase[] { first, second };
+                bool finished = false;
+                d.dialog.SpellCheckFinished += delegate { finished = true; };
+                d.dialog.Check();
+
+                d.Answer("Thiss", "This", "changeButton");
+                d.Answer("sume", null, "ignoreButton");
+                Assert.True(Pump(() => d.query == "tset"));
+                Assert.True(d.Find<Button>("undoButton").Enabled);
+                d.Find<Button>("undoButton").PerformClick();
+                d.Answer("sume", "some", "changeAllButton");
+                d.Answer("tset", null, "ignoreAllButton");
+                d.Answer("Zorbly", null, "addButton");
+                d.Answer("dogz", "dogs", "changeAllButton");
+
+                Assert.True(Pump(() => finished));
+                Assert.Equal("This is some tset and some more.", first.Text);
+                Assert.Equal("Zorbly dogs and dogs again.", second.Text);
+                Assert.Contains("Zorbly", File.ReadAllLines(dictionary));
+            }
+        }
+
+        [Fact]
+        public void OptionChangedInTheDialogIsSavedAndTakesEffectOnTheNextCheck()
+        {
+            string settings = TempFile(".xml");
+            {
+                TextBox box = new TextBox();
+                box.Text = "See A10 and dogz here.";
+                form.Controls.Add(box);
+                DialogDriver d = new DialogDriver(settings);
+                d.dialog.TextBoxBaseToCheck = box;
+                d.dialog.CreateDialogViewOptions += delegate(object s, CreateDialogViewOptionsEventArgs e)
+                {
+                    WindowsFormsOptions view = new WindowsFormsOptions();
+                    e.NewView = view;
+                    OnShown(view, delegate
+                    {
+                        ((CheckBox)view.Controls.Find("ignoreWordsWithNumbersCB", true)[0]).Checked = false;
+                        Click(view, "okBT");
+                    });
+                };
+                d.dialog.Check();
+                Assert.True(Pump(() => d.query == "dogz"));
+                d.query = null;
+                Click(d.View, "optionsButton");
+
+                Assert.True(Pump(() => d.query == "A10"), "query " + d.query);
+                UserOptions saved = new UserOptions();
+                saved.StorageLocation = UserOptions.StorageType.FileSystem;
+                saved.UserOptionsFileName = settings;
+                saved.Load();
+                Assert.False(saved.IgnoreWordsWithDigits);
+                d.dialog.Close();
+            }
+        }
+
+        [Fact]
+        public void UserDictionaryEditedThroughItsView()
+        {
+            string file = TempFile(".txt");
+            {
+                File.WriteAllText(file, "Zorbly\nQuxx\n");
+                UserOptions options = new UserOptions();
+                options.StorageLocation = UserOptions.StorageType.FileSystem;
+                options.UserOptionsFileName = TempFile(".xml");
+                options.UserDictionary = new UserDictionary(file);
+                OptionsPresenter presenter = new OptionsPresenter();
+                presenter.CreateDialogViewOptions += delegate(object s, CreateDialogViewOptionsEventArgs e)
+                {
+                    WindowsFormsOptions view = new WindowsFormsOptions();
+                    e.NewView = view;
+                    OnShown(view, delegate
+                    {
+                        Click(view, "userDictionaryBT");
+                        Click(view, "okBT");
+                    });
+                };
+                presenter.CreateDialogViewUserDictionaryEdit += delegate(object s, CreateDialogViewUserDictionaryEditEventArgs e)
+                {
+                    WindowsFormsUserDictionaryEdit view = new WindowsFormsUserDictionaryEdit();
+                    e.NewView = view;
+                    OnShown(view, delegate
+                    {
+                        view.Controls.Find("wordTB", true)[0].Text = "dogz";
+                        Click(view, "addBT");
+                        ((ListBox)view.Controls.Find("wordsLB", true)[0]).SelectedItem = "Quxx";
+                        Click(view, "deleteBT");
+                        Click(view, "okBT");
+                    });
+                };
+                Assert.True(presenter.Show(form, options));
+                Assert.Equal(new string[] { "dogz", "Zorbly" }, File.ReadAllLines(file));
+            }
+        }
+
+        /// <summary>
+        /// The select view with the file dialog answered by the test.
+        /// </summary>
+        class SelectView : WindowsFormsUserDictionarySelect
+        {
+            internal string chosen;
+
+            protected override string ChooseFile(bool newFile)
+            {
+                return chosen;
+            }
+        }
+
+        [Fact]
+        public void SeveralUserDictionariesChosenThroughTheSelectView()
+        {
+            string first = TempFile(".txt");
+            string second = TempFile(".txt");
+            {
+                File.WriteAllText(second, "Zorbly\n");
+                MultiFileUserDictionary dictionaries = new MultiFileUserDictionary(new List<UserDictionary>(new UserDictionary[] { new UserDictionary(first) }));
+                RapidSpellAsYouType ayt = NewAsYouType();
+                RapidSpellChecker checker = ayt.RapidSpellChecker;
+                checker.SetUserDictionary(dictionaries);
+                UserOptions options = ayt.Options;
+                options.UserDictionary = dictionaries;
+                OptionsPresenter presenter = ayt.OptionsPresenter;
+                presenter.CreateDialogViewOptions += delegate(object s, CreateDialogViewOptionsEventArgs e)
+                {
+                    WindowsFormsOptions view = new WindowsFormsOptions();
+                    e.NewView = view;
+                    OnShown(view, delegate
+                    {
+                        Click(view, "userDictionaryBT");
+                        Click(view, "okBT");
+                    });
+                };
+                presenter.CreateDialogViewUserDictionarySelect += delegate(object s, CreateDialogViewUserDictionarySelectEventArgs e)
+                {
+                    SelectView view = new SelectView();
+                    view.chosen = second;
+                    e.NewView = view;
+                    OnShown(view, delegate
+                    {
+                        Click(view, "addBT");
+                        ((ListBox)view.Controls.Find("filesLB", true)[0]).SelectedIndex = 1;
+                        Click(view, "changeDefaultBT");
+                        Click(view, "okBT");
+                    });
+                };
+                Assert.True(presenter.Show(form, options));
+
+                Assert.Equal(new string[] { first, second }, dictionaries.GetFileNames().ToArray());
+                Assert.Contains("*" + second, options.SupplementalUserDictionaryFiles);
+                checker.Check("Zorbly was here");
+                Assert.Null(checker.NextBadWord());
+                Assert.True(dictionaries.AddWord("Quxx"));
+                Assert.Contains("Quxx", File.ReadAllLines(second));
+            }
+        }
+
+        [Fact]
+        public void WordIgnoredInTheDialogLosesItsUnderlineThroughTheCoupler()
+        {
+            TextBox box = new TextBox();
+            box.Width = 400;
+            form.Controls.Add(box);
+            RapidSpellAsYouType ayt = NewAsYouType();
+            ayt.TextBoxBase = box;
+            box.Focus();
+            Type(box, "Zorbly and qwzx went ");
+            Assert.True(Pump(() => ayt.GetNumberOfCurrentSpellingErrors(box) == 2));
+            DialogDriver d = new DialogDriver(TempFile(".xml"));
+            d.dialog.TextBoxBaseToCheck = box;
+            RapidSpellAYTDialogCoupler coupler = new RapidSpellAYTDialogCoupler();
+            coupler.RapidSpellDialog = d.dialog;
+            coupler.RapidSpellAsYouType = ayt;
+            box.Select(0, 0);
+            d.dialog.Check();
+            d.Answer("Zorbly", null, "ignoreAllButton");
+            d.Answer("qwzx", null, "ignoreButton");
+            Pump(() => ayt.GetNumberOfCurrentSpellingErrors(box) == 0);
+            Assert.Equal(0, ayt.GetNumberOfCurrentSpellingErrors(box));
+        }
+
+        [Fact]
+        public void FrenchGuiLanguageGivesFrenchDialogAndMenuTexts()
+        {
+            TextBox box = new TextBox();
+            box.Text = "Zorbly";
+            form.Controls.Add(box);
+            DialogDriver d = new DialogDriver(TempFile(".xml"));
+            d.dialog.GUILanguage = LanguageType.FRENCH;
+            d.dialog.TextBoxBaseToCheck = box;
+            d.dialog.Check();
+            Assert.True(Pump(() => d.query == "Zorbly"));
+            Assert.Equal("&Ignorer", d.Find<Button>("ignoreButton").Text);
+            Assert.Equal("&Modifier", d.Find<Button>("changeButton").Text);
+            Assert.Equal("Orthographe", d.View.Text);
+            d.dialog.Close();
+
+            TextBox typed = new TextBox();
+            form.Controls.Add(typed);
+            RapidSpellAsYouType ayt = NewAsYouType();
+            ayt.GUILanguage = LanguageType.FRENCH;
+            ayt.UserDictionaryFile = TempFile(".txt");
+            ayt.TextBoxBase = typed;
+            typed.Focus();
+            Type(typed, "Zorbly ");
+            Assert.True(Pump(() => ayt.GetNumberOfCurrentSpellingErrors(typed) == 1));
+            MenuAt(ayt, typed, 2);
+            ArrayList texts = new ArrayList();
+            foreach (ToolStripItem item in ayt.GetSuggestionsToolStripItems())
+                texts.Add(item.Text);
+            Assert.Contains("Ignorer", texts.ToArray());
+            Assert.Contains("&Ignorer tout", texts.ToArray());
+            Assert.Contains("&Ajouter", texts.ToArray());
+        }
+    }
+}

@@ -1,0 +1,189 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+using Zallavio.RapidSpell;
+using Zallavio.RapidSpell.Options;
+
+namespace Zallavio.RapidSpell.Tests
+{
+    /// <summary>
+    /// For WinForms jobs under xvfb: one form per test, the message loop pumped until a
+    /// condition holds.
+    /// </summary>
+    public abstract class FormTests : IDisposable
+    {
+        protected Form form = new Form();
+        private ArrayList tempFiles = new ArrayList();
+
+        /// <summary>
+        /// A path in the temp folder, deleted after the test.
+        /// </summary>
+        protected string TempFile(string extension)
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + extension);
+            tempFiles.Add(file);
+            return file;
+        }
+
+        /// <summary>
+        /// An as-you-type component keeping its settings in a temp file.
+        /// </summary>
+        protected RapidSpellAsYouType NewAsYouType()
+        {
+            RapidSpellAsYouType ayt = new RapidSpellAsYouType();
+            ayt.OptionsStorageLocation = UserOptions.StorageType.FileSystem;
+            ayt.OptionsFileName = TempFile(".xml");
+            return ayt;
+        }
+
+        public FormTests()
+        {
+            form.Show();
+        }
+
+        public void Dispose()
+        {
+            form.Dispose();
+            foreach (string file in tempFiles)
+                File.Delete(file);
+        }
+
+        protected static bool Pump(Func<bool> done, int milliseconds = 15000)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!done() && watch.ElapsedMilliseconds < milliseconds)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+            Application.DoEvents();
+            return done();
+        }
+
+        /// <summary>
+        /// Types text as the keyboard would: a KeyPress event, then the character.
+        /// </summary>
+        protected static void Type(TextBoxBase tb, string text)
+        {
+            MethodInfo onKeyPress = typeof(Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic);
+            foreach (char c in text)
+            {
+                onKeyPress.Invoke(tb, new object[] { new KeyPressEventArgs(c) });
+                tb.SelectedText = c.ToString();
+                Application.DoEvents();
+            }
+        }
+
+        /// <summary>
+        /// Puts the caret at position and asks for the context menu from the keyboard (Apps key),
+        /// then builds the menu as its popup does.
+        /// </summary>
+        protected static ContextMenuInformation MenuAt(RapidSpellAsYouType ayt, TextBoxBase tb, int position)
+        {
+            tb.Select(position, 0);
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tb, new object[] { new KeyEventArgs(Keys.Apps) });
+            Application.DoEvents();
+            return ayt.GetSuggestionContextMenuInformation();
+        }
+
+        /// <summary>
+        /// Runs action once dialog is shown (for modal dialogs).
+        /// </summary>
+        protected static void OnShown(Form dialog, Action action)
+        {
+            dialog.Shown += delegate { dialog.BeginInvoke(action); };
+        }
+
+        protected static void Click(Control parent, string name)
+        {
+            ((Button)parent.Controls.Find(name, true)[0]).PerformClick();
+            Application.DoEvents();
+        }
+    }
+
+    public class AsYouTypeTests : FormTests
+    {
+        [Fact]
+        public void AsYouTypeCountsErrorsAndAutoCorrectsOnEachKindOfTextBox()
+        {
+            TextBox textBox = new TextBox();
+            RichTextBox richTextBox = new RichTextBox();
+            AYTTextBox aytTextBox = new AYTTextBox();
+            AYTRichTextBox aytRichTextBox = new AYTRichTextBox();
+            Control[] boxes = new Control[] { textBox, richTextBox, aytTextBox, aytRichTextBox };
+            for (int i = 0; i < boxes.Length; i++)
+            {
+                boxes[i].SetBounds(10, 10 + 40 * i, 300, 30);
+                form.Controls.Add(boxes[i]);
+            }
+            RapidSpellAsYouType ayt = NewAsYouType();
+            ayt.TextBoxBase = textBox;
+            ayt.AddTextBoxBase(richTextBox);
+            ayt.AddTextComponent(aytTextBox);
+            ayt.AddTextComponent(aytRichTextBox);
+            foreach (TextBoxBase tb in boxes)
+            {
+                tb.Focus();
+                Type(tb, "This is a nesessary tset of teh ");
+                Assert.True(Pump(() => tb.Text == "This is a nesessary tset of the "), tb.GetType().Name + ": " + tb.Text);
+                Assert.True(Pump(() => (tb is IAYTTextBox ? ayt.GetNumberOfCurrentSpellingErrors((IAYTTextBox)tb) : ayt.GetNumberOfCurrentSpellingErrors(tb)) == 2), tb.GetType().Name);
+            }
+        }
+
+        [Fact]
+        public void SuggestionMenuChangesIgnoresAndAddsAndCutCopyPasteMenuWorks()
+        {
+            string dictionary = TempFile(".txt");
+            {
+                TextBox tb = new TextBox();
+                tb.Width = 400;
+                form.Controls.Add(tb);
+                RapidSpellAsYouType ayt = NewAsYouType();
+                ayt.UserDictionaryFile = dictionary;
+                ayt.TextBoxBase = tb;
+                tb.Focus();
+                Type(tb, "I saw sume dogz and sume catz and catz ");
+                Pump(() => ayt.GetNumberOfCurrentSpellingErrors(tb) == 5);
+                Assert.Equal(5, ayt.GetNumberOfCurrentSpellingErrors(tb));
+
+                ContextMenuInformation info = MenuAt(ayt, tb, tb.Text.IndexOf("dogz") + 1);
+                Assert.Equal("dogz", info.BadWord.Word);
+                Assert.Contains("dogs", info.Suggestions.ToArray());
+                Assert.NotEmpty(ayt.GetSuggestionsToolStripItems());
+                ayt.ChangeWordMenuItem_Click("dogs", false);
+                Assert.StartsWith("I saw sume dogs and", tb.Text);
+                Pump(() => ayt.GetNumberOfCurrentSpellingErrors(tb) == 4);
+                Assert.Equal(4, ayt.GetNumberOfCurrentSpellingErrors(tb));
+
+                MenuAt(ayt, tb, tb.Text.IndexOf("sume") + 1);
+                ayt.IgnoreOnceMenuItem_Click();
+                Pump(() => ayt.GetNumberOfCurrentSpellingErrors(tb) == 3);
+                Assert.Equal(3, ayt.GetNumberOfCurrentSpellingErrors(tb));
+
+                MenuAt(ayt, tb, tb.Text.IndexOf("catz") + 1);
+                ayt.IgnoreAllMenuItem_Click();
+                Pump(() => ayt.GetNumberOfCurrentSpellingErrors(tb) == 1);
+                Assert.Equal(1, ayt.GetNumberOfCurrentSpellingErrors(tb));
+
+                Assert.True(MenuAt(ayt, tb, tb.Text.LastIndexOf("sume") + 1).AddMenuValid);
+                ayt.AddMenuItem_Click();
+                Pump(() => ayt.GetNumberOfCurrentSpellingErrors(tb) == 0);
+                Assert.Equal(0, ayt.GetNumberOfCurrentSpellingErrors(tb));
+                Assert.Contains("sume", File.ReadAllLines(dictionary));
+
+                AYTTextBox box = new AYTTextBox();
+                box.ShowCutCopyPasteContextMenuStrip = true;
+                box.Text = "I saw";
+                box.Select(0, 2);
+                foreach (ToolStripItem item in box.ContextMenuStripDefault.Items)
+                    if (item.Text == "Delete")
+                        item.PerformClick();
+                Assert.Equal("saw", box.Text);
+            }
+        }
+    }
+}
