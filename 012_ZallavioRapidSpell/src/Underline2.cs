@@ -1,4 +1,5 @@
 using System.Drawing;
+using Zallavio.RapidSpell.FrameWorkSpecific;
 
 namespace Zallavio.RapidSpell
 {

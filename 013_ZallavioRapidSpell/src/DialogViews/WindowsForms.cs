@@ -698,6 +698,20 @@ namespace Zallavio.RapidSpell.DialogViews
             base.Show();
         }
 
+        /// <summary>
+        /// Makes the window handle before the form is first shown. Mono raises Load, which starts
+        /// the background check, from inside the handle's creation and only then records the UI
+        /// thread, so an Invoke from that check could otherwise run on the check's own thread.
+        /// </summary>
+        protected override void SetVisibleCore(bool value)
+        {
+            if (value && !IsHandleCreated)
+            {
+                CreateHandle();
+            }
+            base.SetVisibleCore(value);
+        }
+
         Point IDialogView.Location
         {
             get

@@ -227,6 +227,38 @@ namespace Zallavio.RapidSpell
 			}
 		}
 
+		private System.Windows.Forms.ContextMenuStrip defaultContextMenuStrip = null;
+
+		/// <summary>
+		/// The original ContextMenuStrip (i.e. the one which was set before the TBU was created),
+		/// kept the same way as <see cref="DefaultContextMenu"/>.
+		/// </summary>
+		public System.Windows.Forms.ContextMenuStrip ContextMenuStripDefault{
+			get{
+				return defaultContextMenuStrip; 
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets the context menu strip.
+		/// </summary>
+		/// <remarks>Saves the original context menu strip so that it may later be
+		/// recalled with the ContextMenuStripDefault parameter.
+		/// </remarks>
+		public override System.Windows.Forms.ContextMenuStrip ContextMenuStrip{
+			set{
+				if(this.defaultContextMenuStrip == null)
+					this.defaultContextMenuStrip = value;
+				base.ContextMenuStrip = value;
+			}
+		}
+
+		/// <summary>
+		/// A drop-down list takes no typed text, so it counts as read-only.
+		/// </summary>
+		bool IAYTTextBox.ReadOnly
+		{ get { return base.DropDownStyle == ComboBoxStyle.DropDownList;}}
+
 
 		#endregion
 		#region Implement IAYTTextBoxMembers
