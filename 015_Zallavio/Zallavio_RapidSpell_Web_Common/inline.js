@@ -7,7 +7,6 @@ if (typeof(rsw_tbs) == 'undefined') {
 	var rsw_tbs = [];
 	var rsw_tbConfigs = [];
 	var rsw_aux_oninit_handlers = [];
-	var rsw_checkerClients = [];
 	var rsw_pendingCallBack = null;
 	var rsw_menu = null;
 }
@@ -17,7 +16,6 @@ if (typeof(rsw_tbs) == 'undefined') {
 function RapidSpellCheckerClient(helperPageURL) {
 	this.helperPageURL = helperPageURL;
 	this.config = { keys: [], values: [] };
-	rsw_checkerClients.push(this);
 }
 
 RapidSpellCheckerClient.prototype.post = function (values) {
@@ -121,7 +119,7 @@ function rsw_showMenu(suggestions, span, ev) {
 	sep.className = 'rs_menu_sep';
 	menu.appendChild(sep);
 	item('Ignore All', function () { if (owner) owner.ignoreAll(word); });
-	if (owner && owner.checker && owner.checker.canAddWords())
+	if (owner && owner.checker.canAddWords())
 		item('Add To Dictionary', function () { owner.checker.addWord(word); owner.ignoreAll(word); });
 
 	// A span inside an iframe editor is placed by the iframe's position on this page.
@@ -245,8 +243,6 @@ function RSWITextBox(clientID) {
 	this.shadowTB = document.getElementById(clientID);
 	this.iframe = document.getElementById(clientID + '_IF');
 	this.ifDoc = null;
-	this.ignored = [];
-	this.checker = null;
 	rsw_tbs.push(this);
 }
 
@@ -273,7 +269,6 @@ RSWITextBox.prototype.init = function () {
 	}
 	this.multiline = settings.multiline != 'false';
 	this.ifDoc.body.contentEditable = settings.enabled != 'false';
-	this.ifDoc.body.rsw_owner = this;
 	var self = this;
 	var win = this.iframe.contentWindow;
 	win.rsw_showMenu = function (s, span, ev) { rsw_showMenu(s, span, ev); };
@@ -282,10 +277,8 @@ RSWITextBox.prototype.init = function () {
 		if (t.className != 'rs_err_hl' && (!t.parentNode || t.parentNode.className != 'rs_err_hl')) rsw_hideCM();
 	};
 	this.ifDoc.body.oninput = function () { self.textChanged(); };
-	this.ifDoc.body.onblur = function () { self.checkText(); };
 	this.ifDoc.onkeydown = function (ev) { if (!self.multiline && ev.keyCode == 13) { ev.preventDefault(); } };
 	this.updateIframe();
-	this.checkText();
 };
 
 // Fills the editor from the hidden text box (after its text was set from outside).
@@ -298,14 +291,6 @@ RSWITextBox.prototype.textChanged = function () {
 	this.shadowTB.value = rsw_textOf(this.ifDoc.body).replace(/\u00a0/g, ' ');
 };
 
-// Checks the text through the page's RapidSpellCheckerClient, when there is one.
-RSWITextBox.prototype.checkText = function () {
-	var self = this;
-	if (rsw_checkerClients.length == 0 || this.shadowTB.value == '') return;
-	this.checker = rsw_checkerClients[0];
-	this.checker.check(this.shadowTB.value, this.ignored, function (html, n) { self.mark(html, self); });
-};
-
 RSWITextBox.prototype.mark = function (html, owner) {
 	this.ifDoc.body.innerHTML = html;
 	this.ifDoc.body.rsw_owner = owner;
@@ -313,12 +298,6 @@ RSWITextBox.prototype.mark = function (html, owner) {
 
 RSWITextBox.prototype.unmarkAll = function () {
 	this.updateIframe();
-	this.ifDoc.body.rsw_owner = this;
-};
-
-RSWITextBox.prototype.ignoreAll = function (word) {
-	this.ignored.push(word);
-	rsw_unmark(this.ifDoc.body, word);
 };
 
 // Runs on page load (rsw_TB_includes): sets up the editors, then the queued start-up handlers.

@@ -13,7 +13,6 @@ namespace Zallavio.Conveyor.WAN
         ClientToServerConnection,
         ClientToServerSSLAuthentication,
         ConnectRefused,
-        Credentials,
         Connect = ClientToServerConnection
     }
 

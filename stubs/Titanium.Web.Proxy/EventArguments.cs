@@ -3,7 +3,6 @@
 using System;
 using System.Net;
 using System.Net.Security;
-using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
 using Titanium.Web.Proxy.Http;
 
@@ -63,19 +62,10 @@ namespace Titanium.Web.Proxy.EventArguments
 
     public class CertificateValidationEventArgs : EventArgs
     {
-        internal CertificateValidationEventArgs(X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
+        internal CertificateValidationEventArgs(SslPolicyErrors sslPolicyErrors)
         {
-            Certificate = certificate;
-            Chain = chain;
-            SslPolicyErrors = sslPolicyErrors;
             IsValid = sslPolicyErrors == SslPolicyErrors.None;
         }
-
-        public X509Certificate Certificate { get; }
-
-        public X509Chain Chain { get; }
-
-        public SslPolicyErrors SslPolicyErrors { get; }
 
         public bool IsValid { get; set; }
     }

@@ -19,11 +19,6 @@ namespace Titanium.Web.Proxy.Models
         public string Name { get; set; }
 
         public string Value { get; set; }
-
-        public override string ToString()
-        {
-            return Name + ": " + Value;
-        }
     }
 
     /// <summary>

@@ -260,7 +260,7 @@ namespace Titanium.Web.Proxy
                 {
                     var sslStream = new SslStream(stream, false, (sender, certificate, chain, errors) =>
                     {
-                        var args = new CertificateValidationEventArgs(certificate, chain, errors);
+                        var args = new CertificateValidationEventArgs(errors);
                         RaiseAsync(ServerCertificateValidationCallback, args).GetAwaiter().GetResult();
                         return args.IsValid;
                     });

@@ -7,7 +7,6 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
-using Zallavio.Conveyor.Client.Core;
 using Zallavio.Conveyor.Client.Core.ReverseProxyService;
 using Zallavio.Conveyor.ReverseProxyService;
 
@@ -64,10 +63,7 @@ namespace Zallavio.Conveyor.Tests
 
         private ReverseProxyServer StartProxy(int port, bool useSSL)
         {
-            var settings = new UserSettings2();
-            var logging = new Logging("Tests", "ConveyorClient");
-            var proxy = ReverseProxyServer.ObtainProxyServer("/sites/web", "http://127.0.0.1:" + sitePort + "/", port, new ConveyorGUID("web"),
-                "web", useSSL, "", false, "", logging, ProjectSettings.GetHolder(), false, new RemoteIPResolver(settings), proxyServers, () => { });
+            var proxy = TestPlace.Proxy("http://127.0.0.1:" + sitePort + "/", port, new ConveyorGUID("web"), "web", useSSL, "", false, new UserSettings2(), proxyServers);
             proxyServers.Add(proxy, action => action());
             proxy.AddAndStart();
             return proxy;

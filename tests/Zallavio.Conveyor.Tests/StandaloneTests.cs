@@ -69,8 +69,7 @@ namespace Zallavio.Conveyor.Tests
             service.ProxyServerRequested += (o, e) =>
             {
                 e.HttpPort = TestPlace.FreePort();
-                var proxy = ReverseProxyServer.ObtainProxyServer(e.Website.PhysicalPath, e.Website.Uri.AbsoluteUri, e.HttpPort, e.Website.ConveyorGUID,
-                    e.Website.SiteName, e.UseSSL, "", e.IsHttpShadow, "", logging, ProjectSettings.GetHolder(), false, new RemoteIPResolver(settings), proxyServers, () => { });
+                var proxy = TestPlace.Proxy(e.Website.Uri.AbsoluteUri, e.HttpPort, e.Website.ConveyorGUID, e.Website.SiteName, e.UseSSL, "", e.IsHttpShadow, settings, proxyServers);
                 proxyServers.Add(proxy, action => action());
                 proxy.AddAndStart();
                 e.CreatedReverseProxyServer = proxy.GetProxiedWebSite();

@@ -12,9 +12,7 @@ namespace Zallavio.Conveyor.Tests
     {
         private static ReverseProxyServer Proxy(UserSettings2 settings, ProxyServers proxyServers, string guid, string vfolder)
         {
-            return ReverseProxyServer.ObtainProxyServer("/sites/" + guid, "http://127.0.0.1:5000/", TestPlace.FreePort(), new ConveyorGUID(guid),
-                guid, true, vfolder, false, "", new Logging("Tests", "ConveyorClient"), ProjectSettings.GetHolder(), false,
-                new RemoteIPResolver(settings), proxyServers, () => { });
+            return TestPlace.Proxy("http://127.0.0.1:5000/", TestPlace.FreePort(), new ConveyorGUID(guid), guid, true, vfolder, false, settings, proxyServers);
         }
 
         [Fact]

@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using Zallavio.Conveyor.Client.Core;
+using Zallavio.Conveyor.Client.Core.ReverseProxyService;
+using Zallavio.Conveyor.ReverseProxyService;
 
 // The tests share the settings file of the run's application-data folder.
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -35,6 +38,14 @@ namespace Zallavio.Conveyor.Tests
 
         public static void Use()
         {
+        }
+
+        /// <summary>A proxy for the site at url, made as the program makes one.</summary>
+        public static ReverseProxyServer Proxy(string url, int port, ConveyorGUID guid, string name, bool useSSL, string virtualFolder,
+            bool isHttpShadow, UserSettings2 settings, ProxyServers proxyServers)
+        {
+            return ReverseProxyServer.ObtainProxyServer("/sites/" + name, url, port, guid, name, useSSL, virtualFolder, isHttpShadow, "",
+                new Logging("Tests", "ConveyorClient"), ProjectSettings.GetHolder(), false, new RemoteIPResolver(settings), proxyServers, () => { });
         }
 
         public static int FreePort()

@@ -13,51 +13,6 @@ namespace Zallavio.RapidSpell.Tests
 {
     public class DialogTests : FormTests
     {
-        /// <summary>
-        /// The spell check dialog as its Windows Forms view shows it, driven by its buttons.
-        /// </summary>
-        class DialogDriver
-        {
-            internal RapidSpellDialog dialog = new RapidSpellDialog();
-            internal string query;
-
-            internal DialogDriver(string settings)
-            {
-                dialog.OptionsStorageLocation = UserOptions.StorageType.FileSystem;
-                dialog.OptionsFileName = settings;
-                dialog.Modal = false;
-                dialog.ShowFinishedBoxAtEnd = false;
-                dialog.UserQuery += delegate(object s, Zallavio.RapidSpell.Event.UserQueryEventArgs e) { query = e.BadWord.Word; };
-            }
-
-            internal Form View
-            {
-                get { return (Form)dialog.UserInterfaceFormPresenter.DialogView; }
-            }
-
-            internal T Find<T>(string name) where T : Control
-            {
-                return (T)View.Controls.Find(name, true)[0];
-            }
-
-            /// <summary>
-            /// Waits for the query of word, then picks suggestion (if any) and clicks button.
-            /// </summary>
-            internal void Answer(string word, string suggestion, string button)
-            {
-                Assert.True(Pump(() => query == word), "query " + query + " instead of " + word);
-                if (suggestion != null)
-                {
-                    ListBox list = Find<ListBox>("suggestionsList");
-                    Assert.True(Pump(() => list.Items.Contains(suggestion)), "no suggestion " + suggestion);
-                    list.SelectedItem = suggestion;
-                }
-                query = null;
-                Find<Button>(button).PerformClick();
-                Application.DoEvents();
-            }
-        }
-
         [Fact]
         public void DialogChangesIgnoresAddsAndUndoesOverTwoTextBoxes()
         {
@@ -129,6 +84,23 @@ namespace Zallavio.RapidSpell.Tests
             }
         }
 
+        /// <summary>
+        /// The options view, once shown, opens the user dictionary view and then closes with OK.
+        /// </summary>
+        static void OpenUserDictionaryFromOptions(OptionsPresenter presenter)
+        {
+            presenter.CreateDialogViewOptions += delegate(object s, CreateDialogViewOptionsEventArgs e)
+            {
+                WindowsFormsOptions view = new WindowsFormsOptions();
+                e.NewView = view;
+                OnShown(view, delegate
+                {
+                    Click(view, "userDictionaryBT");
+                    Click(view, "okBT");
+                });
+            };
+        }
+
         [Fact]
         public void UserDictionaryEditedThroughItsView()
         {
@@ -140,16 +112,7 @@ namespace Zallavio.RapidSpell.Tests
                 options.UserOptionsFileName = TempFile(".xml");
                 options.UserDictionary = new UserDictionary(file);
                 OptionsPresenter presenter = new OptionsPresenter();
-                presenter.CreateDialogViewOptions += delegate(object s, CreateDialogViewOptionsEventArgs e)
-                {
-                    WindowsFormsOptions view = new WindowsFormsOptions();
-                    e.NewView = view;
-                    OnShown(view, delegate
-                    {
-                        Click(view, "userDictionaryBT");
-                        Click(view, "okBT");
-                    });
-                };
+                OpenUserDictionaryFromOptions(presenter);
                 presenter.CreateDialogViewUserDictionaryEdit += delegate(object s, CreateDialogViewUserDictionaryEditEventArgs e)
                 {
                     WindowsFormsUserDictionaryEdit view = new WindowsFormsUserDictionaryEdit();
@@ -195,16 +158,7 @@ namespace Zallavio.RapidSpell.Tests
                 UserOptions options = ayt.Options;
                 options.UserDictionary = dictionaries;
                 OptionsPresenter presenter = ayt.OptionsPresenter;
-                presenter.CreateDialogViewOptions += delegate(object s, CreateDialogViewOptionsEventArgs e)
-                {
-                    WindowsFormsOptions view = new WindowsFormsOptions();
-                    e.NewView = view;
-                    OnShown(view, delegate
-                    {
-                        Click(view, "userDictionaryBT");
-                        Click(view, "okBT");
-                    });
-                };
+                OpenUserDictionaryFromOptions(presenter);
                 presenter.CreateDialogViewUserDictionarySelect += delegate(object s, CreateDialogViewUserDictionarySelectEventArgs e)
                 {
                     SelectView view = new SelectView();

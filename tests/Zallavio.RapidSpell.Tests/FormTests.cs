@@ -103,6 +103,51 @@ namespace Zallavio.RapidSpell.Tests
             ((Button)parent.Controls.Find(name, true)[0]).PerformClick();
             Application.DoEvents();
         }
+
+        /// <summary>
+        /// The spell check dialog as its Windows Forms view shows it, driven by its buttons.
+        /// </summary>
+        protected class DialogDriver
+        {
+            internal RapidSpellDialog dialog = new RapidSpellDialog();
+            internal string query;
+
+            internal DialogDriver(string settings)
+            {
+                dialog.OptionsStorageLocation = UserOptions.StorageType.FileSystem;
+                dialog.OptionsFileName = settings;
+                dialog.Modal = false;
+                dialog.ShowFinishedBoxAtEnd = false;
+                dialog.UserQuery += delegate(object s, Zallavio.RapidSpell.Event.UserQueryEventArgs e) { query = e.BadWord.Word; };
+            }
+
+            internal Form View
+            {
+                get { return (Form)dialog.UserInterfaceFormPresenter.DialogView; }
+            }
+
+            internal T Find<T>(string name) where T : Control
+            {
+                return (T)View.Controls.Find(name, true)[0];
+            }
+
+            /// <summary>
+            /// Waits for the query of word, then picks suggestion (if any) and clicks button.
+            /// </summary>
+            internal void Answer(string word, string suggestion, string button)
+            {
+                Assert.True(Pump(() => query == word), "query " + query + " instead of " + word);
+                if (suggestion != null)
+                {
+                    ListBox list = Find<ListBox>("suggestionsList");
+                    Assert.True(Pump(() => list.Items.Contains(suggestion)), "no suggestion " + suggestion);
+                    list.SelectedItem = suggestion;
+                }
+                query = null;
+                Find<Button>(button).PerformClick();
+                Application.DoEvents();
+            }
+        }
     }
 
     public class AsYouTypeTests : FormTests

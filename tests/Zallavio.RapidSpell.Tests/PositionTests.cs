@@ -97,6 +97,7 @@ namespace Zallavio.RapidSpell.Tests
             form.Controls.Add(grid);
             grid.CurrentCell = new DataGridCell(0, 0);
             Application.DoEvents();
+            Assert.Same(column.TextBox, ayt.TextComponent);
             Check(ayt, (DataGridAYTTextBox)ayt.TextComponent);
         }
     }

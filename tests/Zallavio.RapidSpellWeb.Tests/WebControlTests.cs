@@ -14,6 +14,15 @@ namespace Zallavio.RapidSpellWeb.Tests
             return Regex.Match(html, @"badWords = \[(.*?)\]; ", RegexOptions.Singleline).Groups[1].Value;
         }
 
+        /// <summary>Gets the page and checks that it holds each part.</summary>
+        static string Render(string page, params string[] parts)
+        {
+            string html = WebHost.Get().Request(page, null, null);
+            foreach (string part in parts)
+                Assert.Contains(part, html);
+            return html;
+        }
+
         static string TempFile()
         {
             return Path.Combine(Path.GetTempPath(), "rswdict-" + Guid.NewGuid().ToString("N") + ".txt");
@@ -90,32 +99,26 @@ namespace Zallavio.RapidSpellWeb.Tests
         [Fact]
         public void InlinePageRendersTheCheckerObjectsForItsTextBox()
         {
-            string html = WebHost.Get().Request("inline.aspx", null, null);
-            Assert.Contains("/Zallavio_RapidSpell_Web_Common/inline.js", html);
-            Assert.Contains("id=\"rswinline\"", html);
-            Assert.Contains("var rsi_SpellChecker = new RapidSpellWInline('rsi', '/helper.aspx', 'tb1', '',", html);
+            string html = Render("inline.aspx", "/Zallavio_RapidSpell_Web_Common/inline.js", "id=\"rswinline\"",
+                "var rsi_SpellChecker = new RapidSpellWInline('rsi', '/helper.aspx', 'tb1', '',",
+                "var rsc = new RapidSpellCheckerClient(\"/helper.aspx\");rsc.config =");
             Assert.Matches("<input [^>]*onclick=\"rsi_SpellChecker.OnSpellButtonClicked\\(\\)\"", html);
-            Assert.Contains("var rsc = new RapidSpellCheckerClient(\"/helper.aspx\");rsc.config =", html);
         }
 
         [Fact]
         public void LauncherRendersItsButtonAndClientObjects()
         {
-            string html = WebHost.Get().Request("launcher.aspx", null, null);
-            Assert.Contains("/Zallavio_RapidSpell_Web_Common/launcher.js", html);
-            Assert.Contains("function RSStandardInterface(", html);
-            Assert.Contains("var rsTCIntl1 = new RSStandardInterface(\"t1\");", html);
-            Assert.Contains("var RSWL_l1 = new RapidSpellWebLauncher(\"l1\", \"/check.aspx\",", html);
+            string html = Render("launcher.aspx", "/Zallavio_RapidSpell_Web_Common/launcher.js", "function RSStandardInterface(",
+                "var rsTCIntl1 = new RSStandardInterface(\"t1\");", "var RSWL_l1 = new RapidSpellWebLauncher(\"l1\", \"/check.aspx\",",
+                "\"FinishedListener\"");
             Assert.Matches("<input [^>]*onClick=\"RSWL_l1.OnSpellButtonClicked\\(\\)\"", html);
-            Assert.Contains("\"FinishedListener\"", html);
         }
 
         [Fact]
         public void MultipleRunsOverTwoLaunchersAndItsFinishPostbackRaisesFinish()
         {
-            string html = WebHost.Get().Request("multi.aspx", null, null);
-            Assert.Contains("function m1_RunSpellCheck(buttonClick){rapidSpellControls = [\"l1\",\"l2\"];", html);
-            Assert.Contains("function _rsPostBackm1(){__doPostBack('m1','')", html);
+            string html = Render("multi.aspx", "function m1_RunSpellCheck(buttonClick){rapidSpellControls = [\"l1\",\"l2\"];",
+                "function _rsPostBackm1(){__doPostBack('m1','')");
             // each launcher reports back to the multiple control and keeps the popup open
             Assert.Equal(2, Regex.Matches(html, "\"m1_NotifyDone\"").Count);
             Assert.DoesNotContain("Finish raised", html);

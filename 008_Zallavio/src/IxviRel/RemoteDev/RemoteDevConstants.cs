@@ -5,7 +5,6 @@ namespace IxviRel.RemoteDev
     /// </summary>
     static class RemoteDevConstants
     {
-        public const string guidRemoteDevPkgString = "2cb9791f-b46d-4e4a-bead-6c6c8923c801";
         public const string guidRemoteDevCmdSet = "5f3b2a7e-8c1d-4e6f-9a0b-7d2c4e1f8a36";
     }
 

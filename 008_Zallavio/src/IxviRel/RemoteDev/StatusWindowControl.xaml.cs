@@ -46,6 +46,9 @@ namespace IxviRel.RemoteDev
         public StatusWindowControl()
         {
             InitializeComponent();
+            accessOverInternetBT.Click += (o, e) => AccessOverInternetRequested?.Invoke(this, EventArgs.Empty);
+            refreshSitesBT.Click += (o, e) => RefreshSitesRequested?.Invoke(this, EventArgs.Empty);
+            upgradeBT.Click += (o, e) => UpgradeWindowRequested?.Invoke(this, EventArgs.Empty);
             httpRequestInspector.SetDataContext(httpRequestInspectorModel);
             httpRequestInspector.ResendRequested += (o, e) => ResendRequestRequested?.Invoke(this, e);
             httpRequestInspector.CloseRequested += (o, e) =>
@@ -168,16 +171,6 @@ namespace IxviRel.RemoteDev
             }
         }
 
-        private void AccessOverInternet_Click(object sender, RoutedEventArgs e)
-        {
-            AccessOverInternetRequested?.Invoke(this, EventArgs.Empty);
-        }
-
-        private void RefreshSites_Click(object sender, RoutedEventArgs e)
-        {
-            RefreshSitesRequested?.Invoke(this, EventArgs.Empty);
-        }
-
         private void Options_Click(object sender, RoutedEventArgs e)
         {
             ShowOptionsRequested?.Invoke(this, EventArgs.Empty);
@@ -185,11 +178,6 @@ namespace IxviRel.RemoteDev
             {
                 viewModel.IsOptionsOpen = !viewModel.IsOptionsOpen;
             }
-        }
-
-        private void Upgrade_Click(object sender, RoutedEventArgs e)
-        {
-            UpgradeWindowRequested?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>Opens the request inspector on the row's proxy.</summary>

@@ -19,36 +19,12 @@ namespace Zallavio.ConveyorControls
         public OptionsUserControl()
         {
             InitializeComponent();
-        }
-
-        private void ForgetCredentials_Click(object sender, RoutedEventArgs e)
-        {
-            ForgetCredentialsRequested?.Invoke(this, EventArgs.Empty);
-        }
-
-        private void Reset_Click(object sender, RoutedEventArgs e)
-        {
-            ResetRequested?.Invoke(this, EventArgs.Empty);
-        }
-
-        private void Log_Click(object sender, RoutedEventArgs e)
-        {
-            LogRequested?.Invoke(this, EventArgs.Empty);
-        }
-
-        private void InstallTray_Click(object sender, RoutedEventArgs e)
-        {
-            InstallTrayRequested?.Invoke(this, EventArgs.Empty);
-        }
-
-        private void ProxySettings_Click(object sender, RoutedEventArgs e)
-        {
-            ProxySettingsRequested?.Invoke(this, EventArgs.Empty);
-        }
-
-        private void FirewallCheck_Click(object sender, RoutedEventArgs e)
-        {
-            FirewallCheckRequested?.Invoke(this, EventArgs.Empty);
+            forgetCredentialsBT.Click += (s, e) => ForgetCredentialsRequested?.Invoke(this, EventArgs.Empty);
+            resetBT.Click += (s, e) => ResetRequested?.Invoke(this, EventArgs.Empty);
+            logBT.Click += (s, e) => LogRequested?.Invoke(this, EventArgs.Empty);
+            installTrayBT.Click += (s, e) => InstallTrayRequested?.Invoke(this, EventArgs.Empty);
+            proxySettingsBT.Click += (s, e) => ProxySettingsRequested?.Invoke(this, EventArgs.Empty);
+            firewallCheckBT.Click += (s, e) => FirewallCheckRequested?.Invoke(this, EventArgs.Empty);
         }
     }
 }

@@ -22,16 +22,12 @@ namespace Zallavio.RapidSpell
 		private string _rapidSpellWInlineHelperPage = "";
 		private string _rsMultipleID = "";
 		private string _userDictionaryFile = "";
-		private string _clientFilesFolder = Globals.clientFilesFolder;
-		private bool _showButton = true;
-		private LanguageType _guiLanguage = LanguageType.ENGLISH;
-		private string _resumeEditingText = "Resume Editing";
 
 		public RapidSpellWInline()
 		{
 			_button = new RSButton("button");
 			_button.ID = "button";
-			updateUIText();
+			_button.Value = CultureText.Get("Check Spelling", LanguageType.ENGLISH);
 			this.Controls.Add(_button);
 		}
 
@@ -75,49 +71,6 @@ namespace Zallavio.RapidSpell
 			set { _userDictionaryFile = value; }
 		}
 
-		[Description("Where the client files are found, must be an absolute path to the directory containing the RapidSpell client files. Default==/Zallavio_RapidSpell_Web_Common/")]
-		[Category("External Files")]
-		public string ClientFilesFolder
-		{
-			get { return _clientFilesFolder; }
-			set { _clientFilesFolder = value; }
-		}
-
-		/// <summary>
-		/// Whether to show the button; the client object is written regardless.
-		/// </summary>
-		[Category("Appearance"), Description("Whether to show the button (the client-side code is written regardless)."), PersistenceMode(PersistenceMode.Attribute)]
-		public bool ShowButton
-		{
-			get { return _showButton; }
-			set { _showButton = value; }
-		}
-
-		/// <summary>
-		/// The check spelling button.
-		/// </summary>
-		[Category("Appearance"), Description("The check spelling button."), PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content), NotifyParentProperty(true)]
-		public RSButton Button
-		{
-			get { return _button; }
-		}
-
-		/// <summary>
-		/// The UI language.
-		/// </summary>
-		[Category("Appearance"), Description("The UI language."), PersistenceMode(PersistenceMode.Attribute)]
-		public LanguageType GuiLanguage
-		{
-			get { return _guiLanguage; }
-			set { _guiLanguage = value; updateUIText(); }
-		}
-
-		private void updateUIText()
-		{
-			_button.Value = CultureText.Get("Check Spelling", _guiLanguage);
-			_resumeEditingText = CultureText.Get("Resume Editing", _guiLanguage);
-		}
-
 		private string ClientSideObject
 		{
 			get { return ClientID + "_SpellChecker"; }
@@ -126,7 +79,6 @@ namespace Zallavio.RapidSpell
 		protected override void OnPreRender(EventArgs e)
 		{
 			base.OnPreRender(e);
-			Globals.clientFilesFolder = _clientFilesFolder;
 			ClientScriptProxy proxy = ClientScriptProxy.GetCurrent(Page);
 			string blank = Globals.resourceURL(Page, "blank.html", ClientFilesLocation.External);
 
@@ -150,8 +102,8 @@ namespace Zallavio.RapidSpell
 
 			string script = "<script type='text/javascript'>/*<![CDATA[*/var " + ClientSideObject + " = new RapidSpellWInline('" +
 				ClientID + "', '" + ResolveUrl(_rapidSpellWInlineHelperPage) + "', '" + textBoxID + "', '" + _rsMultipleID + "', '" +
-				_button.ClientID + "', \"" + _button.Value + "\", \"" + _resumeEditingText + "\", " +
-				"{keys:['UserDictionaryFile', 'GuiLanguage'], values:['" + _userDictionaryFile.Replace("\\", "\\\\") + "', '" + _guiLanguage + "']});/*]]>*/</script>";
+				_button.ClientID + "', \"" + _button.Value + "\", \"" + CultureText.Get("Resume Editing", LanguageType.ENGLISH) + "\", " +
+				"{keys:['UserDictionaryFile'], values:['" + _userDictionaryFile.Replace("\\", "\\\\") + "']});/*]]>*/</script>";
 			proxy.RegisterStartupScript(this, typeof(RapidSpellWInline), "rsw_inline" + ClientID, script, false, true);
 		}
 
@@ -160,11 +112,8 @@ namespace Zallavio.RapidSpell
 			// RapidSpellCheckerClient gives the same message for the same missing property.
 			if (_rapidSpellWInlineHelperPage == null || _rapidSpellWInlineHelperPage == "")
 				throw new ArgumentException("The RapidSpellWInlineHelperPage property has not been set in RapidSpellWInline");
-			if (_showButton)
-			{
-				_button.Attributes["onclick"] = ClientSideObject + ".OnSpellButtonClicked()";
-				_button.RenderControl(output);
-			}
+			_button.Attributes["onclick"] = ClientSideObject + ".OnSpellButtonClicked()";
+			_button.RenderControl(output);
 		}
 	}
 }
