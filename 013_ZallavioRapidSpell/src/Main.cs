@@ -3097,7 +3097,9 @@ namespace Zallavio.RapidSpell
             OptionsPresenter.CreateDialogViewUserDictionaryEdit += DialogViewOptionsPresenter_CreateDialogViewUserDictionaryEdit;
             OptionsPresenter.CreateDialogViewUserDictionarySelect += DialogViewOptionsPresenter_CreateDialogViewUserDictionarySelect;
 
+            optionsShowing = true;
             bool success = OptionsPresenter.Show(DialogView, Options);
+            optionsShowing = false;
             OptionsPresenter.CreateDialogViewOptions -= DialogViewOptionsPresenter_CreateDialogViewOptions;
             OptionsPresenter.CreateDialogViewUserDictionaryEdit -= DialogViewOptionsPresenter_CreateDialogViewUserDictionaryEdit;
             OptionsPresenter.CreateDialogViewUserDictionarySelect -= DialogViewOptionsPresenter_CreateDialogViewUserDictionarySelect;
@@ -3106,7 +3108,19 @@ namespace Zallavio.RapidSpell
             {
                 Options.Save();
             }
+            if (recheckAfterOptions && guiShowing)
+            {
+                recheckAfterOptions = false;
+                resetTextSelection();
+                Check();
+            }
         }
+
+        /// <summary>
+        /// While the options view is open, a recheck waits for it to close: Mono disables the
+        /// forms behind a modal view, so the boxes after this one would be skipped as disabled.
+        /// </summary>
+        bool optionsShowing, recheckAfterOptions;
 
         void UserOptions_OptionsSaved(object sender, OptionsSavedEventArgs e)
         {
@@ -3134,7 +3148,11 @@ namespace Zallavio.RapidSpell
                 RecheckDocumentRequest(this, EventArgs.Empty);
             }
 
-            if (guiShowing)
+            if (optionsShowing)
+            {
+                recheckAfterOptions = true;
+            }
+            else if (guiShowing)
             {
                 resetTextSelection();
                 Check();

@@ -1158,6 +1158,8 @@ namespace Zallavio.RapidSpell {
                         theCurrentTextComponent.ContextMenuStrip = new ContextMenuStrip();
                     }
                     
+                    // Mono's TextBox shows its built-in menu ahead of the strip until ContextMenu is set.
+                    theCurrentTextComponent.ContextMenu = null;
                     theCurrentTextComponent.ContextMenuStrip.Opening += new CancelEventHandler(this.OnPopup);
                     theCurrentTextComponent.ContextMenuStrip.Closed += new ToolStripDropDownClosedEventHandler(this.OnPopupClosed);
                 }

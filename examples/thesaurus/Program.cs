@@ -23,6 +23,8 @@ namespace ThesaurusExample
 			textBox.ScrollBars = ScrollBars.Vertical;
 			textBox.SetBounds(8, 8, 464, 208);
 			textBox.Text = "The big house stood on a quiet hill. A happy dog ran about in the garden.";
+			// Mono's TextBox shows its built-in menu ahead of the strip until ContextMenu is set.
+			textBox.ContextMenu = null;
 			textBox.ContextMenuStrip = synonymsMenu;
 			thesaurusButton.SetBounds(8, 226, 100, 26);
 			thesaurusButton.Text = "Thesaurus";

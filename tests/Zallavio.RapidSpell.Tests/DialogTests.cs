@@ -102,6 +102,45 @@ namespace Zallavio.RapidSpell.Tests
         }
 
         [Fact]
+        public void AfterAWordIsAddedThroughOptionsTheDialogGoesOnToTheNextBoxes()
+        {
+            TextBox[] boxes = new TextBox[3];
+            string[] words = { "Zorbly", "dogz", "qwzx" };
+            for (int i = 0; i < 3; i++)
+            {
+                boxes[i] = new TextBox();
+                boxes[i].Text = "One " + words[i] + " here.";
+                boxes[i].Top = 30 * i;
+                form.Controls.Add(boxes[i]);
+            }
+            DialogDriver d = new DialogDriver(TempFile(".xml"));
+            d.dialog.UserDictionaryFile = TempFile(".txt");
+            d.dialog.TextBoxBasesToCheck = boxes;
+            bool finished = false;
+            d.dialog.SpellCheckFinished += delegate { finished = true; };
+            OpenUserDictionaryFromOptions(d.dialog.OptionsPresenter);
+            d.dialog.OptionsPresenter.CreateDialogViewUserDictionaryEdit += delegate(object s, CreateDialogViewUserDictionaryEditEventArgs e)
+            {
+                WindowsFormsUserDictionaryEdit view = new WindowsFormsUserDictionaryEdit();
+                e.NewView = view;
+                OnShown(view, delegate
+                {
+                    view.Controls.Find("wordTB", true)[0].Text = "Zorbly";
+                    Click(view, "addBT");
+                    Click(view, "okBT");
+                });
+            };
+            d.dialog.Check();
+            Assert.True(Pump(() => d.query == "Zorbly"));
+            d.query = null;
+            Click(d.View, "optionsButton");
+
+            d.Answer("dogz", null, "ignoreButton");
+            d.Answer("qwzx", null, "ignoreButton");
+            Assert.True(Pump(() => finished));
+        }
+
+        [Fact]
         public void UserDictionaryEditedThroughItsView()
         {
             string file = TempFile(".txt");
@@ -156,6 +195,7 @@ namespace Zallavio.RapidSpell.Tests
                 RapidSpellChecker checker = ayt.RapidSpellChecker;
                 checker.SetUserDictionary(dictionaries);
                 UserOptions options = ayt.Options;
+                options.Load();
                 options.UserDictionary = dictionaries;
                 OptionsPresenter presenter = ayt.OptionsPresenter;
                 OpenUserDictionaryFromOptions(presenter);
@@ -175,10 +215,18 @@ namespace Zallavio.RapidSpell.Tests
                 Assert.True(presenter.Show(form, options));
 
                 Assert.Equal(new string[] { first, second }, dictionaries.GetFileNames().ToArray());
-                Assert.Contains("*" + second, options.SupplementalUserDictionaryFiles);
                 checker.Check("Zorbly was here");
                 Assert.Null(checker.NextBadWord());
-                Assert.True(dictionaries.AddWord("Quxx"));
+
+                // Saved, and read back on the next start with its default.
+                options.Save();
+                UserOptions next = new UserOptions();
+                next.StorageLocation = UserOptions.StorageType.FileSystem;
+                next.UserOptionsFileName = ayt.OptionsFileName;
+                next.UserDictionary = new MultiFileUserDictionary(new List<UserDictionary>(new UserDictionary[] { new UserDictionary(first) }));
+                next.Load();
+                Assert.Equal(new string[] { first, second }, ((MultiFileUserDictionary)next.UserDictionary).GetFileNames().ToArray());
+                Assert.True(next.UserDictionary.AddWord("Quxx"));
                 Assert.Contains("Quxx", File.ReadAllLines(second));
             }
         }

@@ -91,6 +91,23 @@ namespace Zallavio.RapidSpell.Tests
         }
 
         /// <summary>
+        /// Right-clicks the character at position through the box's own mouse messages, and
+        /// returns the box's strip once it shows.
+        /// </summary>
+        protected static ContextMenuStrip RightClick(TextBoxBase tb, int position)
+        {
+            // Mono's built-in menu, while it stands, would open (and wait) in place of the strip.
+            FieldInfo monoMenu = typeof(Control).GetField("context_menu", BindingFlags.Instance | BindingFlags.NonPublic);
+            Assert.True(monoMenu == null || monoMenu.GetValue(tb) == null, "Mono's own menu stands ahead of the strip");
+            System.Drawing.Point p = tb.GetPositionFromCharIndex(position);
+            MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
+            foreach (int msg in new int[] { 0x204, 0x205 }) // WM_RBUTTONDOWN, WM_RBUTTONUP
+                wndProc.Invoke(tb, new object[] { Message.Create(tb.Handle, msg, (IntPtr)(msg == 0x204 ? 2 : 0), (IntPtr)(((p.Y + 4) << 16) | (p.X + 2))) });
+            Assert.True(Pump(() => tb.ContextMenuStrip != null && tb.ContextMenuStrip.Visible), "the strip did not open");
+            return tb.ContextMenuStrip;
+        }
+
+        /// <summary>
         /// Runs action once dialog is shown (for modal dialogs).
         /// </summary>
         protected static void OnShown(Form dialog, Action action)
@@ -195,11 +212,9 @@ namespace Zallavio.RapidSpell.Tests
                 Pump(() => ayt.GetNumberOfCurrentSpellingErrors(tb) == 5);
                 Assert.Equal(5, ayt.GetNumberOfCurrentSpellingErrors(tb));
 
-                ContextMenuInformation info = MenuAt(ayt, tb, tb.Text.IndexOf("dogz") + 1);
-                Assert.Equal("dogz", info.BadWord.Word);
-                Assert.Contains("dogs", info.Suggestions.ToArray());
-                Assert.NotEmpty(ayt.GetSuggestionsToolStripItems());
-                ayt.ChangeWordMenuItem_Click("dogs", false);
+                foreach (ToolStripItem item in RightClick(tb, tb.Text.IndexOf("dogz") + 1).Items)
+                    if (item.Text == "dogs")
+                        item.PerformClick();
                 Assert.StartsWith("I saw sume dogs and", tb.Text);
                 Pump(() => ayt.GetNumberOfCurrentSpellingErrors(tb) == 4);
                 Assert.Equal(4, ayt.GetNumberOfCurrentSpellingErrors(tb));

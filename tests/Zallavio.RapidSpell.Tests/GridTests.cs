@@ -33,6 +33,13 @@ namespace Zallavio.RapidSpell.Tests
             Assert.True(Pump(() => flagged.Count >= 2));
             Assert.False(flagged[0]);
             Assert.True(flagged[1]);
+
+            // A misspelling typed into a cell is checked while the cell is edited.
+            grid.CurrentCell = grid[0, 0];
+            Assert.True(grid.BeginEdit(false));
+            AYTTextBox editor = Assert.IsAssignableFrom<AYTTextBox>(grid.EditingControl);
+            Type(editor, " and wrng");
+            Assert.True(Pump(() => manager.RapidSpellAsYouType.GetNumberOfCurrentSpellingErrors((IAYTTextBox)editor) == 1));
         }
 
         [Fact]

@@ -39,7 +39,12 @@ namespace Zallavio.RapidSpell.Grid
         }
 
         public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle) {
-                base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+                // Mono's text box cell would put its own editing control in place of the one made
+                // for EditType, so there the grid is only handed to this one.
+                if (Type.GetType("Mono.Runtime") == null)
+                    base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+                else
+                    ((IDataGridViewEditingControl)this.DataGridView.EditingControl).EditingControlDataGridView = this.DataGridView;
                 (this.DataGridView.EditingControl as AYTTextEditingControl).Text = this.Value as string;
         }
 
