@@ -239,6 +239,7 @@ namespace Titanium.Web.Proxy
                     case "proxy-connection":
                     case "content-length":
                     case "transfer-encoding":
+                    case "expect":
                         break;
                     default:
                         builder.Append(header.Name).Append(": ").Append(header.Value).Append("\r\n");

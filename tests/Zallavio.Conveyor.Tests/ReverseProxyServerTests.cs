@@ -46,6 +46,11 @@ namespace Zallavio.Conveyor.Tests
                         context.Response.ContentType = "text/plain";
                         context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                     }
+                    else if (path == "/post")
+                    {
+                        var bytes = Encoding.UTF8.GetBytes(new StreamReader(context.Request.InputStream).ReadToEnd().Length.ToString());
+                        context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    }
                     else
                     {
                         context.Response.StatusCode = 404;
@@ -69,7 +74,8 @@ namespace Zallavio.Conveyor.Tests
             return proxy;
         }
 
-        private static HttpWebResponse Get(string url)
+        /// <summary>A GET, or a POST of postBody (sent with Expect: 100-continue) when one is given.</summary>
+        private static HttpWebResponse Get(string url, string postBody = null)
         {
             var request = (HttpWebRequest)WebRequest.Create(url);
             request.AllowAutoRedirect = false;
@@ -78,6 +84,12 @@ namespace Zallavio.Conveyor.Tests
             request.ServerCertificateValidationCallback = (s, c, ch, e) => true;
             try
             {
+                if (postBody != null)
+                {
+                    request.Method = "POST";
+                    var bytes = Encoding.ASCII.GetBytes(postBody);
+                    request.GetRequestStream().Write(bytes, 0, bytes.Length);
+                }
                 return (HttpWebResponse)request.GetResponse();
             }
             catch (WebException exception) when (exception.Response != null)
@@ -112,6 +124,7 @@ namespace Zallavio.Conveyor.Tests
 
             Assert.Equal("host=" + proxyAuthority + "; proto=http|" + proxyAuthority + "|http|127.0.0.1:" + sitePort,
                 Read(Get("http://" + proxyAuthority + "/echo")));
+            Assert.Equal("3000", Read(Get("http://" + proxyAuthority + "/post", new string('x', 3000))));
 
             using (var redirect = Get("http://" + proxyAuthority + "/login"))
             {
@@ -152,6 +165,7 @@ namespace Zallavio.Conveyor.Tests
             Assert.StartsWith("https://", proxy.RemoteURL);
             Assert.Equal("host=127.0.0.1:" + port + "; proto=https|127.0.0.1:" + port + "|https|127.0.0.1:" + sitePort,
                 Read(Get("https://127.0.0.1:" + port + "/echo")));
+            Assert.Equal("3000", Read(Get("https://127.0.0.1:" + port + "/post", new string('x', 3000))));
         }
     }
 }

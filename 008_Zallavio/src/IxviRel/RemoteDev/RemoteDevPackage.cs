@@ -144,8 +144,8 @@ namespace IxviRel.RemoteDev
         /// <param name="e"></param>
         private void MenuItemCallback(object sender, EventArgs e)
         {
-            // The callback runs before the shell flips Checked, so Checked still holds the old
-            // state. If Enabled equals it, Enabled is set to the opposite, which is the toggle.
+            // Checked shows the current state: it is set from Enabled at start and on each change.
+            // If Enabled equals it, Enabled is set to the opposite, which is the toggle.
             // Otherwise Enabled is forced true only when the item shows unchecked, so a click
             // always leaves Enabled different from what was displayed.
             if (conveyorController.UserSettings.Enabled == (((sender as MenuCommand).Checked)))
@@ -276,6 +276,7 @@ namespace IxviRel.RemoteDev
             conveyorController = new ConveyorController(GetStatusWindowControl,
                 GetLegacyCredentials(new Microsoft.VisualStudio.Shell.Settings.ShellSettingsManager(this).GetWritableSettingsStore(Microsoft.VisualStudio.Settings.SettingsScope.UserSettings)),
                 logging, userSettings2, solutionProxies, JoinableTaskFactory);
+            menuItem.Checked = conveyorController.UserSettings.Enabled;
             sink = new DebuggerEventsSink(await GetServiceAsync(typeof(SVsShellDebugger)) as IVsDebugger);
             sink.DebugModeChange += DebugModeChange;
 
