@@ -265,6 +265,27 @@ namespace Zallavio.RapidSpell
             }
         }
 
+        /// <summary>
+        /// Gets or Sets whether the check dialog shows its Undo button. Default is false.
+        /// </summary>
+        [
+        Category("Behavior"),
+        Description("Whether the check dialog shows its Undo button, false by default.")
+        ]
+        [PersistenceMode(PersistenceMode.Attribute)]
+        [NotifyParentProperty(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public bool EnableUndo
+        {
+            get
+            {
+                return _enableUndo;
+            }
+            set
+            {
+                _enableUndo=value;
+            }
+        }
+
 
         /// <summary>
         /// Gets or Sets the ConsiderationRange property.
@@ -598,6 +619,7 @@ namespace Zallavio.RapidSpell
 		private bool _includeUserDictionaryInSuggestions = false;
         private bool _ignoreCapitalizedWords = false;
         private bool _ignoreXML = false;
+        private bool _enableUndo = false;
         private int _considerationRange = -1;
         private short _tabIndex = 0;
         private String uniqueJSInterfaceObjectSuffix = "";
@@ -693,7 +715,7 @@ namespace Zallavio.RapidSpell
                 {"IgnoreCapitalizedWords", _ignoreCapitalizedWords.ToString()}, {"ConsiderationRange", _considerationRange.ToString()},
                 {"EscRswlClientID", ClientID}, {"InformFinishListenerOfState", inMultiple.ToString()},
                 {"CreatePopUpWindow", (!inMultiple).ToString()}, {"ShowFinishedMessage", (!inMultiple).ToString()},
-                {"ShowNoErrorsMessage", (!inMultiple).ToString()}
+                {"ShowNoErrorsMessage", (!inMultiple).ToString()}, {"EnableUndo", _enableUndo.ToString()}
             };
             string keys = "", values = "";
             for (int i = 0; i < fields.GetLength(0); i++)

@@ -133,7 +133,13 @@ namespace Zallavio.RapidSpellWeb.Tests
             Click("#l1 input");
             SwitchToWindow(OtherWindow(main));
             WaitFor(() => (Script("return document.forms[0] && document.forms[0].word ? document.forms[0].word.value : ''") as string ?? "") != "", 60, "dialog");
-            Script("var s = document.forms[0].suggestions; for (var i = 0; i < s.options.length; i++) if (s.options[i].text == 'This') s.selectedIndex = i; changeSuggestions();");
+            string pickThis = "var s = document.forms[0].suggestions; for (var i = 0; i < s.options.length; i++) if (s.options[i].text == 'This') s.selectedIndex = i; changeSuggestions();";
+            Script(pickThis);
+            Click("#changeButton");
+            // the example's launcher turns Undo on: it brings the word back, and the next Change goes on
+            Click("#undoButton");
+            Assert.Equal("Thiss is sume text", Script("return text"));
+            Script(pickThis);
             Click("#changeButton");
             Click("#ignoreButton");
             // the finished message is accepted and the dialog closes

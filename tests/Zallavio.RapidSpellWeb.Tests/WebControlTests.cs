@@ -121,6 +121,8 @@ namespace Zallavio.RapidSpellWeb.Tests
                 "function _rsPostBackm1(){__doPostBack('m1','')");
             // each launcher reports back to the multiple control and keeps the popup open
             Assert.Equal(2, Regex.Matches(html, "\"m1_NotifyDone\"").Count);
+            // an empty second box is passed on as finished, so the message and the postback still come
+            Assert.Contains(".getText()==\"\"'))m1_NotifyDone(true); else {", html);
             Assert.DoesNotContain("Finish raised", html);
 
             string viewState = Regex.Match(html, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;

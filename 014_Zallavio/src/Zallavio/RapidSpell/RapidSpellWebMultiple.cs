@@ -982,7 +982,7 @@ namespace Zallavio.RapidSpell
 					"} else {" +
 						
 						"if (buttonClick) {checking=true;currentlyChecking=0;}" +
-						"if(!(" + (this.IgnoreEmptyTextBoxes?"true":"false") + " && currentlyChecking>0 && eval('rsTCInt'+rapidSpellControls[currentlyChecking]+'.getText()==\"\"'))){\n" +
+						"if(" + (this.IgnoreEmptyTextBoxes?"true":"false") + " && currentlyChecking>0 && eval('rsTCInt'+rapidSpellControls[currentlyChecking]+'.getText()==\"\"'))" + this.ID+"_NotifyDone(true); else {\n" +
 						"if (checking && (" + popName+ "==null || " + popName + ".closed)){ " + 
 							popName+ " = window.open('"+blank+"', 'rspellwin', 'resizable=yes,scrollbars=auto,dependent=yes,toolbar=no,"+ (this._windowX>=0?"left=" + this._windowX + "," : "") + (this._windowY>=0?"top=" + this._windowY + "," : "") + "status=no,location=no,menubar=no,width="+ this._windowWidth +",height=" + this._windowHeight + "');" +
 						"}"+
