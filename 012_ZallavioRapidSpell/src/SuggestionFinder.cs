@@ -14,6 +14,7 @@ namespace Zallavio.RapidSpell {
         private IDialogView view;
         private ICheckerEngine spellChecker;
         private ArrayList s;//suggestions
+        private bool isTX;
         private bool numberList;
         private string suggestionsText="Suggestions:";
         private string findingSuggestionsLabelText="";
@@ -29,6 +30,7 @@ namespace Zallavio.RapidSpell {
 			this.spellChecker = spellChecker;
             // The label's initial text is kept so it can be restored once suggestions are shown.
             this.suggestionsText=view.SuggestionsLabelText;
+            this.isTX=isTX;
             this.numberList=numberList;
             this.guiLanguage=guiLanguage;
             this.findingSuggestionsLabelText=findingSuggestionsLabelText;
