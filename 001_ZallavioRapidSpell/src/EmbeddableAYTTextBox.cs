@@ -87,6 +87,7 @@ namespace Zallavio.RapidSpell
         {
             IgnoreTextChangedEvent = true;
             this.Text = s;
+            IgnoreTextChangedEvent = false;
         }
 
         /// <summary>
