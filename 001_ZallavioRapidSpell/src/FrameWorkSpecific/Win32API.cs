@@ -38,7 +38,7 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
         const int PRF_CHECKVISIBLE = 0x00000001;
 
         const int PRF_ERASEBKGND = 0x00000008;
-        const int PRF_NONCLIENT = 0x00000020;
+        const int PRF_NONCLIENT = 0x00000002;
 
         const int EM_GETTEXTLENGTHEX = (WM_USER + 95);
 
@@ -124,8 +124,7 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
 
         /// <summary>
         /// Asks the control to paint itself into dc through WM_PRINT. The flags are added together,
-        /// which works only while each flag is a distinct bit. PRF_NONCLIENT and PRF_OWNED share a
-        /// value.
+        /// which works only while each flag is a distinct bit.
         /// </summary>
         internal static void PrintClient(IAYTTextBox txtBox, IntPtr dc)
         {
@@ -302,7 +301,7 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
                 // plain edits use the classic message.
                 if ((txtBox is System.Windows.Forms.RichTextBox) && (index > 0xffff))
                 {
-                    return (int)interop_SendMessageW(txtBox.Handle, EM_EXLINEFROMCHAR, (IntPtr)index, (IntPtr)0);
+                    return (int)interop_SendMessageW(txtBox.Handle, EM_EXLINEFROMCHAR, (IntPtr)0, (IntPtr)index);
                 }
                 else
                 {
@@ -458,11 +457,13 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
             IntPtr hBitmap = CreateCompatibleBitmap(hDC, width, height);
 
             Image image = Image.FromHbitmap(hBitmap);
+            DeleteObject(hBitmap);
             Console.WriteLine(image.Width + " & " + image.Height);
             Graphics g = Graphics.FromImage(image);
             IntPtr ihdc = g.GetHdc();
 
             g.ReleaseHdc(ihdc);
+            g.Dispose();
 
             ReleaseDC(IntPtr.Zero, hDC);
 
