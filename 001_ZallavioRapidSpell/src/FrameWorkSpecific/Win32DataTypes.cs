@@ -61,7 +61,7 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
     /// </summary>
     internal struct PAINTSTRUCT
     {
-        public int hdc;
+        public IntPtr hdc;
         public bool fErase;
         public RECT rcPaint;
         public bool fRestore;

@@ -63,7 +63,7 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
     [StructLayout(LayoutKind.Sequential)]
     internal struct PAINTSTRUCT
     {
-        public int hdc;
+        public IntPtr hdc;
         public bool fErase;
         public RECT rcPaint;
         public bool fRestore;

@@ -10,7 +10,7 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
     [StructLayout(LayoutKind.Sequential)]
     internal struct PAINTSTRUCT
     {
-        public Int32 hdc;
+        public IntPtr hdc;
         [MarshalAs(UnmanagedType.Bool)]
         public Boolean fErase;
         public RECT rcPaint;
