@@ -202,7 +202,7 @@ namespace Zallavio.RapidSpell.Drawing
 
             bool selected = (cellState & DataGridViewElementStates.Selected) != 0;
 
-            this.OffsetRectangleByPadding(cellStyle, rect);
+            this.OffsetRectangleByPadding(cellStyle, ref rect);
             string str = formattedValue as string;
             if ((str != null) && ((paint && !flag) || computeContentBounds))
             {
@@ -234,7 +234,7 @@ namespace Zallavio.RapidSpell.Drawing
             return empty;
         }
 
-        internal void OffsetRectangleByPadding(DataGridViewCellStyle cellStyle, Rectangle rectangle3)
+        internal void OffsetRectangleByPadding(DataGridViewCellStyle cellStyle, ref Rectangle rectangle3)
         {
             if (cellStyle.Padding != Padding.Empty)
             {
