@@ -93,7 +93,7 @@ namespace Zallavio.RapidSpell.Drawing
 
 			// Walks word by word: each step measures up to the next space and starts again just
 			// after it, so i moves a whole word at a time.
-			while (i < Text.Length) 
+			while (i <= Text.Length) 
 			{
 				Size size = this.MeasureText(Text.Substring(0, i), false, Text);
 				int newBaseline;
@@ -233,14 +233,14 @@ namespace Zallavio.RapidSpell.Drawing
 			{
 				Baseline baseline = GetUnderlineBaseline(u);
 
+				// Stops at the first underline that starts at or past the end of the text or runs
+				// past it; the ones after it are not drawn.
+				if (!((u.StartChar < Text.Length) && (!(u.EndChar > Text.Length)))) return;
+
 				// Measure the text that comes before the underline to get its offsets.
 				string str = Text.Substring(baseline.FirstCharOffset, u.StartChar - baseline.FirstCharOffset);
             
 				Size baseSize = MeasureText(str, true, Text); // last param = entireblock
-
-				// Stops at the first underline that starts at or past the end of the text or runs
-				// past it; the ones after it are not drawn.
-				if (!((u.StartChar < Text.Length) && (!(u.EndChar > Text.Length)))) return;
 
 				// Draw the actual squiggle. Note that this can only be drawn on one
 				// baseline, so the underlines are clipped to the baseline's 
