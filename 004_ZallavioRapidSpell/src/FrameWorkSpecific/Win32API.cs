@@ -47,7 +47,7 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
 		private const int PRF_OWNED = 0x00000020;
 		private const int PRF_CHECKVISIBLE  = 0x00000001;
 		private const int PRF_ERASEBKGND = 0x00000008;// Draw the background if nec.. for controls w/ transparent backgrounds
-		private const int PRF_NONCLIENT = 0x00000020;
+		private const int PRF_NONCLIENT = 0x00000002;
 		
 		private const int EM_GETTEXTLENGTHEX = WM_USER + 95;
 
@@ -333,7 +333,7 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
 				// EM_LINEFROMCHAR is used.
 				if ((txtBox is System.Windows.Forms.RichTextBox) && (index > 65535))
 				{ //low word or high...
-					return (int)Win32API.interop_SendMessageW(txtBox.Handle, EM_EXLINEFROMCHAR, (IntPtr)index, (IntPtr)0);
+					return (int)Win32API.interop_SendMessageW(txtBox.Handle, EM_EXLINEFROMCHAR, (IntPtr)0, (IntPtr)index);
 				} 
 				else
 				{
@@ -460,10 +460,12 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
 			// and the image is blank.
 			IntPtr bitmap=CreateCompatibleBitmap(dc, width, height);
 			Image img = Image.FromHbitmap(bitmap);
+			DeleteObject(bitmap);
 			Console.WriteLine(img.Width+" & "+img.Height);
 			Graphics graphics=Graphics.FromImage(img);
 			IntPtr hdcThis = graphics.GetHdc();
 			graphics.ReleaseHdc(hdcThis);
+			graphics.Dispose();
 			ReleaseDC(IntPtr.Zero, dc);
 			return img;
 		}
