@@ -36,7 +36,7 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
 		private const int PRF_OWNED			= 0x00000020;  /* Draw all owned windows */
 		private const int PRF_CHECKVISIBLE = 0x00000001;
 		private const int PRF_ERASEBKGND = 0x00000008;  /* Erase the background */ 
-		private const int PRF_NONCLIENT = 0x00000020;
+		private const int PRF_NONCLIENT = 0x00000002;
 		/// Gets the length of the extended text.
 		private const int EM_GETTEXTLENGTHEX = (WM_USER + 95);
 		private const int GTL_DEFAULT = 0;
@@ -276,7 +276,7 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
 			{
 				// Indexes above 0xFFFF need the extended message on a rich edit control.
 				if((txtBox is System.Windows.Forms.RichTextBox)&&(index>0xffff))
-					return (int) (IntPtr) interop_SendMessageW(txtBox.Handle, EM_EXLINEFROMCHAR, (IntPtr)index ,(IntPtr) 0);
+					return (int) (IntPtr) interop_SendMessageW(txtBox.Handle, EM_EXLINEFROMCHAR, (IntPtr) 0 ,(IntPtr) index);
 				else
 					return (int) (IntPtr) interop_SendMessageW(txtBox.Handle, EM_LINEFROMCHAR, (IntPtr) index, (IntPtr) 0);
 			}
@@ -383,10 +383,13 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
 			IntPtr dc      = GetDC( IntPtr.Zero );
 			IntPtr hBitmap = CreateCompatibleBitmap( dc, width, height );
 			Image bmp = Image.FromHbitmap(hBitmap);
+			DeleteObject(hBitmap);
 			Console.WriteLine(bmp.Width + " & " + bmp.Height);
 			Graphics gfx = Graphics.FromImage(bmp);
 			IntPtr hdc = gfx.GetHdc();
+			interop_SendMessageW(handle, WM_PRINT, hdc, (IntPtr)(PRF_CLIENT + PRF_CHILDREN + PRF_OWNED));
 			gfx.ReleaseHdc(hdc);
+			gfx.Dispose();
 			ReleaseDC( IntPtr.Zero, dc );
 			return bmp;
 		}
