@@ -51,7 +51,7 @@ namespace Zallavio.RapidSpell.Grid{
 		/// The edit box starts hidden, borderless and multiline; it is shown only by Edit for a
 		/// visible cell.
 		/// </summary>
-		public DataGridAYTTextBoxColumn(PropertyDescriptor prop, string format, bool isDefault) {
+		public DataGridAYTTextBoxColumn(PropertyDescriptor prop, string format, bool isDefault) : base(prop) {
 			xMargin = 2;
 			yMargin = 1;
 			rect = new RECT();
