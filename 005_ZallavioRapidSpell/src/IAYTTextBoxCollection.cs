@@ -21,7 +21,7 @@ namespace Zallavio.RapidSpell
         /// </summary>
         public IAYTTextBoxCollection(string members)
         {
-            if (members != null)
+            if (!string.IsNullOrEmpty(members))
                 foreach (string person in members.Split(','))
                     list.Add(person);
         }

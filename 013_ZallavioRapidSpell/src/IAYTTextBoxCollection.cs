@@ -29,10 +29,10 @@ namespace Zallavio.RapidSpell
 		/// <param name="members"></param>
 		public IAYTTextBoxCollection(string members)
 		{
-			if(members!=null)
+			if(!string.IsNullOrEmpty(members))
 			{
-				// Entries are neither trimmed nor dropped when empty: "a, b" gives "a" and " b",
-				// and an empty string gives one empty entry. Null gives an empty collection.
+				// Entries are neither trimmed nor dropped when empty: "a, b" gives "a" and " b".
+				// Null or an empty string gives an empty collection.
 				string[] MyArray=members.Split(new char[] {','});
 				for(int i=0;i<MyArray.Length;i++)
 				{
