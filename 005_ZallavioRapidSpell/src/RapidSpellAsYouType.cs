@@ -668,6 +668,23 @@ namespace Zallavio.RapidSpell
 
                 if (value != null)
                 {
+                    // Other boxes of an earlier list are unhooked too, as the list is dropped below.
+                    if (theTextComponents != null && tbUtilityAdapters != null)
+                    {
+                        for (int i = 0; i < theTextComponents.Length && i < tbUtilityAdapters.Length; i++)
+                        {
+                            if (theTextComponents[i] == null || theTextComponents[i] == theCurrentTextComponent || tbUtilityAdapters[i] == null)
+                                continue;
+                            theTextComponents[i].Enter -= new EventHandler(OnFocus);
+                            tbUtilityAdapters[i].TextChanged -= new EventHandler(OnTextChanged);
+                            tbUtilityAdapters[i].KeyUp -= new KeyEventHandler(OnKeyUp);
+                            tbUtilityAdapters[i].Leave -= new EventHandler(OnLeave);
+                            tbUtilityAdapters[i].MouseReleased -= new MouseEventHandler(OnMouseUp);
+                            tbUtilityAdapters[i].Finish();
+                            if (theTextComponents[i].ContextMenu != null)
+                                theTextComponents[i].ContextMenu.Popup -= new EventHandler(OnPopup);
+                        }
+                    }
                     theCurrentTextComponent = value;
                     // The list is cleared so check() builds a one-element list from this box,
                     // unless a container from AutoCheckAllTextComponentsUnder overrides it.
@@ -1469,6 +1486,7 @@ namespace Zallavio.RapidSpell
             // three.
             tbUtilityAdapters = new TextBoxUtilityAdapter[theTextComponents.Length];
             oldTexts = new String[theTextComponents.Length];
+            currentComponentIndex = Math.Max(0, Array.IndexOf(theTextComponents, theCurrentTextComponent));
 
             for (int i = 0; i < theTextComponents.Length; i++)
             {
@@ -1476,12 +1494,17 @@ namespace Zallavio.RapidSpell
                 // tbUtilityAdapters.
                 if (theTextComponents[i] != null && !theTextComponents[i].IsDisposed)
                 {
+                    theTextComponents[i].Enter -= new EventHandler(OnFocus);
                     theTextComponents[i].Enter += new EventHandler(OnFocus);
                     // Seeding with the current text makes the first edit diff only the edit. When
                     // CheckAsYouType is on, ForceCheckAll below clears it again to check the whole
                     // text.
                     oldTexts[i] = theTextComponents[i].Text;
                     tbUtilityAdapters[i] = theTextComponents[i].GetTBU();
+                    tbUtilityAdapters[i].TextChanged -= new EventHandler(OnTextChanged);
+                    tbUtilityAdapters[i].KeyUp -= new KeyEventHandler(OnKeyUp);
+                    tbUtilityAdapters[i].Leave -= new EventHandler(OnLeave);
+                    tbUtilityAdapters[i].MouseReleased -= new MouseEventHandler(OnMouseUp);
                     tbUtilityAdapters[i].TextChanged += new EventHandler(OnTextChanged);
                     tbUtilityAdapters[i].KeyUp += new KeyEventHandler(OnKeyUp);
                     tbUtilityAdapters[i].Leave += new EventHandler(OnLeave);
@@ -1490,6 +1513,7 @@ namespace Zallavio.RapidSpell
                     // have a menu to fill.
                     if (theTextComponents[i].ContextMenu == null)
                         theTextComponents[i].ContextMenu = new ContextMenu();
+                    theTextComponents[i].ContextMenu.Popup -= new EventHandler(OnPopup);
                     theTextComponents[i].ContextMenu.Popup += new EventHandler(OnPopup);
                 }
             }

@@ -1584,20 +1584,28 @@ namespace Zallavio.RapidSpell
             // disposed boxes stay null.
             tbUtilityAdapters = new TextBoxUtilityAdapter[theTextComponents.Length];
             oldTexts = new string[theTextComponents.Length];
+            identifyCurrentTextComponentIndex();
             for (int i = 0; i < theTextComponents.Length; i++)
             {
                 if (theTextComponents[i] != null && !theTextComponents[i].IsDisposed)
                 {
+                    theTextComponents[i].Enter -= new EventHandler(OnFocus);
                     theTextComponents[i].Enter += new EventHandler(OnFocus);
+                    theTextComponents[i].Disposed -= new EventHandler(OnTBDisposed);
                     theTextComponents[i].Disposed += new EventHandler(OnTBDisposed);
                     // Seeded with the current text, then cleared by ForceCheckAll below, so each
                     // box is checked in full.
                     oldTexts[i] = theTextComponents[i].Text;
                     tbUtilityAdapters[i] = theTextComponents[i].GetTBU();
+                    tbUtilityAdapters[i].TextChanged -= new EventHandler(OnTextChanged);
                     tbUtilityAdapters[i].TextChanged += new EventHandler(OnTextChanged);
+                    tbUtilityAdapters[i].KeyUp -= new KeyEventHandler(OnKeyUp);
                     tbUtilityAdapters[i].KeyUp += new KeyEventHandler(OnKeyUp);
+                    tbUtilityAdapters[i].KeyDown -= new KeyEventHandler(OnKeyDown);
                     tbUtilityAdapters[i].KeyDown += new KeyEventHandler(OnKeyDown);
+                    tbUtilityAdapters[i].Leave -= new EventHandler(OnLeave);
                     tbUtilityAdapters[i].Leave += new EventHandler(OnLeave);
+                    tbUtilityAdapters[i].MouseReleased -= new MouseEventHandler(OnMouseUp);
                     tbUtilityAdapters[i].MouseReleased += new MouseEventHandler(OnMouseUp);
                     // The menu type to hook is read here, so ContextMenuStripEnabled has to be set
                     // before components are assigned. An empty menu is created when the box has
@@ -1605,11 +1613,13 @@ namespace Zallavio.RapidSpell
                     if (ContextMenuStripEnabled)
                     {
                         if (theTextComponents[i].ContextMenuStrip == null) theTextComponents[i].ContextMenuStrip = new ContextMenuStrip();
+                        theTextComponents[i].ContextMenuStrip.Opening -= new System.ComponentModel.CancelEventHandler(OnPopup);
                         theTextComponents[i].ContextMenuStrip.Opening += new System.ComponentModel.CancelEventHandler(OnPopup);
                     }
                     else
                     {
                         if (theTextComponents[i].ContextMenu == null) theTextComponents[i].ContextMenu = new ContextMenu();
+                        theTextComponents[i].ContextMenu.Popup -= new EventHandler(OnPopup);
                         theTextComponents[i].ContextMenu.Popup += new EventHandler(OnPopup);
                     }
                 }

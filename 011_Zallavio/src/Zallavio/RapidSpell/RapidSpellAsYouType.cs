@@ -542,6 +542,18 @@ namespace Zallavio.RapidSpell
 			{
 				if(value!=null)
 				{
+					// The boxes of the earlier list are unhooked, as the list is dropped below.
+					for (int i=0; theTextComponents != null && i<theTextComponents.Length; i++)
+						if (theTextComponents[i] != null && tbUtilityAdapters[i] != null)
+						{
+							theTextComponents[i].Enter-=new EventHandler(OnFocus);
+							tbUtilityAdapters[i].TextChanged-=new EventHandler(OnTextChanged);
+							tbUtilityAdapters[i].KeyUp-=new KeyEventHandler(OnKeyUp);
+							tbUtilityAdapters[i].Leave-=new EventHandler(OnLeave);
+							tbUtilityAdapters[i].MouseReleased-=new MouseEventHandler(OnMouseUp);
+							if (theTextComponents[i].ContextMenu != null)
+								theTextComponents[i].ContextMenu.Popup-=new System.EventHandler(OnPopup);
+						}
 					this.theCurrentTextComponent = value;
 					this.theTextComponents = null;
 					check();
@@ -1182,19 +1194,25 @@ namespace Zallavio.RapidSpell
 				{	
 					if(theTextComponents[i] != null && !theTextComponents[i].IsDisposed)
 					{
+						theTextComponents[i].Enter-=new EventHandler(OnFocus);
 						theTextComponents[i].Enter+=new EventHandler(OnFocus);
 						oldTexts[i] = theTextComponents[i].Text;
 
 						tbUtilityAdapters[i] = theTextComponents[i].GetTBU();
 						
+						tbUtilityAdapters[i].TextChanged-=new EventHandler(OnTextChanged);
 						tbUtilityAdapters[i].TextChanged+=new EventHandler(OnTextChanged);
+						tbUtilityAdapters[i].KeyUp-=new KeyEventHandler(OnKeyUp);
 						tbUtilityAdapters[i].KeyUp+=new KeyEventHandler(OnKeyUp);
+						tbUtilityAdapters[i].Leave-=new EventHandler(OnLeave);
 						tbUtilityAdapters[i].Leave+=new EventHandler(OnLeave);
+						tbUtilityAdapters[i].MouseReleased-=new MouseEventHandler(OnMouseUp);
 						tbUtilityAdapters[i].MouseReleased+=new MouseEventHandler(OnMouseUp);
 						// A menu is created when the box has none, so OnPopup always has a Popup
 						// event to hook.
 						if ( theTextComponents[i].ContextMenu == null)
 							theTextComponents[i].ContextMenu = new ContextMenu();
+						theTextComponents[i].ContextMenu.Popup-=new System.EventHandler(OnPopup);
 						theTextComponents[i].ContextMenu.Popup+=new System.EventHandler(OnPopup);
 					}
 				}
