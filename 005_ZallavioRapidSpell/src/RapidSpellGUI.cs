@@ -691,6 +691,10 @@ namespace Zallavio.RapidSpell
 				// captions.
 				this.suggestionFinder = new SuggestionFinder(this.suggestionsList, this.CheckerEngine, this.suggestionsLabel, this.guiLanguage, this.findingSuggestionsLabelText, this.removeDuplicateWordText, this.noSuggestionsText);
 				SetEnterState();
+				// The previous HideSelection value is kept, and the property is turned off so the
+				// highlighted bad word stays visible while the dialog has focus.
+				this.oldHideSelection = this.theTextComponent.HideSelection;
+				this.theTextComponent.HideSelection = false;
 				if (!this.guiShowing)
 				{
 					this.guiShowing = true;
@@ -713,14 +717,6 @@ namespace Zallavio.RapidSpell
 				else
                     RSActivate();
 			}
-			lock (theTextComponent)
-			{
-				// The previous HideSelection value is kept, and the property is turned off so the
-				// highlighted bad word stays visible while the dialog has focus.
-				this.oldHideSelection = this.theTextComponent.HideSelection;
-				this.theTextComponent.HideSelection = false;
-			}
-
             ignoreButton.Select();
 
         }
@@ -1251,6 +1247,7 @@ namespace Zallavio.RapidSpell
                     toPosition = theTextComponent.Text.Length;
                 theTextComponent.SelectionStart = toPosition;
                 theTextComponent.SelectionLength = 0;
+                theTextComponent.HideSelection = oldHideSelection;
             }
         }
 
