@@ -230,16 +230,22 @@ namespace Zallavio.RapidSpell {
 
             Underline temp;
             int tmpStart = 0;
+            Underline[] sorted = new Underline[underlines.Count];
+            for (int i = 0; i < sorted.Length; i++)
+                sorted[i] = (Underline)underlines[i];
+            Array.Sort<Underline>(sorted, delegate(Underline a, Underline b) { return a.Start.CompareTo(b.Start); });
 
             //remove any underlines left over (shouldn't be alot)
-            for (int i = 0; i < underlines.Count; i++) {
-                temp = (Underline)underlines[i];
+            for (int i = 0; i < sorted.Length; i++) {
+                temp = sorted[i];
 
-                textBox.SelectionStart = tmpStart;
-                textBox.SelectionLength = temp.Start - tmpStart;
-                TXAPI.RemoveUnderlineWavy(textBox.Handle);
+                if (temp.Start > tmpStart) {
+                    textBox.SelectionStart = tmpStart;
+                    textBox.SelectionLength = temp.Start - tmpStart;
+                    TXAPI.RemoveUnderlineWavy(textBox.Handle);
+                }
 
-                tmpStart = (int)temp.End;
+                tmpStart = Math.Max(tmpStart, (int)temp.End);
             }
             textBox.SelectionStart = tmpStart;
             textBox.SelectionLength = textBox.Text.Length - tmpStart;

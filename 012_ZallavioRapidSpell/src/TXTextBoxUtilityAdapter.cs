@@ -272,12 +272,14 @@ namespace Zallavio.RapidSpell
             int checkto = start + length;
             Underline currentUnderline;
             int current = 0;
-            for (int j = 0; j < underlines.Count; j++)
+            Underline[] sorted = (Underline[])underlines.ToArray(typeof(Underline));
+            Array.Sort<Underline>(sorted, delegate(Underline a, Underline b) { return a.Start.CompareTo(b.Start); });
+            for (int j = 0; j < sorted.Length; j++)
             {
-                currentUnderline = (Underline)underlines[j];
+                currentUnderline = sorted[j];
                 // A start of -1 means the whole document; otherwise only marks from 4 before start
                 // to 10 past start + length have their preceding gap cleaned.
-                if (start == -1 || (currentUnderline.Start >= start - 4 && currentUnderline.End <= checkto + 10))
+                if ((start == -1 || (currentUnderline.Start >= start - 4 && currentUnderline.End <= checkto + 10)) && currentUnderline.Start > current)
                 {
                     // The gap from the end of the previous mark up to this mark holds no
                     // misspelling, so any wavy underline there is stray formatting.
@@ -287,7 +289,7 @@ namespace Zallavio.RapidSpell
                 }
                 // current moves past every mark, even the ones outside the checked range, so the
                 // last gap begins after the last mark.
-                current = currentUnderline.End;
+                current = Math.Max(current, currentUnderline.End);
             }
             textBox.SelectionStart = current;
             // The tail after the last mark is always cleaned, whatever range was asked for.
