@@ -71,7 +71,7 @@ namespace IxviRel.RemoteDev
 
         int IVsDebuggerEvents.OnModeChange(DBGMODE dbgmodeNew)
         {
-            switch (dbgmodeNew)
+            switch ((DBGMODE)((uint)dbgmodeNew & (uint)~DBGMODE.DBGMODE_EncMask))
             {
                 case DBGMODE.DBGMODE_Run:
                     DebugModeChange(this, runEventArgs);
