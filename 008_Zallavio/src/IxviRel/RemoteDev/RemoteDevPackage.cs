@@ -248,11 +248,18 @@ namespace IxviRel.RemoteDev
 
             // Writing under LocalMachine needs rights to that hive. CreateSubKey opens the key if
             // it already exists, so running this on every initialization just rewrites InstallDir.
-            Microsoft.Win32.RegistryKey regMachineKey = Microsoft.Win32.Registry.LocalMachine;
-            string reg = "Software\\Zallavio\\" + productName;
-            Microsoft.Win32.RegistryKey regKeyAppRoot = regMachineKey.CreateSubKey(reg);
+            try
+            {
+                Microsoft.Win32.RegistryKey regMachineKey = Microsoft.Win32.Registry.LocalMachine;
+                string reg = "Software\\Zallavio\\" + productName;
+                Microsoft.Win32.RegistryKey regKeyAppRoot = regMachineKey.CreateSubKey(reg);
 
-            regKeyAppRoot.SetValue("InstallDir", System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location));
+                regKeyAppRoot.SetValue("InstallDir", System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location));
+            }
+            catch (Exception e)
+            {
+                logging.WriteOutputLog("Could not write InstallDir: " + e.Message);
+            }
 
             // The base initialization must finish before the menu command service is requested
             // below.
