@@ -117,9 +117,9 @@ namespace Zallavio.Conveyor.Client.Core
                         // would go direct, so nothing is filled in.
                         if (autoProxy != null && autoProxy.Host != "gateway.relay-host.example")
                         {
-                            // This is built from host and port only, for example "proxy.local" and
-                            // 8080 give "proxy.local:8080".
-                            userSettings.ProxyServer.Address = new Uri(autoProxy.Host + ":" + autoProxy.Port);
+                            // This is built from scheme, host and port, for example "http",
+                            // "proxy.local" and 8080 give "http://proxy.local:8080/".
+                            userSettings.ProxyServer.Address = new UriBuilder(autoProxy.Scheme, autoProxy.Host, autoProxy.Port).Uri;
                         }
                     }
                     // The password box is filled by code because it is not set by data binding to
@@ -141,15 +141,15 @@ namespace Zallavio.Conveyor.Client.Core
                     userSettings.ignorePropertyUpdate = false;
 
                     // A null result, or a cancel while a proxy host was set before, restores the
-                    // saved address and credentials. A cancel with no host set before falls
-                    // through to the branches below.
+                    // saved address and credentials. A cancel with no host set before clears
+                    // the proxy below.
                     if(showWindow == null || (showWindow == false && string.IsNullOrEmpty(proxyAddress) == false))
                     {
                         //set it back to what it was before
-                        userSettings.ProxyServer.Address = new UriBuilder(proxyAddress + ":" + proxyPort).Uri;
+                        userSettings.ProxyServer.Address = new UriBuilder("http", proxyAddress, proxyPort).Uri;
                         userSettings.ProxyServer.Credentials = new NetworkCredential(proxyUsername, proxyPassword);
                     }
-                    else if (string.IsNullOrEmpty(userSettings.ProxyServerAddress) == false)
+                    else if (showWindow == true && string.IsNullOrEmpty(userSettings.ProxyServerAddress) == false)
                     {
                         // Confirming with an address replaces the proxy with a new WebProxy. The
                         // password comes from the password box, not from the captured value.
@@ -160,7 +160,8 @@ namespace Zallavio.Conveyor.Client.Core
                     }
                     else
                     {
-                        // Confirming with an empty address clears the proxy.
+                        // Confirming with an empty address, or cancelling with no host set
+                        // before, clears the proxy.
                         userSettings.ProxyServer = null;
                     }
 
