@@ -169,9 +169,12 @@ namespace Zallavio.Conveyor.Client.Core
                     }
                     else
                     {
-                        if (parentWindow != null)
-                            parentWindow = Window.GetWindow(subdomainsUserControl);
-                        ConveyorController.MessageBoxShow(parentWindow, "Sorry, couldn't delete it on the server, please try again.", "Conveyor", MessageBoxButton.OK, MessageBoxImage.Error);
+                        subdomainsUserControl.subdomainsDG.Dispatcher.Invoke(delegate
+                        {
+                            if (parentWindow != null)
+                                parentWindow = Window.GetWindow(subdomainsUserControl);
+                            ConveyorController.MessageBoxShow(parentWindow, "Sorry, couldn't delete it on the server, please try again.", "Conveyor", MessageBoxButton.OK, MessageBoxImage.Error);
+                        });
                     }
                 });
         }
