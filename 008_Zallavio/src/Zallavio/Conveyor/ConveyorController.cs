@@ -970,9 +970,9 @@ namespace Zallavio.Conveyor
                 {
                     foreach (IReverseProxyServer prs in this.ProxyServers)
                     {
-                        // Dictionary.Add throws if a key is already present, so this assumes the
-                        // port map has no entry yet for these GUID and scheme pairs.
-                        this.userSettings.ProjectPortMap.Add(new ProjectGUIDHTTPSKey2() { ConveyorGUID = prs.ConveyorGUID, Secure = prs.RemoteURL.StartsWith("https:") }, prs.Port);
+                        // An existing entry for the same GUID and scheme pair is replaced by the
+                        // running proxy's port.
+                        this.userSettings.ProjectPortMap[new ProjectGUIDHTTPSKey2() { ConveyorGUID = prs.ConveyorGUID, Secure = prs.RemoteURL.StartsWith("https:") }] = prs.Port;
                     }
                 }
                 else if (e.PropertyName == GetPropertyName(() => userSettings.ProxyServerAddress))
