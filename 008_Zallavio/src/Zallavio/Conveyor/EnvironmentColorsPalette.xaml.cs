@@ -63,7 +63,7 @@ namespace Zallavio.Conveyor
             bmp.Render(yourMapControl);
             var crop = new PngBitmapEncoder();
             crop.Frames.Add(BitmapFrame.Create(bmp));
-            using (Stream stm = File.Create("E:\\img.png"))
+            using (Stream stm = File.Create(Path.Combine(Path.GetTempPath(), "img_" + Guid.NewGuid().ToString("N") + ".png")))
             {
                 crop.Save(stm);
             }
