@@ -86,7 +86,8 @@ namespace Zallavio.Conveyor.RequestInspector
                         // The request body is read before pair.Request is checked for null, so a
                         // null Request reaches the catch.
                         byte[] body = pair.Request.RequestBody;
-                        if (pair.Request != null && pair.Request.Encoding != null)
+                        if (pair.Request != null && (pair.Request.Encoding != null ||
+                            (pair.Request.ContentType != null && IsMimeTextBased(pair.Request.ContentType))))
                         {
                             if (body == null)
                             {
