@@ -121,8 +121,8 @@ namespace Zallavio.Conveyor
                         else
                         {
                             // After a declined retry, still try starting from the path read before
-                            // the dialog, in case it is set even though the file check failed.
-                            if (!IsStandaloneRunning() && path != null && path.Length > 0)
+                            // the dialog, in case its file has appeared since the earlier check.
+                            if (!IsStandaloneRunning() && path != null && path.Length > 0 && File.Exists(path))
                             {
                                 Process.Start(path, "splash");
                             }
