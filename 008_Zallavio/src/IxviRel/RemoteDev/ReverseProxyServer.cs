@@ -129,8 +129,16 @@ namespace IxviRel.RemoteDev
             bool retrievedIP = false;
 
             string hostName = Dns.GetHostName();
-            var hostIPs = Dns.GetHostAddresses(hostName);
-            if (hostIPs.Length > 0)
+            IPAddress[] hostIPs;
+            try
+            {
+                hostIPs = Dns.GetHostAddresses(hostName);
+            }
+            catch (SocketException)
+            {
+                hostIPs = new IPAddress[0];
+            }
+            if (hostIPs.Length > 0 || GetIPv4Addresses().Count > 0)
             {
                 var hostIPs2 = GetIPv4Addresses();
 
@@ -150,7 +158,7 @@ namespace IxviRel.RemoteDev
                 //original implementation, doesn't seem to work on Linux:
                 if (!retrievedIP)
                 {
-                    var hostIPs3 = from ipAddress in Dns.GetHostAddresses(hostName)
+                    var hostIPs3 = from ipAddress in hostIPs
                                    where !IPAddress.IsLoopback(ipAddress)
                                    select ipAddress;
                     if (hostIPs3.Count() > 0)

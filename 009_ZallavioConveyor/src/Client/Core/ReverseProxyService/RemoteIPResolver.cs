@@ -124,6 +124,18 @@ namespace Zallavio.Conveyor.Client.Core.ReverseProxyService
             return FindMachineIP(null, out bool foundIP, false);
         }
 
+        private static IPAddress[] GetHostAddressesOrEmpty(string hostName)
+        {
+            try
+            {
+                return Dns.GetHostAddresses(hostName);
+            }
+            catch (SocketException)
+            {
+                return new IPAddress[0];
+            }
+        }
+
         /// <summary>
         /// Get local ip addresses
         /// </summary>
@@ -143,7 +155,7 @@ namespace Zallavio.Conveyor.Client.Core.ReverseProxyService
             // the list as it is.
             if(!searchMode) AvailableIPAddresses.Clear();
 
-            if (Dns.GetHostAddresses(hostName).Length > 0)
+            if (GetHostAddressesOrEmpty(hostName).Length > 0 || GetIPv4Addresses().Count > 0)
             {
                 var ips = GetIPv4Addresses();
 
@@ -168,7 +180,7 @@ namespace Zallavio.Conveyor.Client.Core.ReverseProxyService
                 // include IPv6, and it does not fill AvailableIPAddresses.
                 if (!foundAnIP)
                 {
-                    var addresses = Dns.GetHostAddresses(hostName).Where((ip) => !IPAddress.IsLoopback(ip));
+                    var addresses = GetHostAddressesOrEmpty(hostName).Where((ip) => !IPAddress.IsLoopback(ip));
                     if (addresses.Count() > 0)
                     {
                         resultIP = addresses.First().ToString();
