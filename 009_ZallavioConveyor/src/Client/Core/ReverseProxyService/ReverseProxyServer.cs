@@ -585,7 +585,7 @@ namespace Zallavio.Conveyor.Client.Core.ReverseProxyService
                     !e.RedirectUri.Host.Contains("devtunnel.example"))
                 {
                     //then we're dealing with a proxied sites port Uri
-                    var matchingProxyServer = proxyServers.SingleOrDefault(s =>
+                    var matchingProxyServer = proxyServers.FirstOrDefault(s =>
                         s.LocalPort == e.RedirectUri.Port && s.IsHTTPS);
 
                     if (matchingProxyServer != null)
