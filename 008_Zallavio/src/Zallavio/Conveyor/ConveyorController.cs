@@ -1087,7 +1087,7 @@ namespace Zallavio.Conveyor
             var challengeResult = login.RequestLogin();
 
             // Tunnelling proceeds only when both the user name and the password are non-empty.
-            if (challengeResult.Item1 != null && challengeResult.Item1.Length > 0 && challengeResult.Item2 != null && challengeResult.Item2.Length > 0)
+            if (challengeResult != null && challengeResult.Item1 != null && challengeResult.Item1.Length > 0 && challengeResult.Item2 != null && challengeResult.Item2.Length > 0)
             {
                 string userName = challengeResult.Item1;
                 string password = challengeResult.Item2;

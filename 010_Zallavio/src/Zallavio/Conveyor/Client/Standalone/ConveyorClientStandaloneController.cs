@@ -832,9 +832,8 @@ namespace Zallavio.Conveyor.Client.Standalone
             logging.WriteOutputLog("Accessing Conveyor server...1");
 
             // Both the user name and the password must be non-empty before any network call is
-            // made. If RequestLogin returned null, this dereference throws before reaching the
-            // else-if branch.
-            if ((challengeResult.Item1 != null && challengeResult.Item1.Length > 0) && (challengeResult.Item2 != null && challengeResult.Item2.Length > 0))
+            // made. If RequestLogin returned null, neither branch runs.
+            if (challengeResult != null && (challengeResult.Item1 != null && challengeResult.Item1.Length > 0) && (challengeResult.Item2 != null && challengeResult.Item2.Length > 0))
             {
                 logging.WriteOutputLog("Accessing Conveyor server...2");
 
@@ -943,10 +942,10 @@ namespace Zallavio.Conveyor.Client.Standalone
                         {
                             case AuthenticationError.InvalidCredentials:
                                 System.Windows.MessageBox.Show(parentWindow, "Sorry your credentials are invalid please try again, click 'Forgot' or contact support@tunnelhost.example for help. \r\n\r\n", "Conveyor");
-                                // The call is not awaited, so the retry runs as a separate flow.
+                                // The retry is awaited, so it finishes before this call returns.
                                 // It passes the same event args, so any outcome of the retry is
                                 // written onto the original request.
-                                GetExternalServiceURLsAsync(startTunnelRequestEventArgs);
+                                await GetExternalServiceURLsAsync(startTunnelRequestEventArgs);
                                 break;
                             case AuthenticationError.ServerError:
                                 System.Windows.MessageBox.Show(parentWindow, "Sorry couldn't log you in because of a server error: " + tunnelServiceJWT.ErrorDetails + " Perhaps contact support@tunnelhost.example for help. \r\n\r\n", "Conveyor");
