@@ -1189,6 +1189,7 @@ namespace Zallavio.RapidSpell
 			{
 				System.Console.WriteLine("Argument out of range exception occured in RapidSpellGUI.Wrap " + e);
 				End();
+				return;
 			}
 			Resume();
 		}

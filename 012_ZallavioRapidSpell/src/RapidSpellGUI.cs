@@ -1460,6 +1460,7 @@ namespace Zallavio.RapidSpell
 
                 Console.WriteLine("Argument out of range exception occured in RapidSpellGUI.Wrap " + e);
 				End();
+				return;
             }
 			Resume();
 		}

@@ -2252,6 +2252,7 @@ namespace Zallavio.RapidSpell
             {
                 System.Console.WriteLine("Argument out of range exception occurred in RapidSpellGUI.Wrap " + aore);
                 End();
+                return;
             }
             Resume();
         }

@@ -724,6 +724,7 @@ namespace Com.Zallavio.RapidSpell
                     this.subToPosition = this.theTextComponent.Text.Length;                            
                     this.wrapped = false;
                     this.checkingSelection = false;
+                    this.textToCheck=this.theTextComponent.Text.Substring(subFromPosition,subToPosition-subFromPosition);
                     this.theTextComponent.SelectionStart=this.fromPosition;
                     this.RSActivate();
                 }                    
@@ -759,9 +760,9 @@ namespace Com.Zallavio.RapidSpell
             {
                 System.Console.WriteLine("Argument out of range exception occured in RapidSpellGUI.Wrap "+a);
                 End();
+                return;
             }
-            // Resume still runs after End if the substring failed, so it works on state that End
-            // may already have cleared.
+            // Resume runs only when the substring succeeded, since End clears the state it needs.
             Resume();
         }
 
@@ -825,6 +826,7 @@ namespace Com.Zallavio.RapidSpell
             //release caret selection
             if (theTextComponent!=null)
             {
+                theTextComponent.GotFocus-= new EventHandler(FocusGained);
                 lock (theTextComponent)
                 {						
                     // The text may have become shorter during the check, so toPosition is clamped
@@ -1308,7 +1310,7 @@ namespace Com.Zallavio.RapidSpell
         public void Run()
         {
             if (!this.status.IsDisposed)
-                status.Text=(CultureText.Get("Finding Suggestions...",guiLanguage));
+                status.Invoke(new MethodInvoker(delegate { status.Text=(CultureText.Get("Finding Suggestions...",guiLanguage)); }));
             try
             {
                 s = spellChecker.FindSuggestions();                
@@ -1317,23 +1319,27 @@ namespace Com.Zallavio.RapidSpell
                 if (t!=null)   
                     if (t==System.Threading.Thread.CurrentThread)        
                     {
-                        // This assigns the list from the worker thread directly, not through
-                        // Invoke.
-                        this.jList.DataSource=s;
-                        if (s.Count <= 0)
-                        {
-                            if (!this.status.IsDisposed)
-                                status.Text=(CultureText.Get("No Suggestions.",guiLanguage));
-                        }
-                        else
-                            if (!this.status.IsDisposed)
-                                status.Text=(CultureText.Get("Suggestions:",guiLanguage));
+                        // The list and label are updated on the GUI thread through Invoke.
+                        this.jList.Invoke(new MethodInvoker(ShowSuggestions));
                     }
             }
             catch(NoCurrentBadWordException e)
             {
                 System.Console.WriteLine("No current bad word "+e);
             }
+        }
+
+        private void ShowSuggestions()
+        {
+            this.jList.DataSource=s;
+            if (s.Count <= 0)
+            {
+                if (!this.status.IsDisposed)
+                    status.Text=(CultureText.Get("No Suggestions.",guiLanguage));
+            }
+            else
+                if (!this.status.IsDisposed)
+                    status.Text=(CultureText.Get("Suggestions:",guiLanguage));
         }
     }
 
