@@ -157,6 +157,8 @@ namespace Zallavio.RapidSpell
              // The same HDC serves as both the render device and the target device for formatting.
              thisCanvas = Graphics.FromHwnd(this.Handle); 
              IntPtr thisHDC = thisCanvas.GetHdc();
+             try
+             {
 
              //start of character range
              CHARRANGE charRange;
@@ -189,11 +191,15 @@ namespace Zallavio.RapidSpell
              // this call.
              Win32API.doFormatRange(this,ref fmtRange);
 
-             // The HDC must be released before the Graphics object can be used again.
-             thisCanvas.ReleaseHdc(thisHDC);
-            
              // Converts the height back from twips to hundredths of an inch.
              return Win32API.TwipsToHundredthInch(fmtRange.rc.bottom - fmtRange.rc.top);
+             }
+             finally
+             {
+             // The HDC must be released before the Graphics object can be used again.
+             thisCanvas.ReleaseHdc(thisHDC);
+             thisCanvas.Dispose();
+             }
         }
         public event EventHandler VScrolled;
         public event EventHandler VScrollEnd;
@@ -330,6 +336,7 @@ namespace Zallavio.RapidSpell
                                         VScrolled(this, null);
 
                                     base.WndProc(ref m);
+                                    doEndPaint = false;
 
 
                                     break;
@@ -341,6 +348,7 @@ namespace Zallavio.RapidSpell
                                     if (HScrolled != null)
                                         HScrolled(this, null);
                                     base.WndProc(ref m);
+                                    doEndPaint = false;
                                     break;
                             }
                         }
