@@ -432,10 +432,7 @@ namespace Zallavio.RapidSpell
                         break;
 
                    case WM_VSCROLL:
-                        // When VScrolled has no subscribers, the end-of-scroll notification falls
-                        // through to the else branch as well, so VScrollEnd is only raised if
-                        // VScrolled also has a handler.
-                        if (VScrolled != null && m.WParam.Equals(new IntPtr(SB_ENDSCROLL)))
+                        if (m.WParam.Equals(new IntPtr(SB_ENDSCROLL)))
                         {
                             if (VScrollEnd != null)
                                 VScrollEnd(this, null);

@@ -233,7 +233,7 @@ namespace Zallavio.RapidSpell
                 case WM_VSCROLL:
 
                     //if we are at the bottom of the scroll
-                    if (VScrolled != null && m.WParam.Equals(new IntPtr(SB_ENDSCROLL)))
+                    if (m.WParam.Equals(new IntPtr(SB_ENDSCROLL)))
                     {
                         if (VScrollEnd != null)
                             VScrollEnd(this, null);
