@@ -57,7 +57,7 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
 		private const int PRF_OWNED = 0x00000020;
 		private const int PRF_CHECKVISIBLE = 0x00000001;
 		private const int PRF_ERASEBKGND = 0x00000008;
-		private const int PRF_NONCLIENT = 0x00000020;
+		private const int PRF_NONCLIENT = 0x00000002;
 
 		//GetTextLengthEx constants
 		private const int EM_GETTEXTLENGTHEX = 1119;
@@ -277,7 +277,7 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
             {
                 if ((txtBox is System.Windows.Forms.RichTextBox) && (index > 0xffff))
                 {
-                    return (int)interop_SendMessageW(txtBox.Handle, EM_EXLINEFROMCHAR, (IntPtr)(index), (IntPtr)(0));
+                    return (int)interop_SendMessageW(txtBox.Handle, EM_EXLINEFROMCHAR, (IntPtr)(0), (IntPtr)(index));
                 }
                 else
                 {
@@ -307,9 +307,9 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
         }
 
         /// <summary>
-        /// Renders fr.chrg into fr.hdc and returns the index of the first character that did not
-        /// fit, where the next page starts. The second call, with a null range, releases the
-        /// formatting data the control cached and must follow every render.
+        /// Measures fr.chrg for fr.hdc without drawing and returns the index of the first character
+        /// that did not fit, where the next page starts. The second call, with a null range, releases
+        /// the formatting data the control cached and must follow every call.
         /// </summary>
         internal static int doFormatRange(IAYTTextBox txtBox, ref FORMATRANGE fr)
         {
@@ -408,10 +408,12 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
             IntPtr hdc = Win32API.GetDC(IntPtr.Zero);
             IntPtr memBitmap = Win32API.CreateCompatibleBitmap(hdc, width, height);
             Image img = Image.FromHbitmap(memBitmap);
+            Win32API.DeleteObject(memBitmap);
             Console.WriteLine(img.Width + " & " + img.Height);
             Graphics memGraphics = Graphics.FromImage(img);
             IntPtr to = memGraphics.GetHdc();
             memGraphics.ReleaseHdc(to);
+            memGraphics.Dispose();
             Win32API.ReleaseDC(System.IntPtr.Zero, hdc);
             return img;
         }
@@ -423,7 +425,7 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
 	[StructLayout(LayoutKind.Sequential)]
 	internal struct PAINTSTRUCT 
 	{ 
-		public int hdc; 
+		public IntPtr hdc; 
 		public bool fErase; 
 		public RECT rcPaint; 
 		public bool fRestore; 
