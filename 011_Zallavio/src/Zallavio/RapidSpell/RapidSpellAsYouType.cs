@@ -628,9 +628,12 @@ namespace Zallavio.RapidSpell
 					if (theCurrentTextComponent != null)
 						this.scanChange(true);
 				}
-				theCurrentTextComponent = theTextComponents[currentComponentIndex];
-				currentTbUtilityAdapter = tbUtilityAdapters[currentComponentIndex];
-				currentOldText = oldTexts[currentComponentIndex];
+				if (currentComponentIndex < theTextComponents.Length)
+				{
+					theCurrentTextComponent = theTextComponents[currentComponentIndex];
+					currentTbUtilityAdapter = tbUtilityAdapters[currentComponentIndex];
+					currentOldText = oldTexts[currentComponentIndex];
+				}
 			}
 		}
 		/// <summary>
@@ -1189,6 +1192,8 @@ namespace Zallavio.RapidSpell
 				theTextComponents = (IAYTTextBox[])tb2.ToArray(typeof(Zallavio.RapidSpell.IAYTTextBox));
 			}
 			tbUtilityAdapters = new TextBoxUtilityAdapter[theTextComponents.Length];
+			if (currentComponentIndex >= theTextComponents.Length)
+				currentComponentIndex = 0;
 				oldTexts = new string[theTextComponents.Length];
 				for (int i=0; i<theTextComponents.Length; i++)
 				{	
