@@ -344,10 +344,9 @@ namespace Zallavio.RapidSpell
 		}
 
 		/// <summary>
-		/// Null until set; Check creates the form through it, so it must be assigned before the
-		/// first Check.
+		/// Defaults to DefaultUserInterfaceFormProvider; Check creates the form through it.
 		/// </summary>
-		private IUserInterfaceFormProvider userInterfaceFormProvider = null;
+		private IUserInterfaceFormProvider userInterfaceFormProvider = new DefaultUserInterfaceFormProvider();
 
 		[Browsable(false)]
 		public IUserInterfaceFormProvider UserInterfaceFormProvider
