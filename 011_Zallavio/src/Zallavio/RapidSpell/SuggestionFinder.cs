@@ -101,7 +101,7 @@ namespace Zallavio.RapidSpell
 		{
 			//inform user that suggestions are being search for
 			if (!status.IsDisposed)
-				status.Text=CultureText.Get(findingSuggestionsLabelText,guiLanguage);
+				status.BeginInvoke(new MethodInvoker(delegate { if (!status.IsDisposed) status.Text=CultureText.Get(findingSuggestionsLabelText,guiLanguage); }));
 
 			try
 			{
@@ -118,10 +118,13 @@ namespace Zallavio.RapidSpell
 
 
 			// A search that a later Start has replaced does not overwrite the list or the label.
-			if (t!=null && t==Thread.CurrentThread)
+			Thread self=Thread.CurrentThread;
+			ArrayList found=s;
+			if (!jList.IsDisposed) jList.BeginInvoke(new MethodInvoker(delegate {
+			if (t!=null && t==self)
 			{
-				jList.DataSource=s;
-				if (s.Count<=0)
+				jList.DataSource=found;
+				if (found.Count<=0)
 				{
 					if (!status.IsDisposed)
 						status.Text=CultureText.Get(noSuggestionsText,guiLanguage);
@@ -133,6 +136,7 @@ namespace Zallavio.RapidSpell
 						status.Text=CultureText.Get(suggestionsText,guiLanguage);
 					}
 				}
+				}));
 			}
 		
 			catch (NoCurrentBadWordException nce)
