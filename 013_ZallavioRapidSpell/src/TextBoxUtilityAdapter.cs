@@ -323,6 +323,9 @@ namespace Zallavio.RapidSpell
             if (bmpGraphics != null)
                 bmpGraphics.Dispose();
 
+            if (bmp != null)
+                bmp.Dispose();
+
             if (textBoxCanvas != null)
                 textBoxCanvas.Dispose();
         }

@@ -181,6 +181,9 @@ namespace Zallavio.RapidSpell
             if (bmpGraphics != null)
                 bmpGraphics.Dispose();
 
+            if (bmp != null)
+                bmp.Dispose();
+
             if (textBoxCanvas != null)
                 textBoxCanvas.Dispose();
         }
@@ -901,7 +904,13 @@ namespace Zallavio.RapidSpell
             // The pause runs on a worker thread; Invoke brings the repaint back onto the UI
             // thread.
             Thread.Sleep(200);
-            ((Control)textBox).Invoke(new DelayedScrollDelegate(DelayedTextBoxScroll));
+            try
+            {
+                ((Control)textBox).Invoke(new DelayedScrollDelegate(DelayedTextBoxScroll));
+            }
+            catch (InvalidOperationException)
+            {
+            }
 
         }
 
@@ -910,7 +919,7 @@ namespace Zallavio.RapidSpell
 
         private void DelayedTextBoxScroll()
         {
-            OnTextBoxScroll(this, null);
+            OnTextBoxScrollEnd(this, null);
         }
 
 
@@ -934,6 +943,10 @@ namespace Zallavio.RapidSpell
 				// size.
 				if(textBox.Width > 0 &&	textBox.Height > 0)
 				{
+					if (bmpGraphics != null)
+						bmpGraphics.Dispose();
+					if (bmp != null)
+						bmp.Dispose();
 					bmp = new Bitmap(textBox.Width, textBox.Height);
 					bmpGraphics = Graphics.FromImage(bmp);
 				}//if
