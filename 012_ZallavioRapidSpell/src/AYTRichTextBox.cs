@@ -250,6 +250,7 @@ namespace Zallavio.RapidSpell
             Win32API.doFormatRange(this, ref fr);
 
             thisCanvas.ReleaseHdc(hdc);
+            thisCanvas.Dispose();
 
             // Twips-to-hundredths conversion is applied to the height the formatting pass reported
             // for the line, so the result is the line height in hundredths of an inch minus

@@ -200,6 +200,7 @@ namespace Zallavio.RapidSpell
             Win32API.doFormatRange(this, ref frange);
 
             thisCanvas.ReleaseHdc(hdc);
+            thisCanvas.Dispose();
 
             // Height in twips goes back to hundredths of an inch, the offset is subtracted, then
             // the result is scaled by ZoomFactor; e.g. height 20, offset 2, zoom 1.5 gives 27.
