@@ -160,6 +160,8 @@ namespace Zallavio.RapidSpell.Drawing
                 // Jumps past the space after the word; text with no spaces is measured only once.
                 i = thisEnd + 1;
             }
+            if (this._baselines.Count == 0 && this.Text.Length > 0)
+                this._baselines.Add(new Baseline(0, this.MeasureText(this.Text, false).Height - this.overhang));
         }
 
         /// <summary>
@@ -237,13 +239,13 @@ namespace Zallavio.RapidSpell.Drawing
                 return;
             foreach (Underline underline in this._underlines)
             {
-                Baseline underlineBaseline = this.GetUnderlineBaseline(underline);
-                string s = this.Text.Substring(underlineBaseline.FirstCharOffset, underline.StartChar - underlineBaseline.FirstCharOffset);
-                Size size1 = this.MeasureText(s, true);
                 // Stops at the first underline that lies past the end of the text, since the text
                 // may have changed after the underlines were set; the rest are not drawn.
                 if (underline.StartChar >= this.Text.Length || underline.EndChar > this.Text.Length)
                     return;
+                Baseline underlineBaseline = this.GetUnderlineBaseline(underline);
+                string s = this.Text.Substring(underlineBaseline.FirstCharOffset, underline.StartChar - underlineBaseline.FirstCharOffset);
+                Size size1 = this.MeasureText(s, true);
                 Size size2 = this.MeasureText(this.Text.Substring(underline.StartChar, underline.EndChar - underline.StartChar), true);
                 Point start = new Point(size1.Width + this.Bounds.Left + this.GetHorizPadding() + this.implicitPad, this.Bounds.Top + underlineBaseline.Yoffset - 1);
                 Point end = new Point(this.Bounds.Left + size2.Width + size1.Width + this.GetHorizPadding() + this.implicitPad, this.Bounds.Top + underlineBaseline.Yoffset - 1);
@@ -276,8 +278,7 @@ namespace Zallavio.RapidSpell.Drawing
                     return this._baselines[index];
                 }
             }
-            // Text that is not empty yet has no baselines, such as a single character that the
-            // loop never measures, ends in an exception.
+            // Text that is not empty yet has no baselines ends in an exception.
             if (Text.Length == 0) // there are no baselines, since no text
                 return new Baseline(0, 0);
             else
