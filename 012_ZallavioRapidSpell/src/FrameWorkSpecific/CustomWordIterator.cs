@@ -73,12 +73,13 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
         {            
             int j = i;
             bool atFound = false;
-            while (j + 1 <= text.Length &&
+            while (j < text.Length &&
                     ((isEmailWhitespace(text[j])                            
+                            && j + 1 < text.Length
                             && !isEmailWhitespace(text[j + 1]))
                         || !Char.IsWhiteSpace(text[j]))){
 
-                if (text[j] == '@' && !Char.IsWhiteSpace(text[j+1]))
+                if (text[j] == '@' && j + 1 < text.Length && !Char.IsWhiteSpace(text[j+1]))
                     atFound = true;
                 j = iterator.Following(j);
             }
@@ -122,7 +123,12 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
                 // A period but no '@' may mean the walk began in a dotted part before the '@',
                 // such as "first.last". Going forward to the end of the run and back again lets an
                 // '@' after i be seen.
-                return precedingEmailSpaceBreak(followingEmailSpaceBreak(j));
+                int k = followingEmailSpaceBreak(j);
+                if (k > j && text.IndexOf('@', j, k - j) >= 0)
+                {
+                    return precedingEmailSpaceBreak(k);
+                }
+                return iterator.Preceding(i);
             }else{
                 return iterator.Preceding(i);
             }
