@@ -38,7 +38,7 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
 		private const int PRF_OWNED = 0x00000020; 
 		private const int PRF_CHECKVISIBLE = 0x00000001;
 		private const int PRF_ERASEBKGND = 0x00000008; 
-		private const int PRF_NONCLIENT = 0x00000020; 
+		private const int PRF_NONCLIENT = 0x00000002; 
 		
 		private const int EM_GETTEXTLENGTHEX = (WM_USER + 95);
 		// GETTEXTLENGTHEX.flags values
@@ -455,7 +455,7 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
 				// others use EM_LINEFROMCHAR.
 				if(txtBox is System.Windows.Forms.RichTextBox && (long)index > 65535)
 				{
-					return (int)interop_SendMessageW(txtBox.Handle, EM_EXLINEFROMCHAR, (IntPtr)index, (IntPtr)0);
+					return (int)interop_SendMessageW(txtBox.Handle, EM_EXLINEFROMCHAR, (IntPtr)0, (IntPtr)index);
 				}
 				return (int)interop_SendMessageW(txtBox.Handle, EM_LINEFROMCHAR, (IntPtr)index, (IntPtr)0);
 			}
@@ -541,6 +541,7 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
 			IntPtr imgDC = g.GetHdc();
 			 
 			g.ReleaseHdc(imgDC);
+			g.Dispose();
 
 			
 			//Releases desktop dc
