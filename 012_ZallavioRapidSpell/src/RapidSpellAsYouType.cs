@@ -688,7 +688,9 @@ namespace Zallavio.RapidSpell
             {
                 // Unhooks the previous component before the new one is hooked, so it stops raising
                 // events into this instance.
-                if (theCurrentTextComponent != null)
+                if (theTextComponents != null)
+                    TextComponents = null;
+                else if (theCurrentTextComponent != null)
                 {
                     theCurrentTextComponent.Enter -= new EventHandler(OnFocus);
                     theCurrentTextComponent.Disposed -= new EventHandler(OnTBDisposed);
@@ -840,10 +842,10 @@ namespace Zallavio.RapidSpell
                 for (int i = 0; i < theTextComponents.Length; i++)
                     if (tbUtilityAdapters[i] != null)
                         tbUtilityAdapters[i].RemoveAllUnderlines();
-                    else
-                        if (theTextComponents != null && !checkAll)
-                            currentTbUtilityAdapter.RemoveAllUnderlines();
             }
+            else
+                if (theTextComponents != null && !checkAll && currentTbUtilityAdapter != null)
+                    currentTbUtilityAdapter.RemoveAllUnderlines();
         }
 
         public void RepaintUnderlines()
