@@ -929,7 +929,10 @@ namespace Zallavio.RapidSpell
                 // FormLoaded starts RunCheck, which reads them.
                 SetEnterState();
 
-
+                // Selection is kept visible so that the highlighted bad word shows while focus
+                // is in the dialog.
+                oldHideSelection = theTextComponent.HideSelection;
+                theTextComponent.HideSelection = false;
 
                 if (guiShowing == false)
                 {
@@ -955,17 +958,6 @@ namespace Zallavio.RapidSpell
                     // The form is already shown and Load does not fire again, so the background
                     // check is restarted directly.
                     RSActivate();
-                }
-            }
-
-            if (theTextComponent != null)
-            {
-                lock (theTextComponent)
-                {
-                    // Selection is kept visible so that the highlighted bad word shows while focus
-                    // is in the dialog.
-                    oldHideSelection = theTextComponent.HideSelection;
-                    theTextComponent.HideSelection = false;
                 }
             }
 
@@ -1554,6 +1546,7 @@ namespace Zallavio.RapidSpell
                 // in a selection check, and the start point in a caret check.
                 theTextComponent.SelectionStart = toPosition;
                 theTextComponent.SelectionLength = 0;
+                theTextComponent.HideSelection = oldHideSelection;
             }
         }
 

@@ -1390,6 +1390,10 @@ namespace Zallavio.RapidSpell
                 }
 
                 SetEnterState();
+                // Keeps the highlighted bad word visible while focus is in the dialog. The
+                // previous value is kept in oldHideSelection.
+                oldHideSelection = theTextComponent.HideSelection;
+                theTextComponent.HideSelection = false;
 
                 if (!guiShowing)
                 {
@@ -1439,16 +1443,6 @@ namespace Zallavio.RapidSpell
                     // The view is already showing, so Load will not fire again and activation
                     // starts directly.
                     RSActivate();
-                }
-            }
-            if (theTextComponent != null)
-            {
-                lock (theTextComponent)
-                {
-                    oldHideSelection = theTextComponent.HideSelection;
-                    // Keeps the highlighted bad word visible while focus is in the dialog. The
-                    // previous value is kept in oldHideSelection.
-                    theTextComponent.HideSelection = false;
                 }
             }
             try
@@ -2342,6 +2336,7 @@ namespace Zallavio.RapidSpell
                 }
                 theTextComponent.CaretPosition = toPosition;
                 theTextComponent.SelectionLength = 0;
+                theTextComponent.HideSelection = oldHideSelection;
             }
         }
 
