@@ -26,6 +26,7 @@ namespace Zallavio.RapidSpell {
         public override void Underline(int start, int end, UnderlineStyle u, Color c) {
             //it has to be possible to remove underlines
             bool match = false;
+            Underline2 dropped = null;
 
             Underline ul;
             for (int ulc = 0; ulc < underlines.Count; ulc++) {
@@ -33,6 +34,8 @@ namespace Zallavio.RapidSpell {
                 if (ul.Start == start && ul.End == end)
                     match = true;
                 else if (ul.Start >= start && ul.End <= end) {
+                    if (dropped == null)
+                        dropped = (Underline2)ul;
                     underlines.RemoveAt(ulc);
                     // Step back after removal so the item shifted into this slot is still visited.
                     --ulc;
@@ -52,9 +55,11 @@ namespace Zallavio.RapidSpell {
                     textBox.SelectionStart = start;
                     textBox.SelectionLength = end - start;
 
-                    // Original colours are captured before any highlight is applied so removal can
-                    // restore them.
-                    underlines.Add(new Underline2(start, end, u, c, ((TXTextControlAdapter)textBox).TextControl.Selection.TextBackColor, ((TXTextControlAdapter)textBox).TextControl.Selection.ForeColor));
+                    // Original colours are taken from a replaced mark, or else captured before any
+                    // highlight is applied, so removal can restore them.
+                    underlines.Add(new Underline2(start, end, u, c,
+                        dropped != null ? dropped.OriginalBackColor : ((TXTextControlAdapter)textBox).TextControl.Selection.TextBackColor,
+                        dropped != null ? dropped.OriginalForeColor : ((TXTextControlAdapter)textBox).TextControl.Selection.ForeColor));
                     if (UnderlineHighlightOn)
                         TXAPI.UnderlineWavy(textBox.Handle);
                     if (BackgroundHighlightColor != Color.Transparent)
@@ -83,6 +88,7 @@ namespace Zallavio.RapidSpell {
 
         public override void RemoveUnderline(int start, int end, UnderlineStyle u, Color c) {
             Underline2 ul = null;
+            Underline2 removed = null;
             bool match = false;
 
             for (int ulc = 0; ulc < underlines.Count; ulc++) {
@@ -95,6 +101,7 @@ namespace Zallavio.RapidSpell {
                     ul.Start = start;
                     ul.End = end;
                     match = true;
+                    removed = ul;
                     underlines.RemoveAt(ulc);
                     --ulc;
                 }
@@ -113,9 +120,9 @@ namespace Zallavio.RapidSpell {
                     if (UnderlineHighlightOn)
                         TXAPI.RemoveUnderlineWavy(textBox.Handle);
                     if (BackgroundHighlightColor != Color.Transparent)
-                        ((TXTextControlAdapter)textBox).TextControl.Selection.TextBackColor = ul.OriginalBackColor;
+                        ((TXTextControlAdapter)textBox).TextControl.Selection.TextBackColor = removed.OriginalBackColor;
                     if (ForegroundHighlightColor != Color.Transparent)
-                        ((TXTextControlAdapter)textBox).TextControl.Selection.ForeColor = ul.OriginalForeColor;
+                        ((TXTextControlAdapter)textBox).TextControl.Selection.ForeColor = removed.OriginalForeColor;
 
                     textBox.SelectionLength = 0;
                     TXAPI.SetLockWindowUpdate(textBox.Handle, false);

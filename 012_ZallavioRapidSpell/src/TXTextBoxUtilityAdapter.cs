@@ -31,6 +31,7 @@ namespace Zallavio.RapidSpell
         public override void Underline(int start, int end, UnderlineStyle u, Color c)
         {
             bool found = false;
+            Underline2 dropped = null;
             Underline currentUnderline;
             for (int i = 0; i < underlines.Count; i++)
             {
@@ -43,6 +44,8 @@ namespace Zallavio.RapidSpell
                 //if already exists within the rule of 'remove all within set that are within the new one (replace)'
                 else if (currentUnderline.Start >= start && currentUnderline.End <= end)
                 {
+                    if (dropped == null)
+                        dropped = (Underline2)underlines[i];
                     underlines.RemoveAt(i);
                     // Step back so the element that shifted into slot i is not skipped.
                     i--;
@@ -61,9 +64,12 @@ namespace Zallavio.RapidSpell
                         FrameWorkSpecific.TXAPI.SetLockWindowUpdate(textBox.Handle, true); //locks control UI, GetUILock,
                     textBox.SelectionStart = start;
                     textBox.SelectionLength = end - start;
-                    // The original back and fore colours are read from the selection before any
-                    // highlight is applied, so that RemoveUnderline can restore them later.
-                    underlines.Add(new Underline2(start, end, u, c, ((TXTextControlAdapter)textBox).TextControl.Selection.TextBackColor, ((TXTextControlAdapter)textBox).TextControl.Selection.ForeColor));
+                    // The original back and fore colours are taken from a replaced mark, or else read
+                    // from the selection before any highlight is applied, so that RemoveUnderline can
+                    // restore them later.
+                    underlines.Add(new Underline2(start, end, u, c,
+                        dropped != null ? dropped.OriginalBackColor : ((TXTextControlAdapter)textBox).TextControl.Selection.TextBackColor,
+                        dropped != null ? dropped.OriginalForeColor : ((TXTextControlAdapter)textBox).TextControl.Selection.ForeColor));
                     if (UnderlineHighlightOn)
                         FrameWorkSpecific.TXAPI.UnderlineWavy(textBox.Handle);
                     if (BackgroundHighlightColor != Color.Transparent)
@@ -96,6 +102,7 @@ namespace Zallavio.RapidSpell
         public override void RemoveUnderline(int start, int end, UnderlineStyle u, Color c)
         {
             Underline2 currentUnderline = null;
+            Underline2 removedUnderline = null;
             bool removed = false;
             for (int i = 0; i < underlines.Count; i++)
             {
@@ -107,6 +114,7 @@ namespace Zallavio.RapidSpell
                     currentUnderline.Start = start;
                     currentUnderline.End = end;
                     removed = true;
+                    removedUnderline = currentUnderline;
                     underlines.RemoveAt(i);
                     i--;
                 }
@@ -126,9 +134,9 @@ namespace Zallavio.RapidSpell
                     // marks were removed, only the last one's colours are written over the whole
                     // span.
                     if (BackgroundHighlightColor != Color.Transparent)
-                        ((TXTextControlAdapter)textBox).TextControl.Selection.TextBackColor = currentUnderline.OriginalBackColor;
+                        ((TXTextControlAdapter)textBox).TextControl.Selection.TextBackColor = removedUnderline.OriginalBackColor;
                     if (ForegroundHighlightColor != Color.Transparent)
-                        ((TXTextControlAdapter)textBox).TextControl.Selection.ForeColor = currentUnderline.OriginalForeColor;
+                        ((TXTextControlAdapter)textBox).TextControl.Selection.ForeColor = removedUnderline.OriginalForeColor;
                     textBox.SelectionLength = 0;
                     // Strips wavy marks left in the gaps between stored marks near this span; the
                     // second argument is a length, so end + 9 reaches past end, e.g. start 10, end
