@@ -77,6 +77,8 @@ namespace Zallavio.RapidSpell.DialogViews
         public void SetQuery(string beforeSentence, string word, string afterSentence)
         {
             //show parts of string before and after highlight in normal font
+            beforeSentence = beforeSentence.Replace("\r\n", "");
+            afterSentence = afterSentence.Replace("\r\n", "");
             this.editableStart = beforeSentence.Length;
             this.editableEndFromEnd = afterSentence.Length;
 
