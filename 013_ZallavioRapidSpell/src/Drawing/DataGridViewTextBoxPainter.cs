@@ -214,7 +214,7 @@ namespace Zallavio.RapidSpell.Drawing
             bool flag = (currentCellAddress.X == this.ColumnIndex) && (currentCellAddress.Y == rowIndex) && (_DataGridView.EditingControl != null);
             // Selected cells are drawn in the style's selection fore colour.
             bool flag2 = (cellState & DataGridViewElementStates.Selected) != DataGridViewElementStates.None;
-            this.OffsetRectangleByPadding(cellStyle, rectangle3);
+            this.OffsetRectangleByPadding(cellStyle, ref rectangle3);
             // A value that is not a string draws nothing and returns Empty.
             string text = formattedValue as string;
             if (text != null)
@@ -258,7 +258,7 @@ namespace Zallavio.RapidSpell.Drawing
         /// </summary>
         /// <param name="cellStyle">The style of the cell.</param>
         /// <param name="rectangle3">The bounds to offset.</param>
-        internal void OffsetRectangleByPadding(DataGridViewCellStyle cellStyle, Rectangle rectangle3)
+        internal void OffsetRectangleByPadding(DataGridViewCellStyle cellStyle, ref Rectangle rectangle3)
         {
             if (cellStyle.Padding != Padding.Empty)
             {
