@@ -109,7 +109,7 @@ namespace Zallavio.RapidSpell.Drawing
             int baseLineIndex = -1;
             int charOffset = 0;
             // The loop starts at 1 and skips ahead a whole word at a time, so each measurement
-            // covers text up to the next space; empty or one-character text yields no baselines.
+            // covers text up to the next space; one-character text gets its baseline after the loop.
             for (int i = 1; i < Text.Length; i++)
             {
                 Size textSize = MeasureText(Text.Substring(0, i), false, Text);
@@ -142,6 +142,8 @@ namespace Zallavio.RapidSpell.Drawing
                 // own increment then moves past the space.
                 i = endOfWordPos;
             }
+            if (_baselines.Count == 0 && Text.Length > 0)
+                _baselines.Add(new Baseline(0, MeasureText(Text, false, Text).Height - overhang));
         }
         private int EndOfWordBaseline(int startOfCurLine, int i, out int endOfWordPos, string entireBlock)
         {
@@ -265,6 +267,12 @@ namespace Zallavio.RapidSpell.Drawing
             string sub;
             foreach (Underline u in _underlines)
             {
+                // An out-of-range underline is skipped; the rest are still painted.
+                if (u.StartChar >= Text.Length ||
+                    u.EndChar > Text.Length)
+                {
+                    continue;
+                }
                 baseline = GetUnderlineBaseline(u);
 
                 // Measures from the start of the underline's line to its first character, giving
@@ -272,13 +280,6 @@ namespace Zallavio.RapidSpell.Drawing
                 sub = Text.Substring(baseline.FirstCharOffset,
                            u.StartChar - baseline.FirstCharOffset);
                 leftDist = MeasureText(sub, true, Text);
-                // The first out-of-range underline stops painting for all the rest, not just
-                // itself.
-                if (u.StartChar >= Text.Length ||
-                    u.EndChar > Text.Length)
-                {
-                    return;
-                }
                 rightDist = MeasureText(Text.Substring(u.StartChar, u.EndChar - u.StartChar), true, Text);
 
                 // Both ends share one y, one pixel above the stored line bottom.
@@ -331,7 +332,7 @@ namespace Zallavio.RapidSpell.Drawing
                 }
             }
             // With no baselines, empty text maps to line 0 at y 0; non-empty text with no
-            // baselines (such as a single character) throws.
+            // baselines throws.
             if (Text.Length == 0)
             { //textbox is empty
                 return new Baseline(0, 0);
