@@ -49,6 +49,14 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
             return findPosOfCloser(offset, this.theText.IndexOf('>', offset));
         }
 
+        private int findPosOfEntityCloser(int offset)
+        {
+            int i = offset + 1;
+            while (i < this.theText.Length && char.IsLetterOrDigit(this.theText[i]))
+                i++;
+            return i < this.theText.Length && this.theText[i] == ';' ? i : -1;
+        }
+
         /// <summary>
         /// Calls FollowingProxy until it reports flag 1. Flag 0 steps are what carry one word
         /// across a tag or entity.
@@ -95,24 +103,24 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
                                 if (theText.ToLower().IndexOf("font", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener) > -1 ||
                                     theText.ToLower().IndexOf("strong", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener) > -1 ||
                                     theText.ToLower().IndexOf("basefont", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener) > -1 ||
-                                    theText.ToLower().IndexOf("<big>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener) > -1 ||
-                                    theText.ToLower().IndexOf("</big>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener) > -1 ||
-                                    theText.ToLower().IndexOf("<small>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener) > -1 ||
-                                    theText.ToLower().IndexOf("</small>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener) > -1 ||
-                                    theText.ToLower().IndexOf("<tt>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener) > -1 ||
-                                    theText.ToLower().IndexOf("</tt>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener) > -1 ||
-                                    theText.ToLower().IndexOf("<em>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener) > -1 ||
-                                    theText.ToLower().IndexOf("</em>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener) > -1 ||
-                                    theText.ToLower().IndexOf("<pre>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener) > -1 ||
-                                    theText.ToLower().IndexOf("</pre>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener) > -1 ||
-                                    theText.ToLower().IndexOf("<b>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener) > -1 ||
-                                    theText.ToLower().IndexOf("</b>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener) > -1 ||
-                                    theText.ToLower().IndexOf("<s>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener) > -1 ||
-                                    theText.ToLower().IndexOf("</s>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener) > -1 ||
-                                    theText.ToLower().IndexOf("<i>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener) > -1 ||
-                                    theText.ToLower().IndexOf("</i>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener) > -1 ||
-                                    theText.ToLower().IndexOf("<u>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener) > -1 ||
-                                    theText.ToLower().IndexOf("</u>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener) > -1)
+                                    theText.ToLower().IndexOf("<big>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener + 1) > -1 ||
+                                    theText.ToLower().IndexOf("</big>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener + 1) > -1 ||
+                                    theText.ToLower().IndexOf("<small>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener + 1) > -1 ||
+                                    theText.ToLower().IndexOf("</small>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener + 1) > -1 ||
+                                    theText.ToLower().IndexOf("<tt>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener + 1) > -1 ||
+                                    theText.ToLower().IndexOf("</tt>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener + 1) > -1 ||
+                                    theText.ToLower().IndexOf("<em>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener + 1) > -1 ||
+                                    theText.ToLower().IndexOf("</em>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener + 1) > -1 ||
+                                    theText.ToLower().IndexOf("<pre>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener + 1) > -1 ||
+                                    theText.ToLower().IndexOf("</pre>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener + 1) > -1 ||
+                                    theText.ToLower().IndexOf("<b>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener + 1) > -1 ||
+                                    theText.ToLower().IndexOf("</b>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener + 1) > -1 ||
+                                    theText.ToLower().IndexOf("<s>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener + 1) > -1 ||
+                                    theText.ToLower().IndexOf("</s>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener + 1) > -1 ||
+                                    theText.ToLower().IndexOf("<i>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener + 1) > -1 ||
+                                    theText.ToLower().IndexOf("</i>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener + 1) > -1 ||
+                                    theText.ToLower().IndexOf("<u>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener + 1) > -1 ||
+                                    theText.ToLower().IndexOf("</u>", offsetOfXmlOpener, tagCloserPos - offsetOfXmlOpener + 1) > -1)
                                 {
                                     return new int[] { 0, tagCloserPos + 1 };
                                 }
@@ -151,10 +159,10 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
                  * */
                 else if (( offsetOfXmlOpener=this.theText.IndexOf('&', offset, offsetOfNextSpace - offset)) > -1)
                 {
-                    // An '&' counts as an entity only when a letter follows it and a ';' appears
-                    // somewhere later. "&#160;" fails the letter test and ends at the base
-                    // boundary.
-                    if ((tagCloserPos = this.theText.IndexOf(';', offsetOfXmlOpener)) > -1 &&// find the HTML entity: &nbsp;
+                    // An '&' counts as an entity only when a letter follows it and a ';' ends the
+                    // run of letters and digits after it. "&#160;" fails the letter test and ends
+                    // at the base boundary.
+                    if ((tagCloserPos = this.findPosOfEntityCloser(offsetOfXmlOpener)) > -1 &&// find the HTML entity: &nbsp;
                         offsetOfXmlOpener + 1 < theText.Length &&
                         char.IsLetter(this.theText[offsetOfXmlOpener + 1]))
                     {
@@ -280,12 +288,12 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
                     offsetOfNextSpace + 1 < theText.Length && char.IsLetter(this.theText[offsetOfNextSpace + 1]))
                 {
                     // Entity starting exactly at the boundary: one other than &nbsp; continues the
-                    // word past its ';'. &nbsp;, or an '&' with no later ';', ends the word at the
-                    // '&'.
+                    // word past its ';'. &nbsp;, or an '&' whose name no ';' closes, ends the word
+                    // at the '&'.
                     offsetOfXmlOpener = offsetOfNextSpace;
 
                     if (offsetOfXmlOpener > -1)
-                        tagCloserPos = this.theText.IndexOf(';', offsetOfXmlOpener);
+                        tagCloserPos = this.findPosOfEntityCloser(offsetOfXmlOpener);
                     else
                         tagCloserPos = -1;
 
@@ -344,24 +352,24 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
                                 if (theText.ToLower().IndexOf("font", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos) > -1 ||
                                     theText.ToLower().IndexOf("strong", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos) > -1 ||
                                     theText.ToLower().IndexOf("basefont", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos) > -1 ||
-                                    theText.ToLower().IndexOf("<big>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos) > -1 ||
-                                    theText.ToLower().IndexOf("</big>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos) > -1 ||
-                                    theText.ToLower().IndexOf("<small>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos) > -1 ||
-                                    theText.ToLower().IndexOf("</small>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos) > -1 ||
-                                    theText.ToLower().IndexOf("<tt>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos) > -1 ||
-                                    theText.ToLower().IndexOf("</tt>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos) > -1 ||
-                                    theText.ToLower().IndexOf("<em>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos) > -1 ||
-                                    theText.ToLower().IndexOf("</em>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos) > -1 ||
-                                    theText.ToLower().IndexOf("<pre>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos) > -1 ||
-                                    theText.ToLower().IndexOf("</pre>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos) > -1 ||
-                                    theText.ToLower().IndexOf("<b>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos) > -1 ||
-                                    theText.ToLower().IndexOf("</b>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos) > -1 ||
-                                    theText.ToLower().IndexOf("<s>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos) > -1 ||
-                                    theText.ToLower().IndexOf("</s>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos) > -1 ||
-                                    theText.ToLower().IndexOf("<i>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos) > -1 ||
-                                    theText.ToLower().IndexOf("</i>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos) > -1 ||
-                                    theText.ToLower().IndexOf("<u>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos) > -1 ||
-                                    theText.ToLower().IndexOf("</u>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos) > -1)
+                                    theText.ToLower().IndexOf("<big>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos + 1) > -1 ||
+                                    theText.ToLower().IndexOf("</big>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos + 1) > -1 ||
+                                    theText.ToLower().IndexOf("<small>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos + 1) > -1 ||
+                                    theText.ToLower().IndexOf("</small>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos + 1) > -1 ||
+                                    theText.ToLower().IndexOf("<tt>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos + 1) > -1 ||
+                                    theText.ToLower().IndexOf("</tt>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos + 1) > -1 ||
+                                    theText.ToLower().IndexOf("<em>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos + 1) > -1 ||
+                                    theText.ToLower().IndexOf("</em>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos + 1) > -1 ||
+                                    theText.ToLower().IndexOf("<pre>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos + 1) > -1 ||
+                                    theText.ToLower().IndexOf("</pre>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos + 1) > -1 ||
+                                    theText.ToLower().IndexOf("<b>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos + 1) > -1 ||
+                                    theText.ToLower().IndexOf("</b>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos + 1) > -1 ||
+                                    theText.ToLower().IndexOf("<s>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos + 1) > -1 ||
+                                    theText.ToLower().IndexOf("</s>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos + 1) > -1 ||
+                                    theText.ToLower().IndexOf("<i>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos + 1) > -1 ||
+                                    theText.ToLower().IndexOf("</i>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos + 1) > -1 ||
+                                    theText.ToLower().IndexOf("<u>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos + 1) > -1 ||
+                                    theText.ToLower().IndexOf("</u>", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos + 1) > -1)
                                 {
                                     // Formatting tag: resume from its '<' so the next base step
                                     // reaches the text before the tag.
