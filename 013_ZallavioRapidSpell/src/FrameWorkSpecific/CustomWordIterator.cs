@@ -140,7 +140,12 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
             else if (isPartOfDomainName)
             {
                 
-                return precedingEmailSpaceBreak(followingEmailSpaceBreak(nextBreak));
+                int runEnd = followingEmailSpaceBreak(nextBreak);
+                if (runEnd != iterator.Following(nextBreak))
+                {
+                    return precedingEmailSpaceBreak(runEnd);
+                }
+                return iterator.Preceding(i);
             }
             else
             {
