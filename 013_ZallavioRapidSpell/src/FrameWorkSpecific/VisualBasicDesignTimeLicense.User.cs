@@ -162,7 +162,7 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific {
         public static extern  Win32API.Bool DeleteObject(IntPtr hObject);
 
 
-        private const int EM_GETTEXTEX = 0x046E;
+        private const int EM_GETTEXTEX = 0x045E;
         internal const int EM_POSFROMCHAR = 0xD6;
         private const int EM_CHARFROMPOS = 0xD7;
         private const int EM_LINEFROMCHAR = 0xC9;
@@ -185,7 +185,7 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific {
         private const int PRF_OWNED = 0x00000020;// Draw all owned windows.
         private const int PRF_CHECKVISIBLE = 0x00000001;// Draw the window only if it is visible. 
         private const int PRF_ERASEBKGND = 0x00000008;// Erase the background before drawing the window.
-        private const int PRF_NONCLIENT = 0x00000020;// Draw the nonclient area of the window.
+        private const int PRF_NONCLIENT = 0x00000002;// Draw the nonclient area of the window.
 
         private const int GT_DEFAULT = 0;
         private const int GT_USECRLF = 1;
@@ -682,7 +682,7 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific {
                     if (index > UInt16.MaxValue)
                     {
 
-                         return (int)interop_SendMessageW(txtBox.Handle, EM_EXLINEFROMCHAR, (IntPtr)index, (IntPtr)0);
+                         return (int)interop_SendMessageW(txtBox.Handle, EM_EXLINEFROMCHAR, (IntPtr)0, (IntPtr)index);
                     }
                 }
 
@@ -891,10 +891,13 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific {
         public static System.Drawing.Image GetImage(IntPtr handle,int width, int height)
         {
             IntPtr hdc = GetDC(IntPtr.Zero);
-            Bitmap backbuffer = Image.FromHbitmap(CreateCompatibleBitmap(hdc, width, height));
+            IntPtr hbmp = CreateCompatibleBitmap(hdc, width, height);
+            Bitmap backbuffer = Image.FromHbitmap(hbmp);
+            DeleteObject(hbmp);
             Graphics g = Graphics.FromImage(backbuffer);
             IntPtr ghdc = g.GetHdc();
             g.ReleaseHdc(ghdc);
+            g.Dispose();
             ReleaseDC(IntPtr.Zero, hdc);
 
             return backbuffer;
