@@ -75,7 +75,7 @@ namespace Zallavio.RapidSpell.Grid
         {
             if (ind == TextLength)
             {
-                Point p = Win32API.getPosFromCharIndex(ind, this);
+                Point p = Win32API.getPosFromCharIndex(ind > 0 ? ind - 1 : ind, this);
                 p.X += Font.Height / 2;
                 return p;
             }
