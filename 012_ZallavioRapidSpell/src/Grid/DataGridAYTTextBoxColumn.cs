@@ -60,7 +60,7 @@ namespace Zallavio.RapidSpell.Grid
 
 
 		/// <summary>
-		/// Every constructor ends in the three-argument one, which ignores prop and isDefault.
+		/// Every constructor ends in the three-argument one, which ignores isDefault.
 		/// </summary>
 		public DataGridAYTTextBoxColumn() : this(null, null)
 		{
@@ -78,7 +78,7 @@ namespace Zallavio.RapidSpell.Grid
 		{
 		}
 
-		public DataGridAYTTextBoxColumn(PropertyDescriptor prop, string format, bool isDefault)
+		public DataGridAYTTextBoxColumn(PropertyDescriptor prop, string format, bool isDefault) : base(prop)
 		{
 			xMargin = 2;
 			yMargin = 1;

@@ -61,7 +61,7 @@ namespace Zallavio.RapidSpell.Grid
         {
         }
 
-        public DataGridAYTTextBoxColumn(PropertyDescriptor prop, string format, bool isDefault)
+        public DataGridAYTTextBoxColumn(PropertyDescriptor prop, string format, bool isDefault) : base(prop)
         {
             xMargin = 2;
             yMargin = 1;
