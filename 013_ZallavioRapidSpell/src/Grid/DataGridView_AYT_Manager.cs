@@ -167,7 +167,7 @@ namespace Zallavio.RapidSpell.Grid
 		{
 			// Only AYTTextBox editors are checked. Any other editing control in the grid is left
 			// as it is.
-			if (e.Control is AYTTextBox box)
+			if (e.Control is AYTTextBox box && RapidSpellAsYouType != null)
 			{
 
 				AYTTextBox theTextboxBeingEdited = box;
