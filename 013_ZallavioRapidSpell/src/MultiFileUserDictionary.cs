@@ -74,6 +74,7 @@ namespace Zallavio.RapidSpell
             ArrayList dictlist = new ArrayList();
             for (int i = 0; i < dictionaries.Count; i++)
             {
+                dictlist.Clear();
                 dictionaries[i].ReadAll(dictlist);
                 for (int j = 0; j < dictlist.Count; j++)
                 {
@@ -126,6 +127,7 @@ namespace Zallavio.RapidSpell
         {
             UserDictionary userDictionary = new UserDictionary(file);
             dictionaries.Add(userDictionary);
+            userDictionary.ListChanged += MultiFileUserDictionary_ListChanged;
             // This rereads every file, not just the new one.
             ReloadDictionary();
             return userDictionary;
@@ -137,7 +139,15 @@ namespace Zallavio.RapidSpell
             {
                 if (dictionaries[i].dictFile == file)
                 {
+                    if (dictionaries[i] == defaultUserDictionary)
+                    {
+                        defaultUserDictionary = null;
+                    }
                     dictionaries.RemoveAt(i);
+                    if (defaultUserDictionary == null && dictionaries.Count > 0)
+                    {
+                        defaultUserDictionary = dictionaries[0];
+                    }
                     break;
                 }
             }
@@ -157,6 +167,10 @@ namespace Zallavio.RapidSpell
                 {
                     // The post-decrement makes the entry that shifts into slot i get checked on
                     // the next pass.
+                    if (dictionaries[i] == defaultUserDictionary)
+                    {
+                        defaultUserDictionary = dictionaries[0];
+                    }
                     dictionaries.RemoveAt(i--);
                 }
             }
@@ -194,6 +208,7 @@ namespace Zallavio.RapidSpell
                 {
                     UserDictionary userDictionary = new UserDictionary(fileName);
                     dictionaries.Add(userDictionary);
+                    userDictionary.ListChanged += MultiFileUserDictionary_ListChanged;
                     if (isStarred)
                     {
                         defaultUserDictionary = userDictionary;
