@@ -565,9 +565,9 @@ namespace Zallavio.RapidSpell.Options
                 IsolatedStorageFile store = this.GetStore();
                 userOptionsStream = new IsolatedStorageFileStream(settingsFileName, FileMode.Create, store);
             } else if (StorageLocation == StorageType.FileSystem) {
-                // Truncate requires the file to exist already. Load's OpenOrCreate normally
-                // guarantees that, but saving before any load throws FileNotFoundException.
-                userOptionsStream = new FileStream(settingsFileName, FileMode.Truncate, FileAccess.Write);
+                // Create truncates an existing file or makes a new one, so saving works before
+                // any load.
+                userOptionsStream = new FileStream(settingsFileName, FileMode.Create, FileAccess.Write);
             }
                 else
             {
