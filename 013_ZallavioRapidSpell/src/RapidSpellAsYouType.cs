@@ -102,7 +102,7 @@ namespace Zallavio.RapidSpell
             foreach (RapidSpellAsYouTypeAgent curAgent in agents)
             {
                 TextBoxUtilityAdapter currentTbUtilityAdapter = curAgent.currentTbUtilityAdapter;
-                if (currentTbUtilityAdapter != null)
+                if (currentTbUtilityAdapter == null)
                     currentTbUtilityAdapter = curAgent.theCurrentTextComponent.GetTBU();
                 currentTbUtilityAdapter.RepaintTimer = milliseconds;
                 repaintTimer = milliseconds;
@@ -2486,7 +2486,9 @@ namespace Zallavio.RapidSpell
             }
             if (theCurrentTextComponent != null)
             {
-                FindTextComponentsAgent(theCurrentTextComponent).ForceCheckAll();
+                RapidSpellAsYouTypeAgent curAgent = FindTextComponentsAgent(theCurrentTextComponent);
+                if (curAgent != null)
+                    curAgent.ForceCheckAll();
             }
         }
 
