@@ -368,7 +368,7 @@ namespace Zallavio.RapidSpell {
                     contextMenuInformation.menuItems = createdMenuItems;
 
                     // No underline at the clicked word means it is treated as a spelling error.
-                    BadWord badWord = new BadWord(firstWord, startPos, endPos, foundUnderline == null?BadWord.REASON_SPELLING:foundUnderline.OriginalBadWord.Reason);
+                    BadWord badWord = new BadWord(firstWord, startPos, endPos, (foundUnderline == null || foundUnderline.OriginalBadWord == null)?BadWord.REASON_SPELLING:foundUnderline.OriginalBadWord.Reason);
 
                     contextMenuInformation.badWord = badWord;
                 }
@@ -445,7 +445,7 @@ namespace Zallavio.RapidSpell {
             string originalWord = this.contextMenuInformation.BadWord.Word;
 
             //de-highlight
-            this.DeHighlightText(new BadWord(originalWord, contextMenuInformation.BadWord.StartPosition, contextMenuInformation.BadWord.EndPosition));
+            this.DeHighlightText(new BadWord(originalWord, contextMenuInformation.BadWord.StartPosition - checkFromPosition, contextMenuInformation.BadWord.EndPosition - checkFromPosition));
 
             if (!isRemoveDuplicateItem)
                 ChangeWord(this.contextMenuInformation.BadWord.StartPosition, this.contextMenuInformation.BadWord.EndPosition, replacementWord, false, null);
@@ -1019,7 +1019,7 @@ namespace Zallavio.RapidSpell {
         {
             get
             {
-                return this.lastKeyPressCausedChange && lastKeyPress == ' ' || lastKeyPress == '.' ||lastKeyPress == '!' || lastKeyPress =='?' || lastKeyPress == ',';
+                return this.lastKeyPressCausedChange && (lastKeyPress == ' ' || lastKeyPress == '.' ||lastKeyPress == '!' || lastKeyPress =='?' || lastKeyPress == ',');
             }
         }
 
