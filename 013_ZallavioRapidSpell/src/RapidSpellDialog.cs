@@ -2042,6 +2042,7 @@ namespace Zallavio.RapidSpell
             // Options and the options presenter are assigned again for every box.
             rs.Options = this.Options;
             rs.OptionsPresenter = OptionsPresenter;
+            rs.OptionsPresenter.WordRemoved -= new WordRemovedEventHandler(OptionsPresenter_WordRemoved);
             rs.OptionsPresenter.WordRemoved += new WordRemovedEventHandler(OptionsPresenter_WordRemoved);
 			// The options form is given the engine's user dictionary to work on.
 			rs.Options.UserDictionary = CheckerEngine.userDictionary;
@@ -2088,7 +2089,7 @@ namespace Zallavio.RapidSpell
 			// Only the last box may show the finished message. Earlier boxes force it off, and the
 			// last one restores the user's choice kept in origShowMessage. With three boxes, cptr
 			// 0 and 1 give false, and cptr 2 gives ShowFinishedBoxAtEnd as last set.
-			if (cptr < (textComponents.Length - 1))
+			if (!IsLastComponent())
 			{
 				this.showFinishedBoxAtEnd = false;
 			}
@@ -2125,7 +2126,7 @@ namespace Zallavio.RapidSpell
 			// The presenter must survive every box but the last, so that RSListenerEnd can reuse
 			// it for the next one. With three boxes, cptr 0 and 1 keep it and cptr 2 disposes it
 			// at the end. A single box always disposes it.
-			if ((textComponents.Length > 1) && (this.cptr != textComponents.Length-1))
+			if (!IsLastComponent())
 			{
 				rs.DisposeAtEnd = false;
 			}
@@ -2189,6 +2190,15 @@ namespace Zallavio.RapidSpell
 					return;
 				}
 			}
+		}
+
+		private bool IsLastComponent()
+		{
+			for (int i = cptr + 1; i < textComponents.Length; i++)
+			{
+				if (textComponents[i] != null) return false;
+			}
+			return true;
 		}
 
 		private void ShowMessageBox(string text, string title)
@@ -2479,6 +2489,7 @@ namespace Zallavio.RapidSpell
 			// Reported before cptr moves, so the event carries the index of the box just finished.
 			OnSpellCheckFinishedTextBox(new TextBoxSpellCheckEventArgs(this.cptr));
 			cptr ++;
+			while ((cptr < textComponents.Length) && (textComponents[cptr] == null)) cptr++;
 
 			if (cptr < textComponents.Length)
 			{
