@@ -228,6 +228,7 @@ namespace Zallavio.RapidSpell
             tbb.MouseDown -= new MouseEventHandler(this.tbb_MouseDown);
             tbb.MouseWheel -= new MouseEventHandler(this.tbb_MouseWheel);
             tbb.KeyDown -= new KeyEventHandler(this.tbb_KeyDown);
+            tbb.KeyPress -= new KeyPressEventHandler(this.tbb_KeyPress);
             tbb.KeyUp -= new KeyEventHandler(this.tbb_KeyUp);
             tbb.TextChanged -= new EventHandler(this.tbb_TextChanged);
             tbb.Resize -= new EventHandler(this.tbb_Resize);
@@ -1078,16 +1079,13 @@ namespace Zallavio.RapidSpell
             {
                 this.tbb = tbb;
                 this.owner = owner;
-                // If the window already exists, the filter subclasses it now; otherwise it waits
-                // for HandleCreated. Messages sent before it attaches are not seen.
+                // If the window already exists, the filter subclasses it now; it also attaches on
+                // every HandleCreated. Messages sent before it attaches are not seen.
                 if (tbb.IsHandleCreated)
                 {
                     AssignHandle(tbb.Handle);
                 }
-                else
-                {
-                    tbb.HandleCreated += new EventHandler(OnHandleCreated);
-                }
+                tbb.HandleCreated += new EventHandler(OnHandleCreated);
                 // Releasing on HandleDestroyed keeps this NativeWindow from holding a handle to a
                 // window that no longer exists.
                 tbb.HandleDestroyed += new EventHandler(OnHandleDestroyed);
@@ -1154,6 +1152,11 @@ namespace Zallavio.RapidSpell
                 // is not meant to be used again.
                 ReleaseHandle();
                 isDisposed = true;
+                if (tbb != null)
+                {
+                    tbb.HandleCreated -= new EventHandler(OnHandleCreated);
+                    tbb.HandleDestroyed -= new EventHandler(OnHandleDestroyed);
+                }
                 tbb = null;
             }
 
@@ -1271,11 +1274,11 @@ namespace Zallavio.RapidSpell
                             // SB_ENDSCROLL raises VScrollEnd instead of VScrolled, so one message
                             // raises at most one of them. Either event goes out before the control
                             // scrolls.
-                            if (owner.VScrolled != null && m.WParam.Equals(new IntPtr(SB_ENDSCROLL)))
+                            if (owner.VScrollEnd != null && m.WParam.Equals(new IntPtr(SB_ENDSCROLL)))
                             {
                                 owner.OnVScrollEnd(this, null);
                             }
-                            else if (owner.VScrolled != null)
+                            else if (owner.VScrolled != null && !m.WParam.Equals(new IntPtr(SB_ENDSCROLL)))
                             {
                                 owner.OnVScrolled(this, null);
                             }

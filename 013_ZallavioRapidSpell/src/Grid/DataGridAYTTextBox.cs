@@ -244,9 +244,9 @@ namespace Zallavio.RapidSpell.Grid
                         ScrollCaret(this, null);
                     break;
                 case WM_VSCROLL:
-                    // ENDSCROLL is routed to VScrollEnd only when VScrolled also has a subscriber.
-                    // Otherwise it falls through and raises nothing.
-                    if (VScrolled != null)
+                    // ENDSCROLL raises VScrollEnd, never VScrolled; with neither subscribed it falls
+                    // through and raises nothing.
+                    if (VScrolled != null || VScrollEnd != null)
                         if (m.WParam.Equals(new IntPtr(SB_ENDSCROLL)))
                         {
                             if (VScrollEnd != null)
