@@ -140,7 +140,7 @@ namespace Zallavio.RapidSpell.Design {
 					System.Web.UI.Control thisControlsParent=((RapidSpellWebLauncher)comp).Parent;
                     System.Collections.ArrayList controls = new System.Collections.ArrayList();
 					//if there are any controls to iterate through
-					if (thisControlsParent.Controls.Count!=0)
+					if (thisControlsParent!=null && thisControlsParent.Controls.Count!=0)
 					{
 						IEnumerator controlEnumerator = thisControlsParent.Controls.GetEnumerator();
 	

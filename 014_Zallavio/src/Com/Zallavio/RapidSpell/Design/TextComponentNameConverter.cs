@@ -59,7 +59,7 @@ namespace Com.Zallavio.RapidSpell.Design {
 					// component throws here.
 					Control parent = ((RapidSpellWebLauncher)comp).Parent;
 						ArrayList names=new ArrayList();
-						if(parent.Controls.Count>0){
+						if(parent!=null && parent.Controls.Count>0){
 							foreach(Control c in parent.Controls){
 								if(c!=null)if(c!=comp)if(c.ID!=null)if(!c.ID.Equals(""))names.Add(c.ID);
 							}
