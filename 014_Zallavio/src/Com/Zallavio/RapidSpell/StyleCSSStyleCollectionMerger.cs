@@ -89,14 +89,16 @@ namespace Com.Zallavio.RapidSpell
         }
         
         /// <summary>
-        /// Point, pixel and pica need CSS abbreviations. Other unit types use their enum names,
-        /// which happen to match CSS only for some of them, such as Percentage.
+        /// Point, pixel, pica, inch and percentage need CSS abbreviations. Other unit types use
+        /// their enum names, which match the CSS units when case is ignored.
         /// </summary>
         private static string unitTypeInCSS(UnitType u)
         {
             if (u == UnitType.Point) return "pt";
             else if (u == UnitType.Pixel) return "px";
             else if (u == UnitType.Pica) return "pc";
+            else if (u == UnitType.Inch) return "in";
+            else if (u == UnitType.Percentage) return "%";
             else return u.ToString();
         }
 
