@@ -750,7 +750,7 @@ namespace Zallavio.RapidSpell
                 //write out the images onto the client
                 output.Write("<script>"+this.ClientID+"Out=new Image();"+this.ClientID+"Out.src=\""+_buttonImages[0]+"\";"+this.ClientID+"Over=new Image();"+this.ClientID+"Over.src=\""+((_buttonImages[1]!=null) ? _buttonImages[1] : _buttonImages[0])+"\";"+this.ClientID+"Down=new Image();"+this.ClientID+"Down.src=\""+((_buttonImages[2]!=null) ? _buttonImages[2] : _buttonImages[0])+"\";</script>");
 
-                output.Write("<a href=\"#stayhere\" onClick=\""+openWindowBit+"\"><img border='0' src=\""+_buttonImages[0]+"\" onMouseOver=\"this.src="+this.ClientID+"Over.src\" onMouseOut=\"this.src="+this.ClientID+"Out.src\" onMouseDown=\"this.src="+this.ClientID+"Down.src\" onMouseUp=\"this.src="+this.ClientID+"Over.src\"></a>");
+                output.Write("<a href=\"#stayhere\" onClick=\""+(_button.Enabled ? openWindowBit : "")+"\"><img border='0' src=\""+_buttonImages[0]+"\" onMouseOver=\"this.src="+this.ClientID+"Over.src\" onMouseOut=\"this.src="+this.ClientID+"Out.src\" onMouseDown=\"this.src="+this.ClientID+"Down.src\" onMouseUp=\"this.src="+this.ClientID+"Over.src\"></a>");
             }
 		}
 

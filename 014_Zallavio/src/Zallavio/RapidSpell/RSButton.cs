@@ -277,7 +277,7 @@ namespace Zallavio.RapidSpell
                      this.ClientID + "Down=new Image();" + this.ClientID + "Down.src=\"" + ((_buttonImages[2] != null && _buttonImages[2] != "") ? _buttonImages[2] : _buttonImages[0]) + "\";</script>");
                 // The onClick attribute becomes the link's javascript: href, so the click handler
                 // must be script that fits there; mouse up shows the over image again.
-                output.Write(@"<a href=""javascript:" + this.Attributes["onClick"] + @""" id=""" + this.ClientID + @"""><img id=""" + this.ClientID + @"_img"" border='0' src=""" + _buttonImages[0] + @""" onMouseOver=""this.src=" + this.ClientID + @"Over.src"" onMouseOut=""this.src=" + this.ClientID + @"Out.src"" onMouseDown=""this.src=" + this.ClientID + @"Down.src"" onMouseUp=""this.src=" + this.ClientID + @"Over.src"" " + (this.Attributes["class"] != null ? "class=\"" + this.Attributes["class"] + "\"" : "") + "></a>");
+                output.Write(@"<a href=""javascript:" + (Enabled ? this.Attributes["onClick"] : "void(0)") + @""" id=""" + this.ClientID + @"""><img id=""" + this.ClientID + @"_img"" border='0' src=""" + _buttonImages[0] + @""" onMouseOver=""this.src=" + this.ClientID + @"Over.src"" onMouseOut=""this.src=" + this.ClientID + @"Out.src"" onMouseDown=""this.src=" + this.ClientID + @"Down.src"" onMouseUp=""this.src=" + this.ClientID + @"Over.src"" " + (this.Attributes["class"] != null ? "class=\"" + this.Attributes["class"] + "\"" : "") + "></a>");
             }
             else
                 base.Render(output);

@@ -641,7 +641,7 @@ namespace Zallavio.RapidSpell
                     output.Write("<script type='text/javascript'>/*<![CDATA[*/"+this.ClientID+"Out=new Image();"+this.ClientID+"Out.src=\"" + this._buttonImages[0] + "\";" + this.ClientID + "Over=new Image();"+this.ClientID+"Over.src=\"" + ((this._buttonImages[1]!=null)?this._buttonImages[1]:this._buttonImages[0])  + "\";"+this.ClientID+"Down=new Image();"+this.ClientID+"Down.src=\"" + ((this._buttonImages[2]!=null)?this._buttonImages[2]:this._buttonImages[0])+ "\";" + "/*]]>*/</script>");
                     
                     // The anchor's onClick starts the check just as the plain button does.
-                    output.Write("<a href=\"#stayhere\"  onClick=\"" + launchCall + "\" " + tabIndexWord +"><img border='0' src=\"" + this._buttonImages[0] + "\" onMouseOver=\"this.src=" + this.ClientID + "Over.src\" onMouseOut=\"this.src=" + this.ClientID + "Out.src\" onMouseDown=\"this.src=" + this.ClientID + "Down.src\" onMouseUp=\"this.src=" + this.ClientID + "Over.src\"></a>");
+                    output.Write("<a href=\"#stayhere\"  onClick=\"" + (Enabled ? launchCall : "") + "\" " + tabIndexWord +"><img border='0' src=\"" + this._buttonImages[0] + "\" onMouseOver=\"this.src=" + this.ClientID + "Over.src\" onMouseOut=\"this.src=" + this.ClientID + "Out.src\" onMouseDown=\"this.src=" + this.ClientID + "Down.src\" onMouseUp=\"this.src=" + this.ClientID + "Over.src\"></a>");
                 }
             }
 
