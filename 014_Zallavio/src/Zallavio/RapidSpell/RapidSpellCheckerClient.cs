@@ -554,7 +554,7 @@ namespace Zallavio.RapidSpell
 			// do not read the script as markup.
 			string script2 = "<script type='text/javascript'>/*<![CDATA[*/var "  + ClientSideObject +" = new RapidSpellCheckerClient(\"" + base.ResolveUrl(RapidSpellWInlineHelperPage)+ "\");"  + ClientSideObject +".config = " + script + "/*]]>*/</script>";
 			
-			ClientScriptProxy.GetCurrent(this.Page).RegisterStartupScript (this, typeof (RapidSpellWInline), "rsw_rsc_client", 
+			ClientScriptProxy.GetCurrent(this.Page).RegisterStartupScript (this, typeof (RapidSpellWInline), "rsw_rsc_client" + ClientSideObject, 
 				script2,
 				false, true);
 			// Runs after this control's scripts are registered.
