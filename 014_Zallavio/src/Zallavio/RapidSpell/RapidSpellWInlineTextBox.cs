@@ -14,6 +14,8 @@ namespace Zallavio.RapidSpell
 	{
 		private bool compatibleBrowser;
 
+		private Unit iframeHeight = Unit.Empty;
+
 		public RapidSpellWInlineTextBox() : base()
 		{
 			// The default is a 155x22 box with a 1px solid border in #7f9db9.
@@ -140,9 +142,9 @@ namespace Zallavio.RapidSpell
 		{
 			get
 			{
-				// The getter returns encoded text and the setter stores the raw value, so setting
-				// "<b>" reads back as "&lt;b&gt;".
-				return HttpUtility.HtmlEncode(Text);
+				// The getter returns the value as it was stored, so setting
+				// "<b>" reads back as "<b>".
+				return Text;
 			}
 			set
 			{
@@ -279,7 +281,7 @@ namespace Zallavio.RapidSpell
 			
 				//I have to this because border is overflowing and borking the width/height
 				if (!Height.IsEmpty)
-					Height = new Unit(Height.Value-1,Height.Type);
+					iframeHeight = new Unit(Height.Value-1,Height.Type);
 			
 				script.Append(" values:[\"" + iframeID + "\"" );
 				// A read-only box is reported as not enabled.
@@ -290,10 +292,10 @@ namespace Zallavio.RapidSpell
 				// enabled, CssSheetURL, multiline and textIsXHTML are not wrapped this way.
 				script.Append(",\"'"+cssclass+"'\""   );
 			
-				// Height has already been reduced by one unit here, so the default 22px is sent as
+				// The height sent is one unit less than Height, so the default 22px is sent as
 				// 21px, and Render writes the same reduced height on the iframe.
 				if (!Height.IsEmpty)
-					script.Append(",\"'" + Height.ToString() + "'\"" );
+					script.Append(",\"'" + iframeHeight.ToString() + "'\"" );
 
 				if (!Width.IsEmpty)
 					script.Append(",\"'" + Width.ToString()  + "'\"" );
@@ -415,7 +417,7 @@ namespace Zallavio.RapidSpell
 				}
 			
 				if (!Height.IsEmpty)
-					rsTextAreaHTML.Append("height:"		 + Height.ToString() + ";");
+					rsTextAreaHTML.Append("height:"		 + iframeHeight.ToString() + ";");
 		
 				if (!Width.IsEmpty)
 					rsTextAreaHTML.Append("width:"		 + Width.ToString() + ";");
