@@ -5,6 +5,7 @@ using System.Web.UI;
 using System.ComponentModel;
 using System.Web.UI.WebControls;
 using System.Collections;
+using System.Text.RegularExpressions;
 using Zallavio.RapidSpell;
 
 
@@ -225,7 +226,7 @@ namespace Zallavio.RapidSpell{
 
         private void updateUIText(){
             string cml = "";
-            if(correctionNotifyListener!=null)
+            if(correctionNotifyListener!=null && isJsName(correctionNotifyListener))
                 cml = openerWindow+"."+correctionNotifyListener+"(badWords[index].start, text.substring(badWords[index].start,badWords[index].end), document.forms[0].word.value);";
             string finishedText=JSProv.getFinishedMessageJS(CultureText.Get(_finishedText,guiLanguage));
             string noErrorsText=JSProv.getNoErrorsMessageJS(CultureText.Get(_noErrorsText,guiLanguage));
@@ -455,6 +456,12 @@ namespace Zallavio.RapidSpell{
             }
         }
 
+        private static bool isJsName(string s){
+            return s != null && Regex.IsMatch(s, @"^[A-Za-z_$][\w$]*(\.[A-Za-z_$][\w$]*|\[\d+\])*$");
+        }
+        private string attrEnc(string s){
+            return Page.Server.HtmlEncode(s).Replace("'","&#39;");
+        }
         private string lineEnd(string t){
             t=t.Replace("\r","\\r");
             return t.Replace("\n","\\n");
@@ -601,7 +608,7 @@ namespace Zallavio.RapidSpell{
                 if (Page.Request.Form.Get("LookIntoHyphenatedText") != null) lookIntoHyphenatedText = Page.Request.Form.Get("LookIntoHyphenatedText").ToLower().Equals("true");
                 CheckerEngine.LookIntoHyphenatedText = lookIntoHyphenatedText;
                 
-                if (Page.Request.Form.Get("InterfaceObject") != null) interfaceObject = Page.Request.Form.Get("InterfaceObject");
+                if (Page.Request.Form.Get("InterfaceObject") != null && isJsName(Page.Request.Form.Get("InterfaceObject"))) interfaceObject = Page.Request.Form.Get("InterfaceObject");
                 if (Page.Request.Form.Get("FinishedListener") != null) finishedListener = Page.Request.Form.Get("FinishedListener");
                 
                 if ((Page.Request.Form.Get("GuiLanguage") != null) && !Page.Request.Form.Get("GuiLanguage").Equals("")) guiLanguage = (LanguageType)Enum.Parse(typeof(LanguageType), Page.Request.Form.Get("GuiLanguage"));
@@ -647,7 +654,7 @@ namespace Zallavio.RapidSpell{
                 
 
                 if ((Page.Request.Form.Get("SSLFriendlyPage") != null) && !Page.Request.Form.Get("SSLFriendlyPage").Equals("")) sslFriendlyPage = Page.Request.Form.Get("SSLFriendlyPage");
-                if ((Page.Request.Form.Get("FieldDisplayText") != null) && !Page.Request.Form.Get("FieldDisplayText").Equals("")) this._fieldDisplayTextLabel.Text += Page.Request.Form.Get("FieldDisplayText");
+                if ((Page.Request.Form.Get("FieldDisplayText") != null) && !Page.Request.Form.Get("FieldDisplayText").Equals("")) this._fieldDisplayTextLabel.Text += Page.Server.HtmlEncode(Page.Request.Form.Get("FieldDisplayText"));
                 if ((Page.Request.Form.Get("EnableUndo") != null) && !Page.Request.Form.Get("EnableUndo").Equals("")) _enableUndo = Page.Request.Form.Get("EnableUndo").ToLower()=="true";
                 UndoButton.Visible = _enableUndo; //important hack, so that we can set the visible property while there is only one script-filter type
                 
@@ -663,7 +670,7 @@ namespace Zallavio.RapidSpell{
                 BadWord bw;
                 ArrayList sugs;
                 if (useUpdate){
-                    javascript ="function refresh(){if(parent.document.getElementById('"+_fieldDisplayTextLabel.ClientID+"')){parent.document.getElementById('"+_fieldDisplayTextLabel.ClientID+"').innerHTML='"+_fieldDisplayTextLabel.Text+"';}parent.badWords = badWords; parent.interfaceObject = parent."+openerWindow+"."+interfaceObject+"; parent.currentWordIndex=0; parent.text = text; parent.showXMLTags = showXMLTags; parent.userDicFile = userDicFile; parent.refresh();parent.activateButtons();}window.onload=refresh;";
+                    javascript ="function refresh(){if(parent.document.getElementById('"+_fieldDisplayTextLabel.ClientID+"')){parent.document.getElementById('"+_fieldDisplayTextLabel.ClientID+"').innerHTML='"+_fieldDisplayTextLabel.Text.Replace("\\","\\\\").Replace("'","\\'")+"';}parent.badWords = badWords; parent.interfaceObject = parent."+openerWindow+"."+interfaceObject+"; parent.currentWordIndex=0; parent.text = text; parent.showXMLTags = showXMLTags; parent.userDicFile = userDicFile; parent.refresh();parent.activateButtons();}window.onload=refresh;";
                 }else javascript+=JSProv.getFinishFunctionJS(openerWindow,mode.ToLower()!="popup"?null:interfaceObject,createdPopUpWindow,finishClosesWindow,(Page.Request.Browser.Browser.ToUpper().IndexOf("IE")>-1));
                 output.WriteLine("<!-- This page contains code that is the copyright of Zallavio Inc. 2002-2007 -->");
                 output.WriteLine("<!-- RapidSpell Web, licensed for domain:"+k.LSN+" servers:"+String.Join(", ",k.LIPS)+" -->");
@@ -713,7 +720,7 @@ namespace Zallavio.RapidSpell{
                 bool isFormPresent=getParentForm(Parent)!=null;
 
                 if (!isFormPresent)
-                    if(mode.Equals("separate")) output.Write("    <form name='RapidSpellCheckerForm' method='POST' action='"+callBack+"' onsubmit='change();return false;'>");
+                    if(mode.Equals("separate")) output.Write("    <form name='RapidSpellCheckerForm' method='POST' action='"+attrEnc(callBack)+"' onsubmit='change();return false;'>");
                     else  output.Write("    <form name='RapidSpellCheckerForm' method='POST' action='' onsubmit='change();return false;'>");
                 else output.Write("<script type=text/javascript>"+JSProv.getFormOnSubmitJS()+"</script>");
 
@@ -721,7 +728,7 @@ namespace Zallavio.RapidSpell{
                 output.Write("    <input type='hidden' name='CorrectedText' value=''>");
 
                 string src="";
-                if (sslFriendly && !subDomainOperation) src="src='"+sslFriendlyPage+"' ";
+                if (sslFriendly && !subDomainOperation) src="src='"+attrEnc(sslFriendlyPage)+"' ";
                 else if (subDomainOperation)src = "src='RSWifboot.html' ";
                 if(_layout==null || _layout.Html.Equals("")){
                     output.Write("    <table cellSpacing=0 cellPadding=1 width="+Width+" height="+Height+" border=0>");
