@@ -891,7 +891,7 @@ namespace Zallavio.RapidSpell
 		        finishedFunc= this.FinishedListener + "(checkCompleted);";
             string finishedMessage="";
 	        if(this.ShowFinishedMessage)
-		        finishedMessage = "if(spellCheckFinished)alert(\'" + CultureText.Get(this._finishedText, this.GuiLanguage) +"\');";
+		        finishedMessage = "if(spellCheckFinished)alert(\'" + CultureText.Get(this._finishedText, this.GuiLanguage).Replace("\\", "\\\\").Replace("'", "\\'").Replace("\r", "\\r").Replace("\n", "\\n") +"\');";
 
             #region look for launchers that are reactive - when in a dataview, they call back with their own values after the page loads, 
             // where the reactive launcher in the multi wont find them at page load time
