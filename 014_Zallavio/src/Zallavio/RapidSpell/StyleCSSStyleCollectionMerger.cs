@@ -129,7 +129,7 @@ namespace Zallavio.RapidSpell
 		}
 
 		/// <summary>
-		/// Only Point, Pixel and Pica get CSS suffixes. Every other unit type is written as its
+		/// Maps each unit type to its CSS suffix. Any unit type not listed is written as its
 		/// enum name.
 		/// </summary>
 		private static string unitTypeInCSS(System.Web.UI.WebControls.UnitType u){
@@ -139,6 +139,18 @@ namespace Zallavio.RapidSpell
 				return "px";
 			else if (u==System.Web.UI.WebControls.UnitType.Pica)
 				return "pc";
+			else if (u==System.Web.UI.WebControls.UnitType.Percentage)
+				return "%";
+			else if (u==System.Web.UI.WebControls.UnitType.Em)
+				return "em";
+			else if (u==System.Web.UI.WebControls.UnitType.Ex)
+				return "ex";
+			else if (u==System.Web.UI.WebControls.UnitType.Inch)
+				return "in";
+			else if (u==System.Web.UI.WebControls.UnitType.Mm)
+				return "mm";
+			else if (u==System.Web.UI.WebControls.UnitType.Cm)
+				return "cm";
 			else
 				return "" + u;
 		}

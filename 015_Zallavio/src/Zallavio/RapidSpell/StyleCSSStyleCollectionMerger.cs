@@ -93,7 +93,7 @@ namespace Zallavio.RapidSpell
         }
 
         /// <summary>
-        /// Unit types other than point, pixel and percentage are written as their enum name.
+        /// Unit types other than point, pixel, percentage and inch are written as their enum name.
         /// </summary>
         private static string unitTypeInCSS(UnitType u)
         {
@@ -103,6 +103,8 @@ namespace Zallavio.RapidSpell
                 return "px";
             else if (u == UnitType.Percentage)
                 return "%";
+            else if (u == UnitType.Inch)
+                return "in";
             else return u.ToString();
         }
 
