@@ -472,7 +472,7 @@ namespace Zallavio.RapidSpell
 
             // Registered during PreRender, after the includes and the frame, so it goes out with
             // this request's startup scripts.
-            ClientScriptProxy.Current.RegisterStartupScript(this, typeof(RapidSpellWInline),"rsw_rsc_client",
+            ClientScriptProxy.Current.RegisterStartupScript(this, typeof(RapidSpellWInline),"rsw_rsc_client_" + this.ClientID,
                 scriptBlock, false, true);
             // The base call comes last, so everything above is already registered when base
             // PreRender work runs.
