@@ -772,7 +772,7 @@ namespace Zallavio.RapidSpell
         private void updateUIText()
         {
             string correctionNotifyJS = "";
-            if (correctionNotifyListener != null)
+            if (correctionNotifyListener != null && isJSName(correctionNotifyListener))
                 correctionNotifyJS = openerWindow + "." + correctionNotifyListener + "(badWords[index].start, text.substring(badWords[index].start,badWords[index].end), document.forms[0].word.value);";
 
             string finishedMessageJS = JSProv.getFinishedMessageJS(CultureText.Get(_finishedText, guiLanguage));
@@ -854,6 +854,19 @@ namespace Zallavio.RapidSpell
             i = 0;
             while ((i = t.ToLower().IndexOf("</script", i)) > -1) { t = t.Substring(0, i) + "</scr\"+\"ipt" + t.Substring(i + 8); }
             return t;
+        }
+
+        private static bool isJSName(string s)
+        {
+            if (s.Length == 0) return false;
+            foreach (char c in s)
+                if (!(char.IsLetterOrDigit(c) || c == '_' || c == '$' || c == '.')) return false;
+            return true;
+        }
+
+        private static string attrEncode(string s)
+        {
+            return HttpUtility.HtmlEncode(s).Replace("'", "&#39;");
         }
 
         protected override void RenderContents(HtmlTextWriter output)
@@ -1015,7 +1028,7 @@ namespace Zallavio.RapidSpell
                 lookIntoHyphenatedText = this.Page.Request.Form.Get("LookIntoHyphenatedText").ToLower().Equals("true");
             CheckerEngine.LookIntoHyphenatedText = lookIntoHyphenatedText;
 
-            if (this.Page.Request.Form.Get("InterfaceObject") != null)
+            if (this.Page.Request.Form.Get("InterfaceObject") != null && isJSName(this.Page.Request.Form.Get("InterfaceObject")))
                 interfaceObject = this.Page.Request.Form.Get("InterfaceObject");
 
             if (this.Page.Request.Form.Get("FinishedListener") != null)
@@ -1114,7 +1127,7 @@ namespace Zallavio.RapidSpell
 
 
             if (this.Page.Request.Form.Get("FieldDisplayText") != null && !this.Page.Request.Form.Get("FieldDisplayText").Equals(""))
-                _fieldDisplayTextLabel.Text += this.Page.Request.Form.Get("FieldDisplayText");
+                _fieldDisplayTextLabel.Text += HttpUtility.HtmlEncode(this.Page.Request.Form.Get("FieldDisplayText"));
 
             if (this.Page.Request.Form.Get("EnableUndo") != null && !this.Page.Request.Form.Get("EnableUndo").Equals(""))
                 this._enableUndo = this.Page.Request.Form.Get("EnableUndo").ToLower() == "true";
@@ -1152,7 +1165,7 @@ namespace Zallavio.RapidSpell
             {
                 this.javascript = "function refresh(){if(parent.document.getElementById('" +
                 this._fieldDisplayTextLabel.ClientID + "')){parent.document.getElementById('" +
-                this._fieldDisplayTextLabel.ClientID + "').innerHTML='" + _fieldDisplayTextLabel.Text +
+                this._fieldDisplayTextLabel.ClientID + "').innerHTML='" + lineEnd(_fieldDisplayTextLabel.Text.Replace("\\", "\\\\").Replace("'", "\\'")) +
                 "';}parent.badWords = badWords; parent.interfaceObject = parent." + openerWindow + "." + interfaceObject +
                 "; parent.currentWordIndex=0; parent.text = text; parent.showXMLTags = showXMLTags; parent.userDicFile = userDicFile; parent.refresh();parent.activateButtons();}window.onload=refresh;";
             }
@@ -1234,7 +1247,7 @@ namespace Zallavio.RapidSpell
             if (!hasAForm)
             {
                 if (mode.Equals("separate"))
-                    output.Write("    <form name='RapidSpellCheckerForm' method='POST' action='" + callBack + "' onsubmit='change();return false;'>");
+                    output.Write("    <form name='RapidSpellCheckerForm' method='POST' action='" + attrEncode(callBack) + "' onsubmit='change();return false;'>");
                 else
                     output.Write("    <form name='RapidSpellCheckerForm' method='POST' action='' onsubmit='change();return false;'>");
             }
@@ -1252,7 +1265,7 @@ namespace Zallavio.RapidSpell
             string exSrc = "";
             //Added for safari compatibility
             if (sslFriendly && !subDomainOperation)
-                exSrc = "src='" + sslFriendlyPage + "' ";
+                exSrc = "src='" + attrEncode(sslFriendlyPage) + "' ";
             else if (subDomainOperation)
                 exSrc = "src='RSWifboot.html' ";
 
