@@ -265,6 +265,16 @@ namespace VSToolBoxMngr
                          
 
                         }
+                        else
+                        {
+                            try
+                            {
+                                ((_DTE)objApp).Quit();
+                            }
+                            catch
+                            {
+                            }
+                        }
                     }
 
 
