@@ -62,7 +62,12 @@ namespace Zallavio.SearchEngine.InstallTools
                         {
                             // Removal deletes the whole subtree, taking the Toolbox subkey with
                             // it.
-                            assyFolders.DeleteSubKeyTree(assemName);
+                            bool exists;
+                            using (RegistryKey existing = assyFolders.OpenSubKey(assemName))
+                            {
+                                exists = existing != null;
+                            }
+                            if (exists) assyFolders.DeleteSubKeyTree(assemName);
                         }
                     }
                 }
@@ -82,11 +87,9 @@ namespace Zallavio.SearchEngine.InstallTools
         {
             ArrayList netVerKeys = new ArrayList(5);
 
-            // If the .NETFramework key is absent, OpenSubKey returns null and the next line
-            // throws.
             using (RegistryKey netFrameworkRoot = Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\.NETFramework", false))
             {
-                string[] subKeyNames = netFrameworkRoot.GetSubKeyNames();
+                string[] subKeyNames = netFrameworkRoot == null ? new string[0] : netFrameworkRoot.GetSubKeyNames();
                 foreach (string kName in subKeyNames)
                 {
                     try
@@ -116,7 +119,7 @@ namespace Zallavio.SearchEngine.InstallTools
 
             using (RegistryKey netFrameworkRoot = Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Microsoft SDKs\\Silverlight", false))
             {
-                string[] subKeyNames = netFrameworkRoot.GetSubKeyNames();
+                string[] subKeyNames = netFrameworkRoot == null ? new string[0] : netFrameworkRoot.GetSubKeyNames();
                 foreach (string kName in subKeyNames)
                 {
                     try
@@ -146,7 +149,7 @@ namespace Zallavio.SearchEngine.InstallTools
 
             using (RegistryKey netFrameworkRoot = Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Microsoft SDKs\\Silverlight for Phone", false))
             {
-                string[] subKeyNames = netFrameworkRoot.GetSubKeyNames();
+                string[] subKeyNames = netFrameworkRoot == null ? new string[0] : netFrameworkRoot.GetSubKeyNames();
                 foreach (string kName in subKeyNames)
                 {
                     try
