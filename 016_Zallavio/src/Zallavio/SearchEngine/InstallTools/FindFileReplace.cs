@@ -99,9 +99,22 @@ namespace Zallavio.SearchEngine.InstallTools
 						}
 
 						// The reader detects the byte order mark on its own, so the text read
-						// matches the encoding chosen above for writing back.
-						StreamReader sr = new StreamReader(file, true);
-						String str = sr.ReadToEnd();
+						// matches the encoding chosen above for writing back. A file without one
+						// whose bytes are not UTF-8 is read, and written back, in the ANSI code
+						// page.
+						StreamReader sr = new StreamReader(file, new UTF8Encoding(false, true), true);
+						String str;
+						try
+						{
+							str = sr.ReadToEnd();
+						}
+						catch (DecoderFallbackException)
+						{
+							sr.Close();
+							sr = new StreamReader(file, System.Text.Encoding.Default);
+							str = sr.ReadToEnd();
+							fileEnc = System.Text.Encoding.Default;
+						}
 						sr.Close();
 
 						// INSERTLINE and APPENDLINE are checked after the pattern is compiled, so
