@@ -231,7 +231,7 @@ namespace Zallavio.SearchEngine.InstallTools
 			}
 			catch (System.Exception ex)
 			{
-				MessageBox.Show(this,"We weren't able to install the controls to your VS toolbox, but you can do so manually by right clicking on the toolbox and choosing the choose items option.  The actual error was; " + ex.Message);
+				this.Invoke(new System.Threading.ThreadStart(delegate { MessageBox.Show(this,"We weren't able to install the controls to your VS toolbox, but you can do so manually by right clicking on the toolbox and choosing the choose items option.  The actual error was; " + ex.Message); }));
 			}
 
 			OnEnd();
