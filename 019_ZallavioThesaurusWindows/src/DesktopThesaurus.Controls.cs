@@ -532,8 +532,16 @@ namespace Zallavio.Thesaurus.Windows
 
 			// If the dialog was closed or never got a handle, the results are dropped, because
 			// Invoke needs a live window handle.
-			if(!DialogForm.IsDisposed && DialogForm.IsHandleCreated)
-				DialogForm.Invoke(new listDelegate(showMeanings),new object[]{meanings});
+			ThesaurusDialog form = dialog;
+			if(form != null && !form.IsDisposed && form.IsHandleCreated)
+			{
+				try
+				{
+					form.Invoke(new listDelegate(showMeanings),new object[]{meanings});
+				}
+				catch(ObjectDisposedException){}
+				catch(InvalidOperationException){}
+			}
 		}
 
 		private delegate void listDelegate(ArrayList meanings);
@@ -910,7 +918,10 @@ namespace Zallavio.Thesaurus.Windows
 		{
 			//check to see if the user passed in a custom ThesaurusControl for the DialogForm
 			if(DialogForm.ThesaurusControl != null)
-				this.ThesaurusControl = DialogForm.ThesaurusControl;
+			{
+				if(DialogForm.ThesaurusControl != _ThesaurusControl)
+					this.ThesaurusControl = DialogForm.ThesaurusControl;
+			}
 			else
 				DialogForm.ThesaurusControl = this.ThesaurusControl;
 
@@ -935,10 +946,10 @@ namespace Zallavio.Thesaurus.Windows
 			//Check that the word we're looking up isn't just symbols - otherwise, it'll
 			//just find all the words containing that symbol - which is not useful, so just
 			//don't do a search at all if it's symbols only.
+			lookUpTermWordStart = (int)replacementWord[1];
+			lookUpTermWord = (string)replacementWord[0];
 			if(((string)replacementWord[0]).Length != 0 && char.IsLetterOrDigit(((string)replacementWord[0])[0]))
 			{
-				lookUpTermWordStart = (int)replacementWord[1];
-				lookUpTermWord = (string)replacementWord[0];
 				LookUpMeanings(lookUpTermWord);
 			}
 		}
