@@ -62,5 +62,44 @@ namespace Zallavio.RapidSpell.Tests
             Assert.Equal("A test", grid[0, 0].Value);
             Assert.Equal("Another one", grid[0, 1].Value);
         }
+
+        [Fact]
+        public void EditingStartsBeforeACheckerIsSet()
+        {
+            DataGridView grid = new DataGridView();
+            grid.Columns.Add(new AYTDataGridViewTextBoxColumn());
+            grid.Rows.Add("Thiss is rong");
+            form.Controls.Add(grid);
+            DataGridView_AYT_Manager manager = new DataGridView_AYT_Manager();
+            manager.DataGridView = grid;
+            grid.CurrentCell = grid[0, 0];
+            Assert.True(grid.BeginEdit(false));
+            Assert.IsAssignableFrom<AYTTextBox>(grid.EditingControl);
+        }
+
+        [Fact]
+        public void OneLetterMisspellingIsUnderlinedInItsCell()
+        {
+            DataGridView grid = new DataGridView();
+            grid.SetBounds(0, 0, 400, 200);
+            grid.Columns.Add(new AYTDataGridViewTextBoxColumn());
+            grid.Columns[0].Width = 300;
+            grid.Rows.Add("Thiss is rong");
+            grid.Rows.Add("\u00e0");
+            form.Controls.Add(grid);
+            DataGridView_AYT_Manager manager = new DataGridView_AYT_Manager();
+            manager.RapidSpellAsYouType = NewAsYouType();
+            manager.DataGridView = grid;
+            Dictionary<int, bool> painted = new Dictionary<int, bool>();
+            grid.CellPainting += delegate(object s, DataGridViewCellPaintingEventArgs e)
+            {
+                if (e.RowIndex >= 0 && e.ColumnIndex == 0)
+                    painted[e.RowIndex] = e.Handled;
+            };
+            grid.Refresh();
+            Assert.True(Pump(() => painted.Count >= 2));
+            Assert.True(painted[0]);
+            Assert.True(painted[1], "the cell with one letter fell back to the grid's own painting");
+        }
     }
 }
