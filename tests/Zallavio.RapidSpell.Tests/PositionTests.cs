@@ -100,5 +100,25 @@ namespace Zallavio.RapidSpell.Tests
             Assert.Same(column.TextBox, ayt.TextComponent);
             Check(ayt, (DataGridAYTTextBox)ayt.TextComponent);
         }
+
+        [Fact]
+        public void PaintNotificationsGoOnAfterTheTextBoxRecreatesItsHandle()
+        {
+            TextBox box = new TextBox();
+            box.Width = 300;
+            form.Controls.Add(box);
+            RapidSpellAsYouType ayt = NewAsYouType();
+            IAYTTextBox adapter = TextBoxBaseIAYTAdapter.Create(box, false);
+            ayt.TextComponent = adapter;
+            int paints = 0;
+            adapter.ControlPaint += delegate { paints++; };
+            // As a property change that needs a new window does.
+            typeof(Control).GetMethod("RecreateHandle", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, null);
+            Application.DoEvents();
+            paints = 0;
+            box.Invalidate();
+            box.Update();
+            Assert.True(Pump(() => paints > 0, 3000), "no paint notification after the handle was recreated");
+        }
     }
 }
