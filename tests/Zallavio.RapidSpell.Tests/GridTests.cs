@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 using Zallavio.RapidSpell;
@@ -100,6 +102,44 @@ namespace Zallavio.RapidSpell.Tests
             Assert.True(Pump(() => painted.Count >= 2));
             Assert.True(painted[0]);
             Assert.True(painted[1], "the cell with one letter fell back to the grid's own painting");
+        }
+
+        [Fact]
+        public void UnderlineLiesUnderTheTextOfAPaddedCell()
+        {
+            DataGridView grid = new DataGridView();
+            grid.SetBounds(0, 0, 400, 200);
+            grid.Columns.Add(new AYTDataGridViewTextBoxColumn());
+            grid.Columns[0].Width = 300;
+            grid.Columns[0].DefaultCellStyle.Padding = new Padding(60, 0, 0, 0);
+            grid.Rows.Add("Thiss is rong");
+            form.Controls.Add(grid);
+            DataGridView_AYT_Manager manager = new DataGridView_AYT_Manager();
+            manager.RapidSpellAsYouType = NewAsYouType();
+            manager.DataGridView = grid;
+            Application.DoEvents();
+            grid.ClearSelection();
+            Rectangle cell = grid.GetCellDisplayRectangle(0, 0, false);
+            Bitmap bmp = new Bitmap(grid.Width, grid.Height);
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                typeof(Control).GetMethod("OnPaint", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid,
+                    new object[] { new PaintEventArgs(g, new Rectangle(0, 0, grid.Width, grid.Height)) });
+            }
+            // The leftmost column of the cell with a dark (text) pixel, and with a red (underline) one.
+            int text = -1, underline = -1;
+            for (int x = cell.Left; x < cell.Right; x++)
+                for (int y = cell.Top; y < cell.Bottom; y++)
+                {
+                    Color c = bmp.GetPixel(x, y);
+                    if (text < 0 && c.R < 100 && c.G < 100 && c.B < 100)
+                        text = x;
+                    if (underline < 0 && c.R > 150 && c.G < 80 && c.B < 80)
+                        underline = x;
+                }
+            Assert.True(text >= cell.Left + 60, "text drawn at " + text + ", inside the padding");
+            Assert.InRange(underline - text, -4, 4);
         }
     }
 }
