@@ -245,5 +245,39 @@ namespace Zallavio.RapidSpell.Tests
                 Assert.Equal("saw", box.Text);
             }
         }
+
+        [Fact]
+        public void AutoCorrectFollowsOnlyATypedKey()
+        {
+            TextBox tb = new TextBox();
+            tb.Width = 400;
+            form.Controls.Add(tb);
+            RapidSpellAsYouType ayt = NewAsYouType();
+            ayt.TextBoxBase = tb;
+            tb.Focus();
+            Type(tb, "I saw dogz.");
+            Assert.True(Pump(() => ayt.RapidSpellChecker.IsDictionaryLoaded()));
+            typeof(Control).GetMethod("OnKeyUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tb, new object[] { new KeyEventArgs(Keys.Left) });
+            tb.SelectedText = " I saw teh cat ";
+            Assert.True(Pump(() => ayt.GetNumberOfCurrentSpellingErrors(tb) == 2), tb.Text);
+            Assert.Equal("I saw dogz. I saw teh cat ", tb.Text);
+        }
+
+        [Fact]
+        public void OptionChangeAfterTheCurrentBoxIsClearedAndCheckingGoesOn()
+        {
+            TextBox tb = new TextBox();
+            tb.Width = 400;
+            form.Controls.Add(tb);
+            RapidSpellAsYouType ayt = NewAsYouType();
+            ayt.UpdateAllTextBoxes = false;
+            ayt.TextBoxBase = tb;
+            ayt.ClearTextComponents();
+            ayt.AllowAnyCase = true;
+            ayt.AddTextBoxBase(tb);
+            tb.Focus();
+            Type(tb, "I saw sume dogs ");
+            Assert.True(Pump(() => ayt.GetNumberOfCurrentSpellingErrors(tb) == 1), tb.Text);
+        }
     }
 }
