@@ -288,5 +288,63 @@ namespace Zallavio.RapidSpell.Tests
             Assert.Contains("&Ignorer tout", texts.ToArray());
             Assert.Contains("&Ajouter", texts.ToArray());
         }
+
+        [Fact]
+        public void EachCheckedBoxGetsItsHideSelectionBack()
+        {
+            TextBox first = new TextBox();
+            TextBox second = new TextBox();
+            first.Text = "One dogz here.";
+            second.Text = "Two qwzx here.";
+            second.Top = 40;
+            form.Controls.Add(first);
+            form.Controls.Add(second);
+            DialogDriver d = new DialogDriver(TempFile(".xml"));
+            d.dialog.TextBoxBasesToCheck = new TextBoxBase[] { first, second };
+            bool finished = false;
+            d.dialog.SpellCheckFinished += delegate { finished = true; };
+            d.dialog.Check();
+
+            Assert.True(Pump(() => d.query == "dogz"));
+            Assert.False(first.HideSelection);
+            d.Answer("dogz", null, "ignoreButton");
+            d.Answer("qwzx", null, "ignoreButton");
+            Assert.True(Pump(() => finished));
+            Assert.True(first.HideSelection);
+            Assert.True(second.HideSelection);
+        }
+
+        [Fact]
+        public void ListEndingInANullBoxStillFinishes()
+        {
+            TextBox box = new TextBox();
+            box.Text = "One dogz here.";
+            form.Controls.Add(box);
+            DialogDriver d = new DialogDriver(TempFile(".xml"));
+            d.dialog.TextBoxBasesToCheck = new TextBoxBase[] { box, null };
+            bool finished = false;
+            d.dialog.SpellCheckFinished += delegate { finished = true; };
+            d.dialog.Check();
+
+            d.Answer("dogz", null, "ignoreButton");
+            Assert.True(Pump(() => finished));
+        }
+
+        [Fact]
+        public void OptionsSavedBeforeAnyLoadAreReadBack()
+        {
+            string settings = TempFile(".xml");
+            UserOptions options = new UserOptions();
+            options.StorageLocation = UserOptions.StorageType.FileSystem;
+            options.UserOptionsFileName = settings;
+            options.SetUserOptions(false, false, true, false, false, false, false, false, false);
+            options.Save();
+
+            UserOptions saved = new UserOptions();
+            saved.StorageLocation = UserOptions.StorageType.FileSystem;
+            saved.UserOptionsFileName = settings;
+            saved.Load();
+            Assert.True(saved.IgnoreWordsWithDigits);
+        }
     }
 }
