@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
@@ -223,6 +224,31 @@ namespace Zallavio.RapidSpell.Tests
                 Console.SetOut(original);
             }
             Assert.DoesNotContain("assertion failed", output.ToString());
+        }
+
+        [Fact]
+        public void SeveralUserDictionaryFilesReadOnceAndAddsGoToTheFileThatStays()
+        {
+            string first = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
+            string second = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
+            try
+            {
+                File.WriteAllText(first, "Zorbly\n");
+                File.WriteAllText(second, "Quxx\n");
+                MultiFileUserDictionary dictionaries = new MultiFileUserDictionary(new List<UserDictionary>(new UserDictionary[] { new UserDictionary(first), new UserDictionary(second) }));
+                ArrayList words = new ArrayList();
+                Assert.Equal(2, dictionaries.ReadAll(words));
+                Assert.Equal(new object[] { "Quxx", "Zorbly" }, words.ToArray());
+
+                dictionaries.RemoveFile(first);
+                Assert.True(dictionaries.AddWord("Blorp"));
+                Assert.Contains("Blorp", File.ReadAllLines(second));
+            }
+            finally
+            {
+                File.Delete(first);
+                File.Delete(second);
+            }
         }
     }
 }
