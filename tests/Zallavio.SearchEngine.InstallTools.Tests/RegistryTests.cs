@@ -143,5 +143,20 @@ namespace Zallavio.SearchEngine.InstallTools.Tests
                 form.Close();
             }
         }
+
+        [Fact]
+        public void AssemblyFoldersSkipAMissingSdkAndAVersionWithoutTheAssembly()
+        {
+            AssemblyFoldersRegister.Register("Zallavio.Thesaurus.Windows", "/opt/thesaurus", SilverlightVersions.v4_0, true);
+            AssemblyFoldersRegister.Register("Zallavio.Thesaurus.Windows", "/opt/thesaurus", PhoneVersions.v7_1, true);
+
+            Registry.LocalMachine.CreateSubKey("Software\\Microsoft\\.NETFramework\\v3.5\\AssemblyFoldersEx").Close();
+            AssemblyFoldersRegister.Register("Zallavio.Thesaurus.Windows", "/opt/thesaurus", NETVersions.v3_5, true);
+            Registry.LocalMachine.CreateSubKey("Software\\Microsoft\\.NETFramework\\v4.0.30319\\AssemblyFoldersEx").Close();
+
+            AssemblyFoldersRegister.Register("Zallavio.Thesaurus.Windows", "/opt/thesaurus", NETVersions.v3_5, false);
+
+            Assert.Null(Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\.NETFramework\\v3.5\\AssemblyFoldersEx\\Zallavio.Thesaurus.Windows"));
+        }
     }
 }
