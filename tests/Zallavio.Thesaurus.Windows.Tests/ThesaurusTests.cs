@@ -128,5 +128,30 @@ namespace Zallavio.Thesaurus.Windows.Tests
             Assert.DoesNotContain("small", all);
             Assert.Equal(all.Count, all.Distinct().Count());
         }
+
+        [Fact]
+        public void ShowingTheOpenDialogAgainStillReplacesOnce()
+        {
+            var box = Harness.NewTextBox("Big houses", 1);
+            var c = ShowOn(box, out var t);
+            t.Show();
+            c.SynonymsListBox.SelectedIndex = c.SynonymsListBox.Items.IndexOf("huge");
+            c.ReplaceButton.PerformClick();
+            Assert.Equal("Huge houses", box.Text);
+        }
+
+        [Fact]
+        public void ReplaceAfterASymbolsOnlyWordPutsTheTypedWordInItsPlace()
+        {
+            var box = Harness.NewTextBox("Wait...", 5);
+            var t = Harness.NewThesaurus();
+            t.TextBoxBase = box;
+            t.Show();
+            var c = t.ThesaurusControl;
+            Harness.WaitFor(() => t.DialogForm.Visible);
+            c.ReplaceTextBox.Text = "!";
+            c.ReplaceButton.PerformClick();
+            Assert.Equal("Wait!", box.Text);
+        }
     }
 }
