@@ -129,5 +129,18 @@ namespace Zallavio.RapidSpellWeb.Tests
             string posted = WebHost.Get().Request("multi.aspx", null, new[] { "__EVENTTARGET", "m1", "__EVENTARGUMENT", "", "__VIEWSTATE", viewState });
             Assert.Contains("Finish raised", posted);
         }
+
+        [Fact]
+        public void TwoCheckerClientsOnOnePageEachGetTheirClientObject()
+        {
+            Render("twoclients.aspx", "var rsc1 = new RapidSpellCheckerClient(\"/helper.aspx\");rsc1.config =",
+                "var rsc2 = new RapidSpellCheckerClient(\"/helper.aspx\");rsc2.config =");
+        }
+
+        [Fact]
+        public void MultipleFinishedTextWithAnApostropheStaysOneScriptString()
+        {
+            Render("multifinished.aspx", "if(spellCheckFinished)alert('That\\'s all');");
+        }
     }
 }
