@@ -142,5 +142,13 @@ namespace Zallavio.RapidSpellWeb.Tests
         {
             Render("multifinished.aspx", "if(spellCheckFinished)alert('That\\'s all');");
         }
+
+        [Fact]
+        public void FieldDisplayTextWithAnApostropheStaysOneStringInTheUpdateScript()
+        {
+            string html = WebHost.Get().Request("check.aspx", null, new[] { "textToCheck", "Thiss is sume text", "mode", "popup",
+                "InterfaceObject", "rsTCIntl1", "UseUpdate", "true", "FieldDisplayText", "Driver's notes" });
+            Assert.Contains(".innerHTML='Driver&#39;s notes';}", html);
+        }
     }
 }
