@@ -150,5 +150,12 @@ namespace Zallavio.RapidSpellWeb.Tests
                 "InterfaceObject", "rsTCIntl1", "UseUpdate", "true", "FieldDisplayText", "Driver's notes" });
             Assert.Contains(".innerHTML='Driver&#39;s notes';}", html);
         }
+
+        [Fact]
+        public void DisabledMultipleWithAnImageButtonDoesNotStartTheCheck()
+        {
+            string html = Render("multidisabled.aspx", "<img border='0' src=\"out.gif\"");
+            Assert.DoesNotContain("onClick=\"m1_RunSpellCheck(true)\"", html);
+        }
     }
 }
