@@ -46,6 +46,11 @@ namespace Zallavio.Conveyor.Tests
                         context.Response.ContentType = "text/plain";
                         context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                     }
+                    else if (path == "/elsewhere")
+                    {
+                        context.Response.StatusCode = 302;
+                        context.Response.RedirectLocation = "https://127.0.0.1:" + context.Request.QueryString["port"] + "/home";
+                    }
                     else if (path == "/post")
                     {
                         var bytes = Encoding.UTF8.GetBytes(new StreamReader(context.Request.InputStream).ReadToEnd().Length.ToString());
@@ -166,6 +171,24 @@ namespace Zallavio.Conveyor.Tests
             Assert.Equal("host=127.0.0.1:" + port + "; proto=https|127.0.0.1:" + port + "|https|127.0.0.1:" + sitePort,
                 Read(Get("https://127.0.0.1:" + port + "/echo")));
             Assert.Equal("3000", Read(Get("https://127.0.0.1:" + port + "/post", new string('x', 3000))));
+        }
+
+        [Fact]
+        public void RedirectToAPortSharedByTwoHttpsSitesGoesToTheFirstSitesProxy()
+        {
+            var port = TestPlace.FreePort();
+            StartProxy(port, false);
+            var sharedPort = TestPlace.FreePort();
+            var first = TestPlace.Proxy("https://127.0.0.1:" + sharedPort + "/", TestPlace.FreePort(), new ConveyorGUID("one"), "one", true, "", false, new UserSettings2(), proxyServers);
+            var second = TestPlace.Proxy("https://127.0.0.1:" + sharedPort + "/", TestPlace.FreePort(), new ConveyorGUID("two"), "two", true, "", false, new UserSettings2(), proxyServers);
+            proxyServers.Add(first, action => action());
+            proxyServers.Add(second, action => action());
+
+            using (var redirect = Get("http://127.0.0.1:" + port + "/elsewhere?port=" + sharedPort))
+            {
+                Assert.Equal(HttpStatusCode.Found, redirect.StatusCode);
+                Assert.Equal(new Uri(new Uri(first.RemoteURL), "/home").AbsoluteUri, redirect.Headers["Location"]);
+            }
         }
     }
 }
