@@ -250,6 +250,7 @@ namespace Zallavio.RapidSpell
             Win32API.doFormatRange(this, ref fr);
 
             thisCanvas.ReleaseHdc(hdc);
+            thisCanvas.Dispose();
 
             // Twips-to-hundredths conversion is applied to the height the formatting pass reported
             // for the line, so the result is the line height in hundredths of an inch minus
@@ -432,10 +433,7 @@ namespace Zallavio.RapidSpell
                         break;
 
                    case WM_VSCROLL:
-                        // When VScrolled has no subscribers, the end-of-scroll notification falls
-                        // through to the else branch as well, so VScrollEnd is only raised if
-                        // VScrolled also has a handler.
-                        if (VScrolled != null && m.WParam.Equals(new IntPtr(SB_ENDSCROLL)))
+                        if (m.WParam.Equals(new IntPtr(SB_ENDSCROLL)))
                         {
                             if (VScrollEnd != null)
                                 VScrollEnd(this, null);

@@ -129,5 +129,33 @@ namespace Zallavio.RapidSpellWeb.Tests
             string posted = WebHost.Get().Request("multi.aspx", null, new[] { "__EVENTTARGET", "m1", "__EVENTARGUMENT", "", "__VIEWSTATE", viewState });
             Assert.Contains("Finish raised", posted);
         }
+
+        [Fact]
+        public void TwoCheckerClientsOnOnePageEachGetTheirClientObject()
+        {
+            Render("twoclients.aspx", "var rsc1 = new RapidSpellCheckerClient(\"/helper.aspx\");rsc1.config =",
+                "var rsc2 = new RapidSpellCheckerClient(\"/helper.aspx\");rsc2.config =");
+        }
+
+        [Fact]
+        public void MultipleFinishedTextWithAnApostropheStaysOneScriptString()
+        {
+            Render("multifinished.aspx", "if(spellCheckFinished)alert('That\\'s all');");
+        }
+
+        [Fact]
+        public void FieldDisplayTextWithAnApostropheStaysOneStringInTheUpdateScript()
+        {
+            string html = WebHost.Get().Request("check.aspx", null, new[] { "textToCheck", "Thiss is sume text", "mode", "popup",
+                "InterfaceObject", "rsTCIntl1", "UseUpdate", "true", "FieldDisplayText", "Driver's notes" });
+            Assert.Contains(".innerHTML='Driver&#39;s notes';}", html);
+        }
+
+        [Fact]
+        public void DisabledMultipleWithAnImageButtonDoesNotStartTheCheck()
+        {
+            string html = Render("multidisabled.aspx", "<img border='0' src=\"out.gif\"");
+            Assert.DoesNotContain("onClick=\"m1_RunSpellCheck(true)\"", html);
+        }
     }
 }

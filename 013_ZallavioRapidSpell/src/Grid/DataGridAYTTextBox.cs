@@ -75,7 +75,7 @@ namespace Zallavio.RapidSpell.Grid
         {
             if (ind == TextLength)
             {
-                Point p = Win32API.getPosFromCharIndex(ind, this);
+                Point p = Win32API.getPosFromCharIndex(ind > 0 ? ind - 1 : ind, this);
                 p.X += Font.Height / 2;
                 return p;
             }
@@ -244,9 +244,9 @@ namespace Zallavio.RapidSpell.Grid
                         ScrollCaret(this, null);
                     break;
                 case WM_VSCROLL:
-                    // ENDSCROLL is routed to VScrollEnd only when VScrolled also has a subscriber.
-                    // Otherwise it falls through and raises nothing.
-                    if (VScrolled != null)
+                    // ENDSCROLL raises VScrollEnd, never VScrolled; with neither subscribed it falls
+                    // through and raises nothing.
+                    if (VScrolled != null || VScrollEnd != null)
                         if (m.WParam.Equals(new IntPtr(SB_ENDSCROLL)))
                         {
                             if (VScrollEnd != null)

@@ -970,9 +970,9 @@ namespace Zallavio.Conveyor
                 {
                     foreach (IReverseProxyServer prs in this.ProxyServers)
                     {
-                        // Dictionary.Add throws if a key is already present, so this assumes the
-                        // port map has no entry yet for these GUID and scheme pairs.
-                        this.userSettings.ProjectPortMap.Add(new ProjectGUIDHTTPSKey2() { ConveyorGUID = prs.ConveyorGUID, Secure = prs.RemoteURL.StartsWith("https:") }, prs.Port);
+                        // An existing entry for the same GUID and scheme pair is replaced by the
+                        // running proxy's port.
+                        this.userSettings.ProjectPortMap[new ProjectGUIDHTTPSKey2() { ConveyorGUID = prs.ConveyorGUID, Secure = prs.RemoteURL.StartsWith("https:") }] = prs.Port;
                     }
                 }
                 else if (e.PropertyName == GetPropertyName(() => userSettings.ProxyServerAddress))
@@ -1087,7 +1087,7 @@ namespace Zallavio.Conveyor
             var challengeResult = login.RequestLogin();
 
             // Tunnelling proceeds only when both the user name and the password are non-empty.
-            if (challengeResult.Item1 != null && challengeResult.Item1.Length > 0 && challengeResult.Item2 != null && challengeResult.Item2.Length > 0)
+            if (challengeResult != null && challengeResult.Item1 != null && challengeResult.Item1.Length > 0 && challengeResult.Item2 != null && challengeResult.Item2.Length > 0)
             {
                 string userName = challengeResult.Item1;
                 string password = challengeResult.Item2;
