@@ -201,52 +201,51 @@ namespace Zallavio.RapidSpell.Drawing
         internal Rectangle PaintText(Graphics graphics, Rectangle clipBounds, Rectangle cellBounds, int rowIndex, DataGridViewElementStates cellState, object formattedValue, string errorText, DataGridViewCellStyle cellStyle, DataGridViewAdvancedBorderStyle advancedBorderStyle, DataGridViewPaintParts paintParts, bool computeContentBounds, bool computeErrorIconBounds, bool paint, bool noPadding)
         {
             Rectangle empty = Rectangle.Empty;
-            Rectangle rectangle2 = this.BorderWidths(advancedBorderStyle);
-            Rectangle rectangle3 = cellBounds;
+            Rectangle borderWidths = this.BorderWidths(advancedBorderStyle);
+            Rectangle textBounds = cellBounds;
             // Shift by the left and top borders, then shrink by both totals. For example, single
             // left and double right borders give Right = 3, so a 100 px wide cell becomes 97.
-            rectangle3.Offset(rectangle2.X, rectangle2.Y);
-            rectangle3.Width -= rectangle2.Right;
-            rectangle3.Height -= rectangle2.Bottom;
+            textBounds.Offset(borderWidths.X, borderWidths.Y);
+            textBounds.Width -= borderWidths.Right;
+            textBounds.Height -= borderWidths.Bottom;
             Point currentCellAddress = _DataGridView.CurrentCellAddress;
             // This is true while the cell being painted is the one in edit mode. Painting is then
             // skipped so the edit control is not drawn over.
-            bool flag = (currentCellAddress.X == this.ColumnIndex) && (currentCellAddress.Y == rowIndex) && (_DataGridView.EditingControl != null);
+            bool editing = (currentCellAddress.X == this.ColumnIndex) && (currentCellAddress.Y == rowIndex) && (_DataGridView.EditingControl != null);
             // Selected cells are drawn in the style's selection fore colour.
-            bool flag2 = (cellState & DataGridViewElementStates.Selected) != DataGridViewElementStates.None;
-            this.OffsetRectangleByPadding(cellStyle, ref rectangle3);
+            bool selected = (cellState & DataGridViewElementStates.Selected) != DataGridViewElementStates.None;
+            this.OffsetRectangleByPadding(cellStyle, ref textBounds);
             // A value that is not a string draws nothing and returns Empty.
             string text = formattedValue as string;
             if (text != null)
             {
-                if ((paint && !flag) || computeContentBounds)
+                if ((paint && !editing) || computeContentBounds)
                 {
                     // Wrapped text moves down 1 px and single-line text 2 px, and the height
                     // shrinks by that amount plus 1. For example, a single-line cell 22 px high
                     // keeps 19 px starting 2 px lower.
-                    int num = (cellStyle.WrapMode == DataGridViewTriState.True) ? 1 : 2;
-                    rectangle3.Offset(0, num);
-                    rectangle3.Width = rectangle3.Width;
-                    rectangle3.Height -= (num + 1);
+                    int topOffset = (cellStyle.WrapMode == DataGridViewTriState.True) ? 1 : 2;
+                    textBounds.Offset(0, topOffset);
+                    textBounds.Height -= (topOffset + 1);
 
                     // When no room is left, nothing is drawn or measured and Empty is returned.
-                    if ((rectangle3.Width > 0) && (rectangle3.Height > 0))
+                    if ((textBounds.Width > 0) && (textBounds.Height > 0))
                     {
-                        TextFormatFlags flags2 = ComputeTextFormatFlagsForCellStyleAlignment(this._DataGridView.RightToLeft == RightToLeft.Yes, cellStyle.Alignment, cellStyle.WrapMode);
+                        TextFormatFlags flags = ComputeTextFormatFlagsForCellStyleAlignment(this._DataGridView.RightToLeft == RightToLeft.Yes, cellStyle.Alignment, cellStyle.WrapMode);
                         if (paint)
                         {
                             // When painting, single-line text is always given an ellipsis flag.
                             // When measuring, GetTextBounds adds it only if the text is too wide.
-                            if ((flags2 & TextFormatFlags.SingleLine) != TextFormatFlags.Default)
+                            if ((flags & TextFormatFlags.SingleLine) != TextFormatFlags.Default)
                             {
-                                flags2 |= TextFormatFlags.EndEllipsis;
+                                flags |= TextFormatFlags.EndEllipsis;
                             }
-                            TextRenderer.DrawText(graphics, text, cellStyle.Font, rectangle3, flag2 ? cellStyle.SelectionForeColor : cellStyle.ForeColor, flags2);
+                            TextRenderer.DrawText(graphics, text, cellStyle.Font, textBounds, selected ? cellStyle.SelectionForeColor : cellStyle.ForeColor, flags);
                             // Painting always returns Empty. Bounds are returned only when
                             // measuring.
                             return empty;
                         }
-                        return GetTextBounds(rectangle3, text, flags2, cellStyle, cellStyle.Font, noPadding, graphics);
+                        return GetTextBounds(textBounds, text, flags, cellStyle, cellStyle.Font, noPadding, graphics);
                     }
                 }
             }
@@ -257,22 +256,22 @@ namespace Zallavio.RapidSpell.Drawing
         /// Padding [same as in DataGridViewDataErrorCell]
         /// </summary>
         /// <param name="cellStyle">The style of the cell.</param>
-        /// <param name="rectangle3">The bounds to offset.</param>
-        internal void OffsetRectangleByPadding(DataGridViewCellStyle cellStyle, ref Rectangle rectangle3)
+        /// <param name="bounds">The bounds to offset.</param>
+        internal void OffsetRectangleByPadding(DataGridViewCellStyle cellStyle, ref Rectangle bounds)
         {
             if (cellStyle.Padding != Padding.Empty)
             {
                 // In right-to-left layout the right padding is on the leading side.
                 if (this._DataGridView.RightToLeft == RightToLeft.Yes)
                 {
-                    rectangle3.Offset(cellStyle.Padding.Right, cellStyle.Padding.Top);
+                    bounds.Offset(cellStyle.Padding.Right, cellStyle.Padding.Top);
                 }
                 else
                 {
-                    rectangle3.Offset(cellStyle.Padding.Left, cellStyle.Padding.Top);
+                    bounds.Offset(cellStyle.Padding.Left, cellStyle.Padding.Top);
                 }
-                rectangle3.Width -= cellStyle.Padding.Horizontal;
-                rectangle3.Height -= cellStyle.Padding.Vertical;
+                bounds.Width -= cellStyle.Padding.Horizontal;
+                bounds.Height -= cellStyle.Padding.Vertical;
             }
         }
 
@@ -288,27 +287,27 @@ namespace Zallavio.RapidSpell.Drawing
                     flags |= TextFormatFlags.EndEllipsis;
                 }
             }
-            TextFormatFlags flags2 = flags;
+            TextFormatFlags measureFlags = flags;
             // NoPadding drops the extra side padding TextRenderer adds, so a fragment is measured
             // without it.
-            if (nopadding) flags2 |= TextFormatFlags.NoPadding;
-            Size szh = new Size(cellBounds.Width, cellBounds.Height);
-            Size size2 = TextRenderer.MeasureText(graphics, text, font, szh, flags2);
+            if (nopadding) measureFlags |= TextFormatFlags.NoPadding;
+            Size cellSize = new Size(cellBounds.Width, cellBounds.Height);
+            Size textSize = TextRenderer.MeasureText(graphics, text, font, cellSize, measureFlags);
             // The measured size is clamped to the cell.
-            if (size2.Width > szh.Width)
+            if (textSize.Width > cellSize.Width)
             {
-                size2.Width = szh.Width;
+                textSize.Width = cellSize.Width;
             }
-            if (size2.Height > szh.Height)
+            if (textSize.Height > cellSize.Height)
             {
-                size2.Height = szh.Height;
+                textSize.Height = cellSize.Height;
             }
             // Text that fills the whole cell returns the cell rectangle unchanged.
-            if (size2 == szh)
+            if (textSize == cellSize)
             {
                 return cellBounds;
             }
-            return new Rectangle(GetTextLocation(cellBounds, size2, flags2, cellStyle), size2);
+            return new Rectangle(GetTextLocation(cellBounds, textSize, measureFlags, cellStyle), textSize);
         }
 
         /// <summary>
