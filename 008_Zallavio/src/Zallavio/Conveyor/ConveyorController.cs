@@ -266,32 +266,32 @@ namespace Zallavio.Conveyor
             }
         }
 
-        public static MessageBoxResult MessageBoxShow(Window parentWindow, string text, string caption, MessageBoxButton oKCancel, MessageBoxImage information)
+        public static MessageBoxResult MessageBoxShow(Window parentWindow, string text, string caption, MessageBoxButton button, MessageBoxImage icon)
         {
             if (parentWindow != null)
             {
-                return MessageBox.Show(parentWindow, text, caption, oKCancel, information);
+                return MessageBox.Show(parentWindow, text, caption, button, icon);
             }
             else
             {
-                return MessageBox.Show(text, caption, oKCancel, information);
+                return MessageBox.Show(text, caption, button, icon);
             }
         }
 
-        private static MessageBoxResult MessageBoxShow(string v1, string v2)
+        private static MessageBoxResult MessageBoxShow(string text, string caption)
         {
-            return MessageBox.Show(v1, v2);
+            return MessageBox.Show(text, caption);
         }
 
-        private static MessageBoxResult MessageBoxShow(Window parentWindow, string v)
+        private static MessageBoxResult MessageBoxShow(Window parentWindow, string text)
         {
             if (parentWindow != null)
             {
-                return MessageBox.Show(parentWindow, v);
+                return MessageBox.Show(parentWindow, text);
             }
             else
             {
-                return MessageBox.Show(v);
+                return MessageBox.Show(text);
             }
         }
 
