@@ -256,7 +256,7 @@ namespace Zallavio.RapidSpell.Tests
             ayt.TextBoxBase = tb;
             tb.Focus();
             Type(tb, "I saw dogz.");
-            Assert.True(Pump(() => ayt.RapidSpellChecker.IsDictionaryLoaded()));
+            Assert.True(Pump(() => ayt.GetNumberOfCurrentSpellingErrors(tb) == 1), tb.Text);
             typeof(Control).GetMethod("OnKeyUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tb, new object[] { new KeyEventArgs(Keys.Left) });
             tb.SelectedText = " I saw teh cat ";
             Assert.True(Pump(() => ayt.GetNumberOfCurrentSpellingErrors(tb) == 2), tb.Text);
