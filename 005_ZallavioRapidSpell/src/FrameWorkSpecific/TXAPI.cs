@@ -57,9 +57,9 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
 
 		#endregion
 		/// <summary>
-		/// These stay at their default value, IntPtr.Zero, since nothing here assigns them.
+		/// Font attribute flags that set and remove the wavy underline. The others stay at IntPtr.Zero; 0 is the pixel unit flag.
 		/// </summary>
-		private static IntPtr FA_UL_REDZIGZAG,FA_UL_NOREDZIGZAG,UF_PIXEL,TF_LOCKWINDOWUPDATE,TF_UNLOCKWINDOWUPDATE;
+		private static IntPtr FA_UL_REDZIGZAG = (IntPtr)0x10000, FA_UL_NOREDZIGZAG = (IntPtr)0x20000, UF_PIXEL,TF_LOCKWINDOWUPDATE,TF_UNLOCKWINDOWUPDATE;
 		/// <summary> 
 		/// Invokes /// <see cref="TX_SETFONTATTR"/> with *lParam==FA_UL_REDZIGZAG
 		/// </summary>
