@@ -57,13 +57,13 @@ namespace Zallavio.Conveyor
                 messages = messages.Where(m => m.type != UserMessageType.AdvertsToFree).ToList();
             }
             var marketplaceVersion = await externalService.GetPublishedExtensionVersionAsync();
+            // The view model and control are UI objects, so they are updated on the main
+            // thread, with or without a store version.
+            await joinableTaskFactory.SwitchToMainThreadAsync();
             // With no store version, the update flag and version text keep their previous values.
             if(marketplaceVersion != null)
             {
                 var thisVersion = Assembly.GetExecutingAssembly().GetName().Version;
-                // The view model and control are UI objects, so they are updated on the main
-                // thread.
-                await joinableTaskFactory.SwitchToMainThreadAsync();
                 statusWindowViewModel.IsNeedUpdate = marketplaceVersion > thisVersion;
                 statusWindowViewModel.MarketplaceVersion = marketplaceVersion.ToString();
                 if (statusWindowViewModel.IsNeedUpdate) {
