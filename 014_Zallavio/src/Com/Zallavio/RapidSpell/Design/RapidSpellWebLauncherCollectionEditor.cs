@@ -55,6 +55,7 @@ namespace Com.Zallavio.RapidSpell.Design
                      ui.AvailableRapidSpellWebLaunchers.Remove(RapidSpellWebLaunchers[i]);
                 } 
             }
+            ui.rebindLists();
 
             Form tmpForm = new Form();
 

@@ -62,6 +62,17 @@ namespace Com.Zallavio.RapidSpell.Design
 			}
 		}
 
+		/// <summary>
+		/// Binds both lists again, so the IDs the editor added before showing the panel are listed.
+		/// </summary>
+		public void rebindLists()
+		{
+			availableList.DataSource = null;
+			availableList.DataSource = availableRapidSpellWebLaunchers;
+			usedList.DataSource = null;
+			usedList.DataSource = usedRapidSpellWebLaunchers;
+		}
+
 
 		/// <summary>
 		/// Clean up any resources being used.
