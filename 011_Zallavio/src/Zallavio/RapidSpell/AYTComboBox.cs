@@ -20,6 +20,9 @@ namespace Zallavio.RapidSpell
 		#region Private Methods
 		[DllImport("User32", EntryPoint="SendMessage")]
 		static extern private bool SendMessage(IntPtr hWnd, int msg, int wParam, int lParam);
+
+		[DllImport("User32")]
+		static extern private IntPtr GetWindow(IntPtr hWnd, int uCmd);
 		#endregion
 
         #region Constants
@@ -45,6 +48,7 @@ namespace Zallavio.RapidSpell
         private const int SB_ENDSCROLL = 8;
         private const int EM_SCROLLCARET = 0x00B7;
         private const int WM_SETREDRAW = 11;
+        private const int GW_CHILD = 5;
         #endregion
 
 		#region Events
@@ -68,7 +72,7 @@ namespace Zallavio.RapidSpell
 
 		public Point GetPosFromCharIndex(int ind){
 			Point p = Win32API.getPosFromCharIndex(ind, this);
-			Console.WriteLine("NEED TO USE CB_XXX MESG INSTEAD OF EM_ - GetPosFromCharIndex " + p.ToString());
+			Console.WriteLine("GetPosFromCharIndex " + p.ToString());
 			return p;
 		}
 
@@ -262,6 +266,14 @@ namespace Zallavio.RapidSpell
 
 		#endregion
 		#region Implement IAYTTextBoxMembers
+
+		/// <summary>
+		/// The edit box inside the combo box: the edit-control messages and the underline canvas
+		/// go to it, not to the combo box window.
+		/// </summary>
+		IntPtr IAYTTextBox.Handle
+		{ get {return GetWindow(base.Handle, GW_CHILD);}
+		}
 
 		/// <summary>
 		/// These forward to the base events, so subscribers attach directly to the ComboBox.
