@@ -347,7 +347,7 @@ namespace Zallavio.RapidSpell.FrameWorkSpecific
                     {
                         if (this.isAtNonWhiteSpace(offset))
                         {
-                            if (tagOpenerPos < theText.Length - 1 && isAtNonWhiteSpace(tagOpenerPos + 1))
+                            if (tagOpenerPos > 0 && isAtNonWhiteSpace(tagOpenerPos - 1))
                             {
                                 if (theText.ToLower().IndexOf("font", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos) > -1 ||
                                     theText.ToLower().IndexOf("strong", tagOpenerPos, offsetOfXmlCloser - tagOpenerPos) > -1 ||
