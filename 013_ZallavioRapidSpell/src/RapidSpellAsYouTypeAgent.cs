@@ -394,17 +394,18 @@ namespace Zallavio.RapidSpell {
             int badWordClicked = -1;
             int numItems = -1;
             string text = "";
-            // When the sender is not found in toolStripMenuItems, its own text is used and it is
-            // treated as a word change.
-            badWordClicked = AYTCMManager.GetItemIndex(sender,toolStripMenuItems);
+            // When the sender is not found among the last built menu's items (of either manager),
+            // its own text is used and it is treated as a word change.
+            object[] menuItems = (object[])contextMenuInformation.menuItems;
+            badWordClicked = AYTCMManager.GetItemIndex(sender,menuItems);
 
-            string first_suggestion = toolStripMenuItems[0].Text;
-            numItems = toolStripMenuItems.Length;
+            string first_suggestion = AYTCMManager.GetMenuItemText(menuItems[0]);
+            numItems = menuItems.Length;
 
             //Make sure one of the buttons is not the one clicked.  
             if (badWordClicked > -1)
             {
-                text = toolStripMenuItems[badWordClicked].Text;
+                text = AYTCMManager.GetMenuItemText(menuItems[badWordClicked]);
             }
 
             if (badWordClicked < 0)

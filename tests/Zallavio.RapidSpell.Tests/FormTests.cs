@@ -247,6 +247,24 @@ namespace Zallavio.RapidSpell.Tests
         }
 
         [Fact]
+        public void ClassicMenuSuggestionChangesTheWord()
+        {
+            TextBox tb = new TextBox();
+            tb.Width = 400;
+            form.Controls.Add(tb);
+            RapidSpellAsYouType ayt = NewAsYouType();
+            ayt.ContextMenuStripEnabled = false;
+            ayt.TextBoxBase = tb;
+            tb.Focus();
+            Type(tb, "I saw dogz ");
+            Assert.True(Pump(() => ayt.GetNumberOfCurrentSpellingErrors(tb) == 1), tb.Text);
+            foreach (MenuItem item in (MenuItem[])MenuAt(ayt, tb, tb.Text.IndexOf("dogz") + 1).MenuItems)
+                if (item.Text == "dogs")
+                    item.PerformClick();
+            Assert.Equal("I saw dogs ", tb.Text);
+        }
+
+        [Fact]
         public void AutoCorrectFollowsOnlyATypedKey()
         {
             TextBox tb = new TextBox();
