@@ -1235,7 +1235,7 @@ namespace Zallavio.RapidSpell
 		{
             set
             {
-                if (value == LanguageType.AMERICAN)
+                if (value == LanguageType.ENGLISH || value == LanguageType.AMERICAN)
                 {
                     wordIt.LanguageParsing = SimpleTextBoundary.ENGLISH;
                 }
@@ -1245,7 +1245,7 @@ namespace Zallavio.RapidSpell
                 }
                 else
                 {
-                    // Every language other than AMERICAN and GERMAN gets French word boundaries.
+                    // Every language other than ENGLISH, AMERICAN and GERMAN gets French word boundaries.
                     wordIt.LanguageParsing = SimpleTextBoundary.FRENCH;
                 }
 

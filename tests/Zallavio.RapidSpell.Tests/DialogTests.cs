@@ -256,6 +256,24 @@ namespace Zallavio.RapidSpell.Tests
         }
 
         [Fact]
+        public void EnglishParserKeepsAContractionWholeWhenTheCheckStartsInsideIt()
+        {
+            TextBox box = new TextBox();
+            box.Text = "It isn't dogz.";
+            form.Controls.Add(box);
+            DialogDriver d = new DialogDriver(TempFile(".xml"));
+            d.dialog.LanguageParser = LanguageType.ENGLISH;
+            d.dialog.TextBoxBaseToCheck = box;
+            bool finished = false;
+            d.dialog.SpellCheckFinished += delegate { finished = true; };
+            box.Select(box.Text.IndexOf("'t") + 1, 0);
+            d.dialog.Check();
+            d.Answer("dogz", null, "ignoreButton");
+            Assert.True(Pump(() => finished || d.query != null));
+            Assert.Null(d.query);
+        }
+
+        [Fact]
         public void FrenchGuiLanguageGivesFrenchDialogAndMenuTexts()
         {
             TextBox box = new TextBox();
