@@ -1840,13 +1840,13 @@ namespace Zallavio.RapidSpell
         public LanguageType LanguageParser {
             get { return languageParser; }
             // The recheck starts before the TextBoundary language is switched. Every language
-            // other than English and German uses the French boundary rules.
+            // other than English (British or American) and German uses the French boundary rules.
             set { 
                 languageParser = value;
                 RapidSpellChecker.LanguageParser = languageParser;
                 if (RecheckTextOnPropertyChange)
                     ForceCheckAll();
-                if (value == LanguageType.ENGLISH)
+                if (value == LanguageType.ENGLISH || value == LanguageType.AMERICAN)
                 {
                     TextBoundary.LanguageParsing = Zallavio.RapidSpell.FrameWorkSpecific.SimpleTextBoundary.ENGLISH;
                 }

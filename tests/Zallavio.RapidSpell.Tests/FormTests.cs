@@ -247,6 +247,21 @@ namespace Zallavio.RapidSpell.Tests
         }
 
         [Fact]
+        public void AmericanParserKeepsAContractionWhole()
+        {
+            TextBox tb = new TextBox();
+            tb.Width = 400;
+            form.Controls.Add(tb);
+            RapidSpellAsYouType ayt = NewAsYouType();
+            ayt.LanguageParser = LanguageType.AMERICAN;
+            ayt.TextBoxBase = tb;
+            tb.Focus();
+            Type(tb, "It wuldn't work ");
+            Assert.True(Pump(() => ayt.GetNumberOfCurrentSpellingErrors(tb) == 1), tb.Text);
+            Assert.Equal("wuldn't", MenuAt(ayt, tb, tb.Text.IndexOf("wuldn") + 1).BadWord.Word);
+        }
+
+        [Fact]
         public void ClassicMenuSuggestionChangesTheWord()
         {
             TextBox tb = new TextBox();
