@@ -414,6 +414,17 @@ namespace Com.Zallavio.RapidSpell
 			return sb.ToString();
 		}
 
+		/// <summary>
+		/// The full path of a dictionary file named by the client; it must lie inside the web application's folder.
+		/// </summary>
+		private static string appFilePath(Page page, string path)
+		{
+			string appFolder = System.IO.Path.GetFullPath(page.Request.PhysicalApplicationPath).TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
+			if(!System.IO.Path.GetFullPath(path).StartsWith(appFolder, StringComparison.Ordinal))
+				throw new Exception("The dictionary file must be inside the folder of the web application.");
+			return System.IO.Path.GetFullPath(path);
+		}
+
 		public override void RenderBeginTag(HtmlTextWriter writer)
 		{
 			//Do not render the outer tag
@@ -461,7 +472,7 @@ namespace Com.Zallavio.RapidSpell
 
 				if(!userDictionaryFile.Equals(""))
 				{
-					rapidSpellChecker.SetUserDictionary(userDictionaryFile);
+					rapidSpellChecker.SetUserDictionary(appFilePath(Page, userDictionaryFile));
 					rapidSpellChecker.AddWord(Page.Request.Params["word"]);
 				}
 				
@@ -487,7 +498,7 @@ namespace Com.Zallavio.RapidSpell
 
 				dictFile=Page.Request.Form.Get("DictFile");
 				if(dictFile!=null && !dictFile.Equals(""))
-					rapidSpellChecker.DictFilePath=dictFile;
+					rapidSpellChecker.DictFilePath=appFilePath(Page, dictFile);
 
 				userDictionaryFile=Page.Request.Form.Get("UserDictionaryFile");
 				if(userDictionaryFile==null)
@@ -495,7 +506,7 @@ namespace Com.Zallavio.RapidSpell
 
 				if(!userDictionaryFile.Equals(""))
 				{
-					rapidSpellChecker.SetUserDictionary(userDictionaryFile);
+					rapidSpellChecker.SetUserDictionary(appFilePath(Page, userDictionaryFile));
 				}
 
                 //And if a user dictionary was set programmatically, set it

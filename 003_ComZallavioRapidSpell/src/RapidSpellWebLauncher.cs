@@ -357,7 +357,7 @@ namespace Zallavio.RapidSpell
         [
         Category("Behavior"),
         Bindable(true),
-        Description("The user dictionary file on the server for the user. This should be an absolute path.")
+        Description("The user dictionary file on the server for the user. It must be inside the web application's folder.")
         ]
         [PersistenceMode(PersistenceMode.Attribute)]
         [NotifyParentProperty(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
@@ -379,7 +379,7 @@ namespace Zallavio.RapidSpell
         [
         Category("Behavior"),
         Bindable(true),
-        Description("(Optional) main dictionary (.dict) file on the server. This should be an absolute path.")
+        Description("(Optional) main dictionary (.dict) file on the server. It must be inside the web application's folder.")
         ]
         [PersistenceMode(PersistenceMode.Attribute)]
         [NotifyParentProperty(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]

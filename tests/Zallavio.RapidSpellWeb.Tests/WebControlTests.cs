@@ -23,9 +23,11 @@ namespace Zallavio.RapidSpellWeb.Tests
             return html;
         }
 
+        /// <summary>A new file name in the test site's folder, where posted dictionary paths must lie.</summary>
         static string TempFile()
         {
-            return Path.Combine(Path.GetTempPath(), "rswdict-" + Guid.NewGuid().ToString("N") + ".txt");
+            WebHost.Get();
+            return Path.Combine(WebHost.SiteDir, "rswdict-" + Guid.NewGuid().ToString("N") + ".txt");
         }
 
         [Fact]
@@ -62,6 +64,20 @@ namespace Zallavio.RapidSpellWeb.Tests
                 Assert.DoesNotContain("\"Thiss\"", BadWords(html));
                 Assert.Contains("text:\"sume\"", BadWords(html));
                 Assert.Contains("name=\"addButton\"", html);
+            }
+            finally { File.Delete(dict); }
+        }
+
+        [Fact]
+        public void AddWordToAUserDictionaryOutsideTheApplicationFolderIsRefused()
+        {
+            string dict = Path.Combine(Path.GetTempPath(), "rswdict-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(dict, "");
+            try
+            {
+                string added = WebHost.Get().Request("check.aspx", "fMessage=addWord&UserDictionaryFile=" + Uri.EscapeDataString(dict) + "&word=Thiss", null);
+                Assert.Contains("An error occured writing to the user dictionary", added);
+                Assert.Equal("", File.ReadAllText(dict));
             }
             finally { File.Delete(dict); }
         }

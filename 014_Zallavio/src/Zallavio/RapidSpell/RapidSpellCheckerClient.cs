@@ -182,10 +182,10 @@ namespace Zallavio.RapidSpell
 
 		private string _userDictionaryFile = "";
 		/// <summary>
-		/// The user dictionary file on the server for the user. This should be an absolute path.
+		/// The user dictionary file on the server for the user. It must be inside the web application's folder.
 		/// </summary>
 		[ NotifyParentProperty(true), 
-		 Category("Behavior"), Description("The user dictionary file on the server for the user. This should be an absolute path."),
+		 Category("Behavior"), Description("The user dictionary file on the server for the user. It must be inside the web application's folder."),
 		 DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), 
 		 PersistenceMode(PersistenceMode.Attribute),
 		 Bindable(true)]
@@ -202,10 +202,10 @@ namespace Zallavio.RapidSpell
 
 		private string _dictFile = "";
 		/// <summary>
-		/// (Optional) main dictionary (.dict) file on the server.  This should be an absolute path.
+		/// (Optional) main dictionary (.dict) file on the server.  It must be inside the web application's folder.
 		/// </summary>
 		[ NotifyParentProperty(true), 
-		 Category("Behavior"), Description("(Optional) main dictionary (.dict) file on the server. This should be an absolute path."),
+		 Category("Behavior"), Description("(Optional) main dictionary (.dict) file on the server. It must be inside the web application's folder."),
 		 DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), 
 		 PersistenceMode(PersistenceMode.Attribute),
 		 Bindable(true)]

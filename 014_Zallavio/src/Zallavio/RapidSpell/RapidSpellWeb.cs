@@ -554,7 +554,7 @@ namespace Zallavio.RapidSpell{
                     }
 
                     if (!userDictionaryFile.Equals("")) {
-                        CheckerEngine.SetUserDictionary(userDictionaryFile);
+                        CheckerEngine.SetUserDictionary(Globals.appFilePath(Page, userDictionaryFile));
                         CheckerEngine.AddWord(Page.Request.Params["word"]);
                     }
                     output.Write(JSProv.getAddButtonInformJS(AddButton.Value));
@@ -587,11 +587,11 @@ namespace Zallavio.RapidSpell{
                 //read dictionary path
                 dictFile = Page.Request.Form.Get("DictFile");
                 if (dictFile != null && !dictFile.Equals(""))
-                    CheckerEngine.DictFilePath = dictFile;
+                    CheckerEngine.DictFilePath = Globals.appFilePath(Page, dictFile);
 
                 userDictionaryFile = Page.Request.Form.Get("UserDictionaryFile");
                 if (userDictionaryFile == null) userDictionaryFile = "";
-                if (!userDictionaryFile.Equals("")) CheckerEngine.SetUserDictionary(userDictionaryFile);
+                if (!userDictionaryFile.Equals("")) CheckerEngine.SetUserDictionary(Globals.appFilePath(Page, userDictionaryFile));
                 if (userDictionary!=null && userDictionary.IsValid() ){
                     CheckerEngine.SetUserDictionary(userDictionary);
                 }

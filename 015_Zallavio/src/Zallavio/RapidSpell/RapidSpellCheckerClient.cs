@@ -87,11 +87,11 @@ namespace Zallavio.RapidSpell
         int _considerationRange = -1;
 
         /// <summary>
-        /// (Optional) main dictionary (.dict) file on the server.  This should be an absolute path.
+        /// (Optional) main dictionary (.dict) file on the server.  It must be inside the web application's folder.
         /// </summary>
         [Bindable(true),
         Category("Behavior"),
-        Description("(Optional) main dictionary (.dict) file on the server. This should be an absolute path."),
+        Description("(Optional) main dictionary (.dict) file on the server. It must be inside the web application's folder."),
         PersistenceMode(PersistenceMode.Attribute),
         DesignerSerializationVisibility(DesignerSerializationVisibility.Visible),
         NotifyParentProperty(true)]
@@ -116,13 +116,13 @@ namespace Zallavio.RapidSpell
         }
 
         /// <summary>
-        /// The user dictionary file on the server for the user.  This should be an absolute path.
+        /// The user dictionary file on the server for the user.  It must be inside the web application's folder.
         /// </summary>
         [Bindable(true),
         PersistenceMode(PersistenceMode.Attribute),
         DesignerSerializationVisibility(DesignerSerializationVisibility.Visible),
         Category("Behavior"),
-        Description("The user dictionary file on the server for the user. This should be an absolute path."),
+        Description("The user dictionary file on the server for the user. It must be inside the web application's folder."),
         NotifyParentProperty(true)]
         public String UserDictionaryFile
         {

@@ -64,7 +64,7 @@ namespace Zallavio.RapidSpell
 		/// <summary>
 		/// The user dictionary file on the server; words are added to it from the suggestions menu.
 		/// </summary>
-		[Category("Behavior"), Bindable(true), Description("The user dictionary file on the server for the user. This should be an absolute path."), PersistenceMode(PersistenceMode.Attribute)]
+		[Category("Behavior"), Bindable(true), Description("The user dictionary file on the server for the user. It must be inside the web application's folder."), PersistenceMode(PersistenceMode.Attribute)]
 		public string UserDictionaryFile
 		{
 			get { return _userDictionaryFile; }

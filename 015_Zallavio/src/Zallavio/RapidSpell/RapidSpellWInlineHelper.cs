@@ -234,7 +234,7 @@ namespace Zallavio.RapidSpell
                     throw new Exception("A user dictionary file was not specified in the UserDictionaryFile property.");
                     
                 if (CheckerEngine.userDictionary == null)
-                    CheckerEngine.SetUserDictionary(userDictionary);
+                    CheckerEngine.SetUserDictionary(Globals.appFilePath(Page, userDictionary));
                 CheckerEngine.AddWord(word);
             }
             catch (Exception e)
@@ -406,13 +406,13 @@ namespace Zallavio.RapidSpell
 
             dictFile = requestData["DictFile"];
             if (dictFile != null && !dictFile.Equals(""))
-                CheckerEngine.DictFilePath = dictFile;
+                CheckerEngine.DictFilePath = Globals.appFilePath(Page, dictFile);
 
             userDictionaryFile = requestData["UserDictionaryFile"];
             if (userDictionaryFile == null)
                 userDictionaryFile = "";
             if (!userDictionaryFile.Equals(""))
-                CheckerEngine.SetUserDictionary(userDictionaryFile);
+                CheckerEngine.SetUserDictionary(Globals.appFilePath(Page, userDictionaryFile));
             if (userDictionary != null && userDictionary.IsValid())
                 CheckerEngine.SetUserDictionary(userDictionary);
             

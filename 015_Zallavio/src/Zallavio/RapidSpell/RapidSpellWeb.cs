@@ -946,7 +946,7 @@ namespace Zallavio.RapidSpell
 
             if (!userDictionaryFile.Equals(""))
             {
-                CheckerEngine.SetUserDictionary(userDictionaryFile);
+                CheckerEngine.SetUserDictionary(Globals.appFilePath(Page, userDictionaryFile));
                 CheckerEngine.AddWord(Page.Request.Params["word"]);
             }
 			
@@ -992,7 +992,7 @@ namespace Zallavio.RapidSpell
 
             if (dictFile != null && !dictFile.Equals(""))
             {
-                CheckerEngine.DictFilePath = dictFile;
+                CheckerEngine.DictFilePath = Globals.appFilePath(Page, dictFile);
             }
 
 
@@ -1002,7 +1002,7 @@ namespace Zallavio.RapidSpell
             if (userDictionaryFile == null) userDictionaryFile = "";
 
             if (!userDictionaryFile.Equals(""))
-                CheckerEngine.SetUserDictionary(userDictionaryFile);
+                CheckerEngine.SetUserDictionary(Globals.appFilePath(Page, userDictionaryFile));
 
             if (userDictionary != null && userDictionary.IsValid())
                 CheckerEngine.SetUserDictionary(userDictionary);
