@@ -94,8 +94,16 @@ namespace Zallavio.RapidSpellWeb.Tests
         public void InlineHelperAnswersACheckWithTheErrorsMarkedUp()
         {
             string html = WebHost.Get().Request("helper.aspx", null, new[] { "textToCheck", "Thiss is sume & so", "IAW", "" });
-            Assert.StartsWith("<script type=\"text/javascript\">parent._rsCallBack(\"<span class=rs_err_hl onmouseup=\\\"rsw_showMenu([", html.Trim());
-            Assert.Matches(">Thiss</span> is <span class=rs_err_hl[^>]*>sume</span> &amp; so\", 2\\);", html);
+            Assert.StartsWith("<script type=\"text/javascript\">parent._rsCallBack(\"\\x3cspan class=rs_err_hl onmouseup=\\\"rsw_showMenu([", html.Trim());
+            Assert.Matches(">Thiss\\\\x3c/span> is \\\\x3cspan class=rs_err_hl[^>]*>sume\\\\x3c/span> &amp; so\", 2\\);", html);
+        }
+
+        [Fact]
+        public void InlineHelperKeepsIgnoreXMLMarkupWithAClosingScriptTagInOneCallbackString()
+        {
+            string html = WebHost.Get().Request("helperxml.aspx", null, new[] { "textToCheck", "<b>Thiss</b></script> is sume", "IAW", "", "IgnoreXML", "true" });
+            Assert.Matches("^<script type=\"text/javascript\">parent._rsCallBack\\(\"[^<]*\", 2\\);</script>$", html.Trim());
+            Assert.Contains("\\x3c/b>\\x3c/script> is ", html);
         }
 
         [Fact]

@@ -380,6 +380,7 @@ namespace Zallavio.RapidSpell
                     result.Replace("\"", "\\\"");
                     result.Replace("\r", "\\r");
                     result.Replace("\n", "\\n");
+                    result.Replace("<", "\\x3c");
                     output.Write("<script type=\"text/javascript\">parent._rsCallBack(\"" + result.ToString() + "\", " + numberOfErrors + ");</script>");
                 }
                 else
