@@ -541,8 +541,8 @@ namespace Com.Zallavio.RapidSpell
                 {
                     //To parse an enum from a string , you just need to pass the Type object and the value to the Parse method like so:
                     guiLanguage = (LanguageType) Enum.Parse(LanguageType.ENGLISH.GetType(), Page.Request.Form.Get("GuiLanguage"));
-                    updateUIText();
                 }
+                updateUIText();
 
                 if (Page.Request.Form.Get("LanguageParser") != null && !Page.Request.Form.Get("LanguageParser").Equals(""))
                     languageParser = (LanguageType)Enum.Parse(LanguageType.ENGLISH.GetType(), Page.Request.Form.Get("LanguageParser"));
