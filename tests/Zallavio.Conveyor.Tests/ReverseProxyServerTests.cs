@@ -20,6 +20,7 @@ namespace Zallavio.Conveyor.Tests
         private readonly HttpListener site = new HttpListener();
         private readonly int sitePort = TestPlace.FreePort();
         private readonly ProxyServers proxyServers = new ProxyServers();
+        private readonly ManualResetEventSlim heldArrived = new ManualResetEventSlim(), released = new ManualResetEventSlim();
 
         public ReverseProxyServerTests()
         {
@@ -51,6 +52,25 @@ namespace Zallavio.Conveyor.Tests
                         context.Response.StatusCode = 302;
                         context.Response.RedirectLocation = "https://127.0.0.1:" + context.Request.QueryString["port"] + "/home";
                     }
+                    else if (path == "/held")
+                    {
+                        var held = context;
+                        heldArrived.Set();
+                        Task.Run(() =>
+                        {
+                            released.Wait(10000);
+                            held.Response.StatusCode = 302;
+                            held.Response.RedirectLocation = "/home";
+                            held.Response.Close();
+                        });
+                        continue;
+                    }
+                    else if (path == "/release")
+                    {
+                        released.Set();
+                        context.Response.StatusCode = 302;
+                        context.Response.RedirectLocation = "/home";
+                    }
                     else if (path == "/post")
                     {
                         var bytes = Encoding.UTF8.GetBytes(new StreamReader(context.Request.InputStream).ReadToEnd().Length.ToString());
@@ -80,9 +100,13 @@ namespace Zallavio.Conveyor.Tests
         }
 
         /// <summary>A GET, or a POST of postBody (sent with Expect: 100-continue) when one is given.</summary>
-        private static HttpWebResponse Get(string url, string postBody = null)
+        private static HttpWebResponse Get(string url, string postBody = null, string host = null)
         {
             var request = (HttpWebRequest)WebRequest.Create(url);
+            if (host != null)
+            {
+                request.Host = host;
+            }
             request.AllowAutoRedirect = false;
             request.Proxy = null;
             request.Timeout = 20000;
@@ -159,6 +183,22 @@ namespace Zallavio.Conveyor.Tests
             var listener = new TcpListener(IPAddress.Any, port);
             listener.Start();
             listener.Stop();
+        }
+
+        [Fact]
+        public void RedirectKeepsItsOwnRequestsHostWhileAnotherHostsRequestIsHandled()
+        {
+            var port = TestPlace.FreePort();
+            StartProxy(port, false);
+
+            var first = Task.Run(() => Get("http://127.0.0.1:" + port + "/held"));
+            Assert.True(heldArrived.Wait(10000));
+            Get("http://127.0.0.1:" + port + "/release", host: "localhost:" + port).Close();
+            using (var redirect = first.Result)
+            {
+                Assert.Equal(HttpStatusCode.Found, redirect.StatusCode);
+                Assert.Equal("http://127.0.0.1:" + port + "/home", redirect.Headers["Location"]);
+            }
         }
 
         [Fact]

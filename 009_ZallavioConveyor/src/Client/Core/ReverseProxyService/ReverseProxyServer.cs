@@ -41,8 +41,8 @@ namespace Zallavio.Conveyor.Client.Core.ReverseProxyService
         private string localURL;
         private string remoteURL;
         private string externalURL;
-        private string originalRequestAuthority;
-        private string originalRequestScheme;
+        /// <summary>The authority and scheme each request came in with, kept with that request's headers.</summary>
+        private readonly System.Runtime.CompilerServices.ConditionalWeakTable<HeaderCollection, Tuple<string, string>> originalRequests = new System.Runtime.CompilerServices.ConditionalWeakTable<HeaderCollection, Tuple<string, string>>();
         private string originalRequestClientIP;
         private RemoteIPResolver remoteIPResolver;
         private bool enabled;
@@ -332,6 +332,7 @@ namespace Zallavio.Conveyor.Client.Core.ReverseProxyService
                 }
 
                 var newUri = new Uri(NormalizeUrl(ProxiedURL) + args.HttpClient.Request.RequestUri.PathAndQuery);
+                string originalRequestAuthority, originalRequestScheme;
 
                 if (args.HttpClient.Request.RequestUri.Host.Contains("devtunnel.example"))
                 {
@@ -355,6 +356,7 @@ namespace Zallavio.Conveyor.Client.Core.ReverseProxyService
                     originalRequestClientIP = args.ClientRemoteEndPoint.Address.ToString();
                 }
 
+                originalRequests.Add(args.HttpClient.Request.Headers, Tuple.Create(originalRequestAuthority, originalRequestScheme));
                 args.HttpClient.Request.RequestUri = newUri;
             });
 
@@ -362,7 +364,8 @@ namespace Zallavio.Conveyor.Client.Core.ReverseProxyService
             BeforeResponse += new AsyncEventHandler<SessionEventArgs>(async (object s, SessionEventArgs e) =>
             {
 
-                FixHeaders(e.HttpClient.Response.Headers);
+                originalRequests.TryGetValue(e.HttpClient.Request.Headers, out var originalRequest);
+                FixHeaders(e.HttpClient.Response.Headers, originalRequest?.Item1, originalRequest?.Item2);
 
                 if ((e.HttpClient != null & e.HttpClient.Request != null))
                 {
@@ -434,7 +437,7 @@ namespace Zallavio.Conveyor.Client.Core.ReverseProxyService
             ExternalURL = "";
         }
 
-        private void FixHeaders(HeaderCollection headers)
+        private void FixHeaders(HeaderCollection headers, string originalRequestAuthority, string originalRequestScheme)
         {
             if (headers.HeaderExists("Location"))
             {
@@ -537,6 +540,8 @@ namespace Zallavio.Conveyor.Client.Core.ReverseProxyService
         }
         protected override void OnProxyHeadersReady(HeaderCollection headers)
         {
+            originalRequests.TryGetValue(headers, out var originalRequest);
+            string originalRequestAuthority = originalRequest?.Item1, originalRequestScheme = originalRequest?.Item2;
             if (headers.HeaderExists("Forwarded"))
             {
                 headers.RemoveHeader("Forwarded");
